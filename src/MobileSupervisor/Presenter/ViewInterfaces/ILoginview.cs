@@ -1,0 +1,10 @@
+using ZaltatecIT.MobileSupervisor.Services.Entities;
+
+namespace ZaltatecIT.MobileSupervisor.Presenter.ViewInterfaces
+{
+    public interface ILoginview
+    {
+        LoginType objLoginType { get; set; }
+        bool MsgBox(string DialogMsg, string title, bool DisplayCancelButton = false, bool OkButton = false);
+    }
+}
