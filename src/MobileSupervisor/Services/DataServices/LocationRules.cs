@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+
+namespace ZaltatecIT.MobileSupervisor.Services.DataServices
+{
+    /// <summary>
+    /// Which mobile-supervisor actions a door or bay is open to, from its state in LOCATION (alias L):
+    /// the activity its working definition sets (LOAD/STRIP), the activity status (P pending: defined,
+    /// trailer not opened; O open; S soft closed; C closed), the trailer at it and the hold flag.
+    /// </summary>
+    public static class LocationRules
+    {
+        static readonly Dictionary<string, string> conditions = new Dictionary<string, string>
+        {
+            { "MS-HLD-ACT-LOC", "L.ISHELD = 'N'" },
+            { "MS-RLS-HLD-LOC", "L.ISHELD = 'Y'" },
+            { "MS-OPN-UNL-TLR", "L.ISHELD = 'N' AND L.LOCATIONACTIVITYCODE = 'STRIP' AND L.ACTIVITYSTATUSCODE = 'P' AND L.UNIT <> '*None'" },
+            { "MS-CLS-UNL-TLR", "L.ISHELD = 'N' AND L.LOCATIONACTIVITYCODE = 'STRIP' AND L.ACTIVITYSTATUSCODE = 'O'" },
+            { "MS-OPN-LOD-TLR", "L.ISHELD = 'N' AND L.LOCATIONACTIVITYCODE = 'LOAD' AND L.ACTIVITYSTATUSCODE = 'P' AND L.UNIT <> '*None'" },
+            { "MS-SFC-LOD-TLR", "L.ISHELD = 'N' AND L.LOCATIONACTIVITYCODE = 'LOAD' AND L.ACTIVITYSTATUSCODE = 'O'" },
+            { "MS-HRC-LOD-TLR", "L.ISHELD = 'N' AND L.LOCATIONACTIVITYCODE = 'LOAD' AND L.ACTIVITYSTATUSCODE IN ('O', 'S')" },
+            { "MS-RVS-SFC-LOD", "L.ISHELD = 'N' AND L.LOCATIONACTIVITYCODE = 'LOAD' AND L.ACTIVITYSTATUSCODE = 'S'" },
+            { "MS-SET-TLR-CUB", "L.ISHELD = 'N' AND L.LOCATIONACTIVITYCODE = 'LOAD' AND L.ACTIVITYSTATUSCODE IN ('O', 'S')" },
+        };
+
+        /// <summary>The SQL condition on L for the action, or null for an action that works on no location.</summary>
+        public static string Condition(string actionCode)
+        {
+            string condition;
+            return conditions.TryGetValue(actionCode ?? "", out condition) ? condition : null;
+        }
+    }
+}
