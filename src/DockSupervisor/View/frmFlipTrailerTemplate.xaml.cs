@@ -15,6 +15,7 @@ namespace DockSupervisor.View
 	{
 		#region Global
 		public HoldActive HoldActiveObj { get; set; }
+		private TextBlock txtTemplate { get { return (TextBlock)hedearOpenUnloadPnl.MainContent; } }
 		public string TemplateHeaderId { get; set; }
 		private int ManifestID { get; set; }
 		private int ManifestTransationID { get; set; }

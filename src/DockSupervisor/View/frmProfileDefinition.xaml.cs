@@ -90,7 +90,7 @@ namespace DockSupervisor.View
         /// Trap. The presenters are created before Initialize because Initialize calls them.
         /// </summary>
         public frmProfileDefinition(string option, string paramDoor, string paramDefinition, string paramActivity,
-            string paramStatus, string paramDoorStatus, string ParamTimestamp, string ParamProfileDefinitionID, string ParamTrailer, string ParamLocationID, string stackPosition, bool _isdefineRoute)
+            string paramStatus, string paramDoorStatus, string ParamTimestamp, string ParamProfileDefinitionID, string ParamTrailer, string ParamLocationID, string stackPosition = "", bool _isdefineRoute = false)
         {
             InitializeComponent();
             _templatePresenter = new TemplatePresenter(this);
@@ -1105,7 +1105,7 @@ namespace DockSupervisor.View
                                          responseCommentXML,
                                          0,
                                          "Y",
-                                         "Y", out respManifestID, out manifestTransactionID_DSPID, "N", "N", "N", checkDate, cutTime, _templateID,"Y","N");
+                                         "Y", ref respManifestID, ref manifestTransactionID_DSPID, "N", "N", "N", checkDate, cutTime, _templateID,"Y","N");
 
                     }
                 }
@@ -1422,13 +1422,13 @@ namespace DockSupervisor.View
                                         Convert.ToInt32(objLoginType.FacilityNumber.TrimStart('0')),
                                         _TrailerNumber.Trim(),
                                         Convert.ToInt32(destinationfacility),
-                                        out confirmTrailerSetupResponse, out destinationDock);
+                                        ref confirmTrailerSetupResponse, ref destinationDock);
                         }
                         else if (strManifestClass == "CITY")
                         {
                             dtConfirmTrailerSetup = surveyPresenter.ConfirmCityTrailerFromDock(ref sr,
                                         Convert.ToInt32(objLoginType.FacilityNumber.TrimStart('0')),
-                                        _TrailerNumber.Trim(), out confirmTrailerSetupResponse);
+                                        _TrailerNumber.Trim(), ref confirmTrailerSetupResponse);
                         }
                         // Code FMA9995 from the first call triggers up to three more identical
                         // calls, four in all. If the fourth still returns FMA9995, setup is
@@ -1441,21 +1441,21 @@ namespace DockSupervisor.View
                                         Convert.ToInt32(objLoginType.FacilityNumber.TrimStart('0')),
                                         _TrailerNumber.Trim(),
                                         Convert.ToInt32(destinationfacility),
-                                        out confirmTrailerSetupResponse, out destinationDock);
+                                        ref confirmTrailerSetupResponse, ref destinationDock);
                                 if (dtConfirmTrailerSetup.Rows[0]["CODE"].ToString() == "FMA9995")
                                 {
                                     dtConfirmTrailerSetup = surveyPresenter.ConfirmTrailerSetup(ref sr,
                                         Convert.ToInt32(objLoginType.FacilityNumber.TrimStart('0')),
                                         _TrailerNumber.Trim(),
                                         Convert.ToInt32(destinationfacility),
-                                        out confirmTrailerSetupResponse, out destinationDock);
+                                        ref confirmTrailerSetupResponse, ref destinationDock);
                                     if (dtConfirmTrailerSetup.Rows[0]["CODE"].ToString() == "FMA9995")
                                     {
                                         dtConfirmTrailerSetup = surveyPresenter.ConfirmTrailerSetup(ref sr,
                                         Convert.ToInt32(objLoginType.FacilityNumber.TrimStart('0')),
                                         _TrailerNumber.Trim(),
                                         Convert.ToInt32(destinationfacility),
-                                        out confirmTrailerSetupResponse, out destinationDock);
+                                        ref confirmTrailerSetupResponse, ref destinationDock);
                                         if (dtConfirmTrailerSetup.Rows[0]["CODE"].ToString() == "FMA9995")
                                         {
                                             MsgBox("Setup Unsuccessful. Verify trailer status.", "MobileSupervisor", DisplayCancelButton: false, OkButton: false);
@@ -1468,17 +1468,17 @@ namespace DockSupervisor.View
                             {
                                 dtConfirmTrailerSetup = surveyPresenter.ConfirmCityTrailerFromDock(ref sr,
                                                         Convert.ToInt32(objLoginType.FacilityNumber.TrimStart('0')),
-                                                        _TrailerNumber.Trim(), out confirmTrailerSetupResponse);
+                                                        _TrailerNumber.Trim(), ref confirmTrailerSetupResponse);
                                 if (dtConfirmTrailerSetup.Rows[0]["CODE"].ToString() == "FMA9995")
                                 {
                                     dtConfirmTrailerSetup = surveyPresenter.ConfirmCityTrailerFromDock(ref sr,
                                                             Convert.ToInt32(objLoginType.FacilityNumber.TrimStart('0')),
-                                                            _TrailerNumber.Trim(), out confirmTrailerSetupResponse);
+                                                            _TrailerNumber.Trim(), ref confirmTrailerSetupResponse);
                                     if (dtConfirmTrailerSetup.Rows[0]["CODE"].ToString() == "FMA9995")
                                     {
                                         dtConfirmTrailerSetup = surveyPresenter.ConfirmCityTrailerFromDock(ref sr,
                                                             Convert.ToInt32(objLoginType.FacilityNumber.TrimStart('0')),
-                                                            _TrailerNumber.Trim(), out confirmTrailerSetupResponse);
+                                                            _TrailerNumber.Trim(), ref confirmTrailerSetupResponse);
                                         if (dtConfirmTrailerSetup.Rows[0]["CODE"].ToString() == "FMA9995")
                                         {
                                             MsgBox("Setup Unsuccessful. Verify trailer status.", "MobileSupervisor", DisplayCancelButton: false, OkButton: false);
@@ -2018,7 +2018,7 @@ namespace DockSupervisor.View
         {
             lblsuccess.Content = "";
             Alertpanel pnlAlert1 = new Alertpanel();
-            if (((Button)sender).Content == "ACTIVE")
+            if ((string)((Button)sender).Content == "ACTIVE")
             {
 
                 if (MsgBox("Press Ok to change Active to Pending", "Change Definition Status", true, true) == true)
@@ -2409,8 +2409,8 @@ namespace DockSupervisor.View
                         ManifestTransationID,
                         "N",
                         "N",
-                        out respManifestID,
-                        out manifestTransactionID_DSPID,"N","N","N","N");
+                        ref respManifestID,
+                        ref manifestTransactionID_DSPID,"N","N","N","N");
                 }
 
 
@@ -2524,7 +2524,7 @@ namespace DockSupervisor.View
                         _locationID.Trim();
                     DataTable dt = locationPresenter.getLocationSummary(ref s,
                         Convert.ToInt32(objLoginType.FacilityID), "D",
-                        _Door, out strAtdoorTimestamp);
+                        _Door, ref strAtdoorTimestamp);
                     // Status N returns the summary table. Any other status shows a message chosen
                     // by CODE and returns null. The lookup is keyed by door, not by location ID.
                     if ((dt != null) && (s == "N"))

@@ -1,5 +1,4 @@
 using ZaltatecIT.ExceptionHelper;
-using ZaltatecIT.MobileSupervisor.Domain.Interface;
 using ZaltatecIT.MobileSupervisor.Presenter.ViewInterfaces;
 using ZaltatecIT.MobileSupervisor.Presenters;
 using ZaltatecIT.MobileSupervisor.Services.Entities;

@@ -274,6 +274,18 @@ CREATE TABLE MANIFESTDETAIL (
 
 -- ===== Moves (moves issue) =====
 
+-- Freight moves recorded by the forklift side of the terminal (this program only reads them)
+CREATE TABLE MOVE (
+    ID INTEGER PRIMARY KEY,
+    FACILITYID INTEGER NOT NULL REFERENCES FACILITY(ID),
+    LOCATIONID INTEGER NOT NULL DEFAULT 0,
+    BILLID INTEGER NOT NULL REFERENCES BILL(ID),
+    TRANSACTIONTYPE TEXT NOT NULL,             -- DROP, PICK, WEIGH
+    WORKER TEXT NOT NULL,                      -- forklift operator
+    HANDLINGUNITS INTEGER NOT NULL DEFAULT 0,
+    MOVETIMESTAMP TEXT NOT NULL
+);
+
 -- ===== Cubing (cubing issue) =====
 
 -- ===== Surveys (trailer-activity issues) =====

@@ -2,7 +2,6 @@ using ZaltatecIT.ExceptionHelper;
 using ZaltatecIT.MobileSupervisor.Presenter.ViewInterfaces;
 using ZaltatecIT.MobileSupervisor.Presenters;
 using ZaltatecIT.MobileSupervisor.Services.Entities;
-using ZaltatecIT.WriteLog;
 using MobileSupervisor.View.CommonShared;
 using MobileSupervisor.View.Controls;
 using System;
@@ -130,6 +129,7 @@ namespace MobileSupervisor.View
         {
             InitializeComponent();
             billPresenter = new BillPresenter(this);
+            manifestPresenter = new ManifestPresenter(this);
             // Reads the login set at application level. The cast throws if the stored value is of
             // another type, and it yields null if the key is absent. In that case the lazy getter
             // supplies a new LoginType on first read.

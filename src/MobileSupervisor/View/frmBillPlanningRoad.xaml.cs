@@ -2,9 +2,9 @@ namespace MobileSupervisor.View
 {
     #region Namespace
 
-    using DalteTor.ExceptionHelper;
-    using DalteTor.MobileSupervisor.Presenter.ViewInterfaces;
-    using DalteTor.MobileSupervisor.Presenters;
+    using ZaltatecIT.ExceptionHelper;
+    using ZaltatecIT.MobileSupervisor.Presenter.ViewInterfaces;
+    using ZaltatecIT.MobileSupervisor.Presenters;
     using MobileSupervisor.View.CommonShared;
     using MobileSupervisor.View.Controls;
     using System;
@@ -28,22 +28,22 @@ namespace MobileSupervisor.View
         /// Presenter that fetches the road priority bills; it is created in the constructor with
         /// this page as its view.
         /// </summary>
-        private DalteTor.MobileSupervisor.Presenters.BillPresenter billPresenter;
+        private ZaltatecIT.MobileSupervisor.Presenters.BillPresenter billPresenter;
 
-        private DalteTor.MobileSupervisor.Presenters.ManifestPresenter manifestPresenter;
-        private DalteTor.MobileSupervisor.Services.Entities.LoginType _logintype;
+        private ZaltatecIT.MobileSupervisor.Presenters.ManifestPresenter manifestPresenter;
+        private ZaltatecIT.MobileSupervisor.Services.Entities.LoginType _logintype;
 
         /// <summary>
         /// Gets or sets objLoginType.
         /// </summary>
-        public DalteTor.MobileSupervisor.Services.Entities.LoginType objLoginType
+        public ZaltatecIT.MobileSupervisor.Services.Entities.LoginType objLoginType
         {
             // Never returns null: if nothing was stored, an empty LoginType is created on first
             // read and kept.
             get
             {
                 if (_logintype == null)
-                    _logintype = new DalteTor.MobileSupervisor.Services.Entities.LoginType();
+                    _logintype = new ZaltatecIT.MobileSupervisor.Services.Entities.LoginType();
                 return _logintype;
             }
             set
@@ -156,10 +156,11 @@ namespace MobileSupervisor.View
             cmb.Items.Add("Consumable");
             cmb.Items.Add("Freezable");
 
-            this.billPresenter = new DalteTor.MobileSupervisor.Presenters.BillPresenter(this);
+            this.billPresenter = new ZaltatecIT.MobileSupervisor.Presenters.BillPresenter(this);
+            this.manifestPresenter = new ZaltatecIT.MobileSupervisor.Presenters.ManifestPresenter(this);
             // The login entry may be missing from the application properties. A null here is
             // replaced by an empty LoginType the next time objLoginType is read.
-            this.objLoginType = (DalteTor.MobileSupervisor.Services.Entities.LoginType)System.Windows.Application.Current.Properties["objLoginType"];
+            this.objLoginType = (ZaltatecIT.MobileSupervisor.Services.Entities.LoginType)System.Windows.Application.Current.Properties["objLoginType"];
 
             // Initialize variables
             this.PageIndex = 1;
@@ -403,7 +404,7 @@ namespace MobileSupervisor.View
         private void bdrKeyPad_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             NumericKeyPad key = new NumericKeyPad();
-            key.UpdateSealText += new MobileSupervisor.View.CommonShared.NumericKeyPad.DelUpdateSealText(this.UpdateFloorText);
+            key.UpdateSealText += new NumericKeyPad.DelUpdateSealText(this.UpdateFloorText);
             key.ShowDialog();
         }
 
@@ -682,7 +683,7 @@ namespace MobileSupervisor.View
         private void bdrKeyPad_Click(object sender, RoutedEventArgs e)
         {
             NumericKeyPad key = new NumericKeyPad();
-            key.UpdateSealText += new MobileSupervisor.View.CommonShared.NumericKeyPad.DelUpdateSealText(this.UpdateFloorText);
+            key.UpdateSealText += new NumericKeyPad.DelUpdateSealText(this.UpdateFloorText);
             key.ShowDialog();
         }
 
@@ -954,8 +955,6 @@ namespace MobileSupervisor.View
                 try
                 {
                     string strResrmanag = string.Empty;
-                    // manifestPresenter must have been assigned before this runs; the constructor
-                    // does not create it.
                     DataTable dtresult = manifestPresenter.UnLockManifestBills(ref strResrmanag, this.ManifestID);
 
                     // On success, paging returns to the first page because the unlocked bills can

@@ -2,8 +2,6 @@ using ZaltatecIT.ExceptionHelper;
 
 using ZaltatecIT.MobileSupervisor.Presenter.ViewInterfaces;
 using ZaltatecIT.MobileSupervisor.Presenters;
-using ZaltatecIT.MobileSupervisor.Services;
-using ZaltatecIT.MobileSupervisor.Services.APIData;
 using ZaltatecIT.MobileSupervisor.Services.Entities;
 using MobileSupervisor.View.CommonShared;
 using MobileSupervisor.View.Controls;

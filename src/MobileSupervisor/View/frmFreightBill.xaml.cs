@@ -1,8 +1,8 @@
 using DockSupervisor.View;
-using DalteTor.ExceptionHelper;
-using DalteTor.MobileSupervisor.Presenter.ViewInterfaces;
-using DalteTor.MobileSupervisor.Presenters;
-using DalteTor.MobileSupervisor.Services.Entities;
+using ZaltatecIT.ExceptionHelper;
+using ZaltatecIT.MobileSupervisor.Presenter.ViewInterfaces;
+using ZaltatecIT.MobileSupervisor.Presenters;
+using ZaltatecIT.MobileSupervisor.Services.Entities;
 using MobileSupervisor.View.CommonShared;
 using System;
 using System.Collections.Generic;
@@ -584,7 +584,7 @@ namespace MobileSupervisor.View
                     int recCount = 0;
                     // startIndex is zero-based but the service takes a one-based start row, so 1
                     // is added. Sort is by ID ascending so pages stay in a stable order.
-                    dtLocation = billPresenter.getBillInventoryLocation(out strMessageErrorFlag, startIndex + 1, PageSize, "ID", "ASC", out recCount, BillID);
+                    dtLocation = billPresenter.getBillInventoryLocation(ref strMessageErrorFlag, startIndex + 1, PageSize, "ID", "ASC", ref recCount, BillID);
                     if (dtLocation != null && strMessageErrorFlag == "N")
                     {
                         BindlocationdatarecCount = recCount;
@@ -650,7 +650,7 @@ namespace MobileSupervisor.View
                 {
                     string strErrorFlag = string.Empty;
                     int recCount = 0;
-                    dtDrops = billPresenter.getBillDropLocations(out strErrorFlag, startIndex + 1, PageSize, "ID", "ASC", out recCount, BillID);
+                    dtDrops = billPresenter.getBillDropLocations(ref strErrorFlag, startIndex + 1, PageSize, "ID", "ASC", ref recCount, BillID);
                     if (dtDrops != null && strErrorFlag == "N")
                     {
                         DropAssigndatarecCount = recCount;
@@ -775,7 +775,7 @@ namespace MobileSupervisor.View
                 {
                     string strMessageErrorFlag = string.Empty;
                     int recCount = 0;
-                    dtCommodity = billPresenter.getBillProperties(out strMessageErrorFlag, startIndex + 1, PageSize, "ID", "ASC", out recCount, BillID);
+                    dtCommodity = billPresenter.getBillProperties(ref strMessageErrorFlag, startIndex + 1, PageSize, "ID", "ASC", ref recCount, BillID);
                     if (dtCommodity != null && strMessageErrorFlag == "N")
                     {
                         CommodityDatarecCount = recCount;
@@ -837,7 +837,7 @@ namespace MobileSupervisor.View
                     string strMessageErrorFlag = string.Empty;
                     // Flags are fetched unpaged and bound straight away. The grid generates its
                     // columns from whatever the table holds.
-                    DataTable dtFlags = billPresenter.getBillFlags(out strMessageErrorFlag, BillID);
+                    DataTable dtFlags = billPresenter.getBillFlags(ref strMessageErrorFlag, BillID);
                     if (dtFlags != null && strMessageErrorFlag == "N")
                     {
                         dgvFlags.ItemsSource = dtFlags.DefaultView;
@@ -957,7 +957,7 @@ namespace MobileSupervisor.View
                     string trailer = string.Empty;
                     string location = string.Empty;
 
-                    DataTable dt = billPresenter.GetBillCurrentManifest(out strFlagErrorMsg, BillID, out moveid, out manifestnumber, out trailer, out location);
+                    DataTable dt = billPresenter.GetBillCurrentManifest(ref strFlagErrorMsg, BillID, ref moveid, ref manifestnumber, ref trailer, ref location);
                     if (strFlagErrorMsg == "N")
                     {
                         // A manifest number longer than three characters with no "." is shown with
@@ -1085,7 +1085,7 @@ namespace MobileSupervisor.View
                     // The transfer call is made with 0 and "Y", and its result is used only to
                     // decide whether the transfer window opens. Only FMA0027 and FMA0283 show
                     // their help message; the other codes fail with nothing shown.
-                    DataTable dt = billPresenter.TransferBill(out strMSGERROR, BillID, 0, "Y");
+                    DataTable dt = billPresenter.TransferBill(ref strMSGERROR, BillID, 0, "Y");
                     if (strMSGERROR == "N")
                     {
                         isValidBill = true;
@@ -1153,7 +1153,7 @@ namespace MobileSupervisor.View
                     string strErrorFlag = string.Empty;
                     // The header is looked up by the unmasked ten-character number. Every other
                     // call for the bill then uses the BILLHEADERID set below.
-                    DataTable dt = billPresenter.getBillHeaderByNumber(out strErrorFlag, UnMaskBillNo);
+                    DataTable dt = billPresenter.getBillHeaderByNumber(ref strErrorFlag, UnMaskBillNo);
                     if (strErrorFlag == "N")
                     {
                         tbOrigin.Text = dt.Rows[0]["ORIGINFACILITYDISPLAYNAME"].ToString();
@@ -1315,7 +1315,7 @@ namespace MobileSupervisor.View
                         // The bill is coded for the logged-in facility, with "OND" passed to
                         // CodeBills. On success the drops are rebound because coding changes the
                         // drop assignments.
-                        DataTable dt = billPresenter.CodeBills(out strErrorFlag, Convert.ToInt32(objLoginType.FacilityID), BillID, "OND");
+                        DataTable dt = billPresenter.CodeBills(ref strErrorFlag, Convert.ToInt32(objLoginType.FacilityID), BillID, "OND");
                         if (strErrorFlag == "N")
                         {
                             ResetpageIndex();
@@ -1733,7 +1733,7 @@ namespace MobileSupervisor.View
                         string strErrorFlag = string.Empty;
                         // Unlock is sent by bill number with dashes removed, not by BillID. On
                         // success drops are rebound because lock state shows in the Drops grid.
-                        DataTable dt = billPresenter.UnlockBills(out strErrorFlag, txtBillNo.Text.Replace("-", ""));
+                        DataTable dt = billPresenter.UnlockBills(ref strErrorFlag, txtBillNo.Text.Replace("-", ""));
 
                         if (strErrorFlag == "N")
                         {

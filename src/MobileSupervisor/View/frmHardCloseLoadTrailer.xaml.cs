@@ -1,6 +1,6 @@
-using DalteTor.MobileSupervisor.Presenter.ViewInterfaces;
-using DalteTor.MobileSupervisor.Presenters;
-using DalteTor.MobileSupervisor.Services.Entities;
+using ZaltatecIT.MobileSupervisor.Presenter.ViewInterfaces;
+using ZaltatecIT.MobileSupervisor.Presenters;
+using ZaltatecIT.MobileSupervisor.Services.Entities;
 using MobileSupervisor.View.Controls;
 using MobileSupervisor.View.Utility;
 using System;
@@ -295,11 +295,11 @@ namespace MobileSupervisor.View
                         MsgBox("Unknown Error. Please contact Help Desk if error continues. " + dtReasons.Rows[0]["HELPMESSAGE"].ToString(), "MobileSupervisor", false, false);
                     }
                 }
-                catch (DalteTor.ExceptionHelper.DataLayerCustomException dex)
+                catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException dex)
                 {
                     DataLayerCustomerException(dex);
                 }
-                catch (DalteTor.ExceptionHelper.ServiceLayerCustomException sex)
+                catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException sex)
                 {
                     MsgBox(sex.Errormessage.ToString(), "MobileSupervisor", false, false);
                 }
@@ -461,11 +461,11 @@ namespace MobileSupervisor.View
                 }
             }
 
-            catch (DalteTor.ExceptionHelper.DataLayerCustomException dex)
+            catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException dex)
             {
                 DataLayerCustomerException(dex);
             }
-            catch (DalteTor.ExceptionHelper.ServiceLayerCustomException sex)
+            catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException sex)
             {
                 MsgBox(sex.Errormessage.ToString(), "MobileSupervisor", false, false);
             }
@@ -476,7 +476,7 @@ namespace MobileSupervisor.View
             }
             return dtReasons;
         }
-        private void DataLayerCustomerException(DalteTor.ExceptionHelper.DataLayerCustomException ex)
+        private void DataLayerCustomerException(ZaltatecIT.ExceptionHelper.DataLayerCustomException ex)
         {
             // Communication failures are detected by message text and replaced with the network
             // error description.
@@ -561,11 +561,11 @@ namespace MobileSupervisor.View
                 }
             }
 
-            catch (DalteTor.ExceptionHelper.DataLayerCustomException dex)
+            catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException dex)
             {
                 DataLayerCustomerException(dex);
             }
-            catch (DalteTor.ExceptionHelper.ServiceLayerCustomException sex)
+            catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException sex)
             {
                 MsgBox(sex.Errormessage.ToString(), "MobileSupervisor", false, false);
             }
@@ -2203,11 +2203,11 @@ namespace MobileSupervisor.View
 
             }
 
-            catch (DalteTor.ExceptionHelper.DataLayerCustomException dex)
+            catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException dex)
             {
                 DataLayerCustomerException(dex);
             }
-            catch (DalteTor.ExceptionHelper.ServiceLayerCustomException sex)
+            catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException sex)
             {
                 MsgBox(sex.Errormessage.ToString(), "MobileSupervisor", false, false);
             }
@@ -2289,11 +2289,11 @@ namespace MobileSupervisor.View
 
             }
 
-            catch (DalteTor.ExceptionHelper.DataLayerCustomException dex)
+            catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException dex)
             {
                 DataLayerException(dex);
             }
-            catch (DalteTor.ExceptionHelper.ServiceLayerCustomException sex)
+            catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException sex)
             {
                 MsgBox(sex.Errormessage.ToString(), "MobileSupervisor", false, false);
             }
@@ -2308,7 +2308,7 @@ namespace MobileSupervisor.View
         /// <summary>
         /// This matches DataLayerCustomerException. The Alertpanel created here is not used.
         /// </summary>
-        private void DataLayerException(DalteTor.ExceptionHelper.DataLayerCustomException ex)
+        private void DataLayerException(ZaltatecIT.ExceptionHelper.DataLayerCustomException ex)
         {
             Alertpanel alertpanel = new Alertpanel();
 
@@ -2703,11 +2703,11 @@ namespace MobileSupervisor.View
 
              }
 
-             catch (DalteTor.ExceptionHelper.DataLayerCustomException dex)
+             catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException dex)
              {
                  DataLayerCustomerException(dex);
              }
-             catch (DalteTor.ExceptionHelper.ServiceLayerCustomException sex)
+             catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException sex)
              {
                  MsgBox(sex.Errormessage.ToString(), "MobileSupervisor", false, false);
              }
@@ -3005,11 +3005,11 @@ namespace MobileSupervisor.View
                 }
             }
 
-            catch (DalteTor.ExceptionHelper.DataLayerCustomException dex)
+            catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException dex)
             {
                 DataLayerCustomerException(dex);
             }
-            catch (DalteTor.ExceptionHelper.ServiceLayerCustomException sex)
+            catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException sex)
             {
                 MsgBox(sex.Errormessage.ToString(), "MobileSupervisor", false, false);
             }
@@ -3076,11 +3076,11 @@ namespace MobileSupervisor.View
                 }
             }
 
-            catch (DalteTor.ExceptionHelper.DataLayerCustomException dex)
+            catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException dex)
             {
                 DataLayerCustomerException(dex);
             }
-            catch (DalteTor.ExceptionHelper.ServiceLayerCustomException sex)
+            catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException sex)
             {
                 MsgBox(sex.Errormessage.ToString(), "MobileSupervisor", false, false);
             }
@@ -3348,11 +3348,11 @@ namespace MobileSupervisor.View
                 BindManifestData();
             }
 
-            catch (DalteTor.ExceptionHelper.DataLayerCustomException dex)
+            catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException dex)
             {
                 DataLayerCustomerException(dex);
             }
-            catch (DalteTor.ExceptionHelper.ServiceLayerCustomException sex)
+            catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException sex)
             {
                 MsgBox(sex.Errormessage.ToString(), "MobileSupervisor", false, false);
             }
@@ -3384,11 +3384,11 @@ namespace MobileSupervisor.View
                 BindManifestData();
             }
 
-            catch (DalteTor.ExceptionHelper.DataLayerCustomException dex)
+            catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException dex)
             {
                 DataLayerCustomerException(dex);
             }
-            catch (DalteTor.ExceptionHelper.ServiceLayerCustomException sex)
+            catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException sex)
             {
                 MsgBox(sex.Errormessage.ToString(), "MobileSupervisor", false, false);
             }
@@ -3522,11 +3522,11 @@ namespace MobileSupervisor.View
                 }
             }
 
-            catch (DalteTor.ExceptionHelper.DataLayerCustomException dex)
+            catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException dex)
             {
                 DataLayerCustomerException(dex);
             }
-            catch (DalteTor.ExceptionHelper.ServiceLayerCustomException sex)
+            catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException sex)
             {
                 MsgBox(sex.Errormessage.ToString(), "MobileSupervisor", false, false);
             }
@@ -3590,11 +3590,11 @@ namespace MobileSupervisor.View
                 }
             }
 
-            catch (DalteTor.ExceptionHelper.DataLayerCustomException dex)
+            catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException dex)
             {
                 DataLayerCustomerException(dex);
             }
-            catch (DalteTor.ExceptionHelper.ServiceLayerCustomException sex)
+            catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException sex)
             {
                 MsgBox(sex.Errormessage.ToString(), "MobileSupervisor", false, false);
             }
@@ -3851,11 +3851,11 @@ namespace MobileSupervisor.View
                     }
                 }
 
-                catch (DalteTor.ExceptionHelper.DataLayerCustomException dex)
+                catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException dex)
                 {
                     DataLayerCustomerException(dex);
                 }
-                catch (DalteTor.ExceptionHelper.ServiceLayerCustomException sex)
+                catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException sex)
                 {
                     MsgBox(sex.Errormessage.ToString(), "MobileSupervisor", false, false);
                 }
@@ -4017,11 +4017,11 @@ namespace MobileSupervisor.View
                     }
                 }
 
-                catch (DalteTor.ExceptionHelper.DataLayerCustomException dex)
+                catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException dex)
                 {
                     DataLayerCustomerException(dex);
                 }
-                catch (DalteTor.ExceptionHelper.ServiceLayerCustomException sex)
+                catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException sex)
                 {
                     MsgBox(sex.Errormessage.ToString(), "MobileSupervisor", false, false);
                 }

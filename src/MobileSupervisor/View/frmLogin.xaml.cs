@@ -9,10 +9,10 @@ namespace MobileSupervisor.View
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Navigation;
-    using DalteTor.ExceptionHelper;
-    using DalteTor.MobileSupervisor.Presenter.ViewInterfaces;
-    using DalteTor.MobileSupervisor.Presenters;
-    using DalteTor.MobileSupervisor.Services.Entities;
+    using ZaltatecIT.ExceptionHelper;
+    using ZaltatecIT.MobileSupervisor.Presenter.ViewInterfaces;
+    using ZaltatecIT.MobileSupervisor.Presenters;
+    using ZaltatecIT.MobileSupervisor.Services.Entities;
     using View.CommonShared;
 
     /// <summary>

@@ -7,10 +7,8 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using ZaltatecIT.MobileSupervisor.Models;
 using ZaltatecIT.MobileSupervisor.Presenter.ViewInterfaces;
 using ZaltatecIT.MobileSupervisor.Presenters;
-using ZaltatecIT.MobileSupervisor.Services;
 using ZaltatecIT.MobileSupervisor.Services.Entities;
 
 namespace MobileSupervisor.View

@@ -1,7 +1,5 @@
-using BADataContract.Response;
 using ZaltatecIT.ExceptionHelper;
 using ZaltatecIT.MobileSupervisor.Presenters;
-using ZaltatecIT.MobileSupervisor.Services;
 using ZaltatecIT.MobileSupervisor.Services.Entities;
 using FilteredSearchOfListBox;
 using MobileSupervisor.View;

@@ -13,18 +13,18 @@ using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Windows.Input;
-using DalteTor.ExceptionHelper;
+using ZaltatecIT.ExceptionHelper;
 
 namespace MobileSupervisor.View 
 {
     public partial class frmOpenLoadtrailer : Page , 
-                                DalteTor.MobileSupervisor.Presenter.ViewInterfaces.ISurveyview , 
-                                DalteTor.MobileSupervisor.Presenter.ViewInterfaces.IManifestView,
-                                DalteTor.MobileSupervisor.Presenter.ViewInterfaces.IBillView , 
-                                DalteTor.MobileSupervisor.Presenter.ViewInterfaces.ILocationview
+                                ZaltatecIT.MobileSupervisor.Presenter.ViewInterfaces.ISurveyview , 
+                                ZaltatecIT.MobileSupervisor.Presenter.ViewInterfaces.IManifestView,
+                                ZaltatecIT.MobileSupervisor.Presenter.ViewInterfaces.IBillView , 
+                                ZaltatecIT.MobileSupervisor.Presenter.ViewInterfaces.ILocationview
     {
         #region Partial Constructor to connect xaml and code behind
-        public frmOpenLoadtrailer(DalteTor.MobileSupervisor.Services.Entities.HoldActive objholdActive)
+        public frmOpenLoadtrailer(ZaltatecIT.MobileSupervisor.Services.Entities.HoldActive objholdActive)
         {
             InitializeComponent();
             rdbtnFright.IsChecked = true;
@@ -39,12 +39,12 @@ namespace MobileSupervisor.View
             footerUnload.ButtonMouseup += new MobileSupervisor.View.Controls.FooterMenu.MouseUpdelegate(footerUnload_ButtonMouseup);
             hedearOpenUnloadPnl.OnButtonClick += new MobileSupervisor.View.Controls.WindowHeaderPanel.ClickOnButton(hedearOpenUnloadPnl_OnButtonClick);
 
-            surveryPresenter = new DalteTor.MobileSupervisor.Presenters.SurveyPresenter(this);
-            manifestPresenter = new DalteTor.MobileSupervisor.Presenters.ManifestPresenter(this);
-            billPresenter = new DalteTor.MobileSupervisor.Presenters.BillPresenter(this);
-            locationPresenter = new DalteTor.MobileSupervisor.Presenters.LocationPresenter(this);
+            surveryPresenter = new ZaltatecIT.MobileSupervisor.Presenters.SurveyPresenter(this);
+            manifestPresenter = new ZaltatecIT.MobileSupervisor.Presenters.ManifestPresenter(this);
+            billPresenter = new ZaltatecIT.MobileSupervisor.Presenters.BillPresenter(this);
+            locationPresenter = new ZaltatecIT.MobileSupervisor.Presenters.LocationPresenter(this);
 
-            objLoginType = (DalteTor.MobileSupervisor.Services.Entities.LoginType)Application.Current.Properties["objLoginType"];
+            objLoginType = (ZaltatecIT.MobileSupervisor.Services.Entities.LoginType)Application.Current.Properties["objLoginType"];
             
 
             PageIndex = 1;
@@ -76,14 +76,14 @@ namespace MobileSupervisor.View
         }
         #endregion
         #region Private variables and Properties
-        DalteTor.MobileSupervisor.Services.Entities.HoldActive _objholdActive { get; set; }
-        public DalteTor.MobileSupervisor.Services.Entities.LoginType objLoginType
+        ZaltatecIT.MobileSupervisor.Services.Entities.HoldActive _objholdActive { get; set; }
+        public ZaltatecIT.MobileSupervisor.Services.Entities.LoginType objLoginType
         {
             get
             {
                 if (_logintype == null)
                 {
-                    _logintype = new DalteTor.MobileSupervisor.Services.Entities.LoginType();
+                    _logintype = new ZaltatecIT.MobileSupervisor.Services.Entities.LoginType();
                 }
                 return _logintype;
             }
@@ -150,11 +150,11 @@ namespace MobileSupervisor.View
 
         #region Presenters
 
-        DalteTor.MobileSupervisor.Services.Entities.LoginType _logintype;
-        DalteTor.MobileSupervisor.Presenters.ManifestPresenter manifestPresenter;
-        DalteTor.MobileSupervisor.Presenters.SurveyPresenter surveryPresenter;
-        DalteTor.MobileSupervisor.Presenters.BillPresenter billPresenter;
-        DalteTor.MobileSupervisor.Presenters.LocationPresenter locationPresenter;
+        ZaltatecIT.MobileSupervisor.Services.Entities.LoginType _logintype;
+        ZaltatecIT.MobileSupervisor.Presenters.ManifestPresenter manifestPresenter;
+        ZaltatecIT.MobileSupervisor.Presenters.SurveyPresenter surveryPresenter;
+        ZaltatecIT.MobileSupervisor.Presenters.BillPresenter billPresenter;
+        ZaltatecIT.MobileSupervisor.Presenters.LocationPresenter locationPresenter;
         #endregion
 
 
@@ -324,7 +324,7 @@ namespace MobileSupervisor.View
                 }
             }
             //Data Exceptions 
-            catch (DalteTor.ExceptionHelper.DataLayerCustomException Dex)
+            catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException Dex)
             {
                 if (Dex.Errormessage.Contains("communication error"))
                 {
@@ -338,7 +338,7 @@ namespace MobileSupervisor.View
                 }
 
             }
-            catch (DalteTor.ExceptionHelper.ServiceLayerCustomException Sex)
+            catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException Sex)
             {
                 MsgBox(Sex.Errormessage.ToString(),
                                                  "MobileSupervisor", false, false);
@@ -427,7 +427,7 @@ namespace MobileSupervisor.View
                 }
             }
             //Data Exceptions 
-            catch (DalteTor.ExceptionHelper.DataLayerCustomException Dex)
+            catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException Dex)
             {
                 if (Dex.Errormessage.Contains("communication error"))
                 {
@@ -441,7 +441,7 @@ namespace MobileSupervisor.View
                 }
 
             }
-            catch (DalteTor.ExceptionHelper.ServiceLayerCustomException Sex)
+            catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException Sex)
             {
                 MsgBox(Sex.Errormessage.ToString(),
                                                  "MobileSupervisor", false, false);
@@ -915,7 +915,7 @@ namespace MobileSupervisor.View
                     }
                 }
             }
-            catch (DalteTor.ExceptionHelper.DataLayerCustomException)
+            catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException)
             {
                 LTLCOMMERROR = true;
                 if (strManifestClass == "ROAD")
@@ -933,7 +933,7 @@ namespace MobileSupervisor.View
 
 
             }
-            catch (DalteTor.ExceptionHelper.ServiceLayerCustomException Sex)
+            catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException Sex)
             {
                 MsgBox(Sex.Errormessage.ToString(),
                                                  "MobileSupervisor", false, false);
@@ -1665,7 +1665,7 @@ namespace MobileSupervisor.View
                     }
                 }
                 //Data Exceptions 
-                catch (DalteTor.ExceptionHelper.DataLayerCustomException Dex)
+                catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException Dex)
                 {
                     if (Dex.Errormessage.Contains("communication error"))
                     {
@@ -1679,7 +1679,7 @@ namespace MobileSupervisor.View
                     }
 
                 }
-                catch (DalteTor.ExceptionHelper.ServiceLayerCustomException Sex)
+                catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException Sex)
                 {
                     MsgBox(Sex.Errormessage.ToString(),
                                                      "MobileSupervisor", false, false);
@@ -1883,7 +1883,7 @@ namespace MobileSupervisor.View
                         }
                     }
                     //Data Exceptions 
-                    catch (DalteTor.ExceptionHelper.DataLayerCustomException Dex)
+                    catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException Dex)
                     {
                         if (Dex.Errormessage.Contains("communication error"))
                         {
@@ -1897,7 +1897,7 @@ namespace MobileSupervisor.View
                         }
 
                     }
-                    catch (DalteTor.ExceptionHelper.ServiceLayerCustomException Sex)
+                    catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException Sex)
                     {
                         MsgBox(Sex.Errormessage.ToString(),
                                                          "MobileSupervisor", false, false);
@@ -1968,7 +1968,7 @@ namespace MobileSupervisor.View
                         }
                     }
                     //Data Exceptions 
-                    catch (DalteTor.ExceptionHelper.DataLayerCustomException Dex)
+                    catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException Dex)
                     {
                         if (Dex.Errormessage.Contains("communication error"))
                         {
@@ -1982,7 +1982,7 @@ namespace MobileSupervisor.View
                         }
 
                     }
-                    catch (DalteTor.ExceptionHelper.ServiceLayerCustomException Sex)
+                    catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException Sex)
                     {
                         MsgBox(Sex.Errormessage.ToString(),
                                                          "MobileSupervisor", false, false);
@@ -2219,13 +2219,13 @@ namespace MobileSupervisor.View
                 UpdateStatusAndBind();
                 
             }
-            catch (DalteTor.ExceptionHelper.DataLayerCustomException Dex)
+            catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException Dex)
             {
                 MsgBox(Dex.Errormessage.ToString(),
                                                  "MobileSupervisor", false, false);
 
             }
-            catch (DalteTor.ExceptionHelper.ServiceLayerCustomException Sex)
+            catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException Sex)
             {
                 MsgBox(Sex.Errormessage.ToString(),
                                                  "MobileSupervisor", false, false);
@@ -2257,7 +2257,7 @@ namespace MobileSupervisor.View
                 UpdateStatusAndBind();
 
             }
-            catch (DalteTor.ExceptionHelper.DataLayerCustomException Dex)
+            catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException Dex)
             {
                 if (Dex.Errormessage.Contains("communication error"))
                 {
@@ -2271,7 +2271,7 @@ namespace MobileSupervisor.View
                 }
 
             }
-            catch (DalteTor.ExceptionHelper.ServiceLayerCustomException Sex)
+            catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException Sex)
             {
                 MsgBox(Sex.Errormessage.ToString(),
                                                  "MobileSupervisor", false, false);
@@ -2519,7 +2519,7 @@ namespace MobileSupervisor.View
 
             }
             //Data Exceptions 
-            catch (DalteTor.ExceptionHelper.DataLayerCustomException Dex)
+            catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException Dex)
             {
                 if (Dex.Errormessage.Contains("communication error"))
                 {
@@ -2533,7 +2533,7 @@ namespace MobileSupervisor.View
                 }
 
             }
-            catch (DalteTor.ExceptionHelper.ServiceLayerCustomException Sex)
+            catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException Sex)
             {
                 MsgBox(Sex.Errormessage.ToString(),
                                                  "MobileSupervisor", false, false);
@@ -2603,7 +2603,7 @@ namespace MobileSupervisor.View
 
             }
             //Data Exceptions 
-            catch (DalteTor.ExceptionHelper.DataLayerCustomException Dex)
+            catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException Dex)
             {
                 if (Dex.Errormessage.Contains("communication error"))
                 {
@@ -2617,7 +2617,7 @@ namespace MobileSupervisor.View
                 }
 
             }
-            catch (DalteTor.ExceptionHelper.ServiceLayerCustomException Sex)
+            catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException Sex)
             {
                 MsgBox(Sex.Errormessage.ToString(),
                                                  "MobileSupervisor", false, false);
@@ -2631,7 +2631,7 @@ namespace MobileSupervisor.View
                                 "MobileSupervisor", false, false);
             }
         }
-        private void BindLocationData(DalteTor.MobileSupervisor.Services.Entities.HoldActive objholdActive)
+        private void BindLocationData(ZaltatecIT.MobileSupervisor.Services.Entities.HoldActive objholdActive)
         {
             if (objLoginType != null)
             {
@@ -2706,7 +2706,7 @@ namespace MobileSupervisor.View
 
                 }
                 //Data Exceptions 
-                catch (DalteTor.ExceptionHelper.DataLayerCustomException Dex)
+                catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException Dex)
                 {
                     if (Dex.Errormessage.Contains("communication error"))
                     {
@@ -2720,7 +2720,7 @@ namespace MobileSupervisor.View
                     }
 
                 }
-                catch (DalteTor.ExceptionHelper.ServiceLayerCustomException Sex)
+                catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException Sex)
                 {
                     MsgBox(Sex.Errormessage.ToString(),
                                                      "MobileSupervisor", false, false);
@@ -2803,7 +2803,7 @@ namespace MobileSupervisor.View
 
             }
             //Data Exceptions 
-            catch (DalteTor.ExceptionHelper.DataLayerCustomException Dex)
+            catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException Dex)
             {
                 if (Dex.Errormessage.Contains("communication error"))
                 {
@@ -2817,7 +2817,7 @@ namespace MobileSupervisor.View
                 }
 
             }
-            catch (DalteTor.ExceptionHelper.ServiceLayerCustomException Sex)
+            catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException Sex)
             {
                 MsgBox(Sex.Errormessage.ToString(),
                                                  "MobileSupervisor", false,false);
@@ -3042,7 +3042,7 @@ namespace MobileSupervisor.View
                     }
                 }
                 //Data Exceptions 
-                catch (DalteTor.ExceptionHelper.DataLayerCustomException Dex)
+                catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException Dex)
                 {
                     if (Dex.Errormessage.Contains("communication error"))
                     {
@@ -3056,7 +3056,7 @@ namespace MobileSupervisor.View
                     }
 
                 }
-                catch (DalteTor.ExceptionHelper.ServiceLayerCustomException Sex)
+                catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException Sex)
                 {
                     MsgBox(Sex.Errormessage.ToString(),
                                                      "MobileSupervisor", false,false);
@@ -3246,7 +3246,7 @@ namespace MobileSupervisor.View
                     
                 }
                 //Data Exceptions 
-                catch (DalteTor.ExceptionHelper.DataLayerCustomException Dex)
+                catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException Dex)
                 {
                     if (Dex.Errormessage.Contains("communication error"))
                     {
@@ -3260,7 +3260,7 @@ namespace MobileSupervisor.View
                     }
 
                 }
-                catch (DalteTor.ExceptionHelper.ServiceLayerCustomException Sex)
+                catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException Sex)
                 {
                     MsgBox(Sex.Errormessage.ToString(),
                                                      "MobileSupervisor", false,false);

@@ -18,7 +18,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.IO;
 using System.Linq;
-using CommonHelpers;
 using System.Windows.Navigation;
 using System.Collections;
 using System.Windows.Documents;
@@ -264,7 +263,7 @@ namespace MobileSupervisor.View
             {
                 // The question list is requested as page 1 with up to 100 rows, for the
                 // "MS-OPN-UNL-TLR" action.
-                dt = surveryPresenter.getSurveyActionQuestions(out errorStatus, 1, 100, out totalRecords, "Y", "MS-OPN-UNL-TLR", "*", "R");
+                dt = surveryPresenter.getSurveyActionQuestions(ref errorStatus, 1, 100, ref totalRecords, "Y", "MS-OPN-UNL-TLR", "*", "R");
 
                 // On failure the first row carries a CODE column. dt is cleared afterwards so
                 // callers see null and skip building the list.
@@ -353,7 +352,7 @@ namespace MobileSupervisor.View
             string errorStatus = string.Empty;
             try
             {
-                dt = surveryPresenter.getSurveyActionControls(out errorStatus, out totalRecords, "MS-OPN-UNL-TLR", "*");
+                dt = surveryPresenter.getSurveyActionControls(ref errorStatus, ref totalRecords, "MS-OPN-UNL-TLR", "*");
 
                 if (dt == null || errorStatus != "N")
                 {
@@ -1045,7 +1044,7 @@ namespace MobileSupervisor.View
                         // ChangeTrailerActivity carries the seal text, the seal reason code, the
                         // manifest id, the location timestamp read when the page was built, the
                         // survey answer XML and the transaction id from the last manifest save.
-                        dt = surveryPresenter.ChangeTrailerActivity(out errorStatus, "MS-OPN-UNL-TLR", _locationid, txtVarifyNumber.Text, txtsealreascode.Text, ManifestID, _LocationUpdatedTimestamp, strXML, ManifestTransationID, "N", "N", out locactionActivityslogtransactionID, out strErrorMsg, "N", "N", "N", "N");
+                        dt = surveryPresenter.ChangeTrailerActivity(ref errorStatus, "MS-OPN-UNL-TLR", _locationid, txtVarifyNumber.Text, txtsealreascode.Text, ManifestID, _LocationUpdatedTimestamp, strXML, ManifestTransationID, "N", "N", ref locactionActivityslogtransactionID, ref strErrorMsg, "N", "N", "N", "N");
                     }
 
                     // Success is a null table together with errorStatus "N". Any other result is
@@ -1595,7 +1594,7 @@ namespace MobileSupervisor.View
                 int totalRecords = 0;
                 // startIndex is zero-based here and the service takes a one-based start, hence the
                 // +1.
-                dtManifest = manifestPresenter.GetManifestDetails(out errorStatus, (startIndex + 1), PageSize, "ID", "ASC", out totalRecords, ManifestID, strLoadFilter);
+                dtManifest = manifestPresenter.GetManifestDetails(ref errorStatus, (startIndex + 1), PageSize, "ID", "ASC", ref totalRecords, ManifestID, strLoadFilter);
                 // The NA column is added before the null check. A null table throws here, and the
                 // general catch reports it.
                 dtManifest.Columns.Add("NA");
@@ -1840,7 +1839,7 @@ namespace MobileSupervisor.View
                     GetManifestXML();
                     // ManifestTransationID from this save is passed later by btnOpen_Click to
                     // ChangeTrailerActivity. While no save has succeeded it stays 0.
-                    DataTable dt = manifestPresenter.UpdateManifestDetailsFromXML(out errorStatus, "MS-OPN-UNL-TLR", strManifestXML, out locactionActivityslogtransationID, ManifestID);
+                    DataTable dt = manifestPresenter.UpdateManifestDetailsFromXML(ref errorStatus, "MS-OPN-UNL-TLR", strManifestXML, ref locactionActivityslogtransationID, ManifestID);
                     if (errorStatus == "N")
                     {
                         ManifestTransationID = locactionActivityslogtransationID;
@@ -1976,7 +1975,7 @@ namespace MobileSupervisor.View
                     // becomes "123". The index comes from the trimmed string but is applied to the
                     // trimmed copy as well, so surrounding spaces do not shift it.
                     string strdoor = index == -1 ? SearchCode : SearchCode.Trim().Remove(index, 2); //floor door code from front panel label
-                    DataTable dt = manifestPresenter.searchManifest(out errorStatus, strdoor, searchType);
+                    DataTable dt = manifestPresenter.searchManifest(ref errorStatus, strdoor, searchType);
                     if (errorStatus == "N")
                     {
                         txtDoor.Text = strdoor;
@@ -2179,7 +2178,7 @@ namespace MobileSupervisor.View
                     int index = objholdActive.LocationNumber.Trim().IndexOf(".");
                     string strdoor = index == -1 ? objholdActive.LocationNumber : objholdActive.LocationNumber.Trim().Remove(index, 2); //floor door code from front panel label
                     // The service also reports through strIsFlip, which is kept on the page.
-                    DataTable dt = locationPresenter.getLocationSummary(out errorStatus, objholdActive.Facilityid, objholdActive.DoororBay, strdoor, out strIsFlip);
+                    DataTable dt = locationPresenter.getLocationSummary(ref errorStatus, objholdActive.Facilityid, objholdActive.DoororBay, strdoor, ref strIsFlip);
                     if (dt != null && errorStatus == "N")
                     {
                         this.strIsFlip = strIsFlip;
@@ -2497,7 +2496,7 @@ namespace MobileSupervisor.View
                     string errorStatus = string.Empty;
                     // This save uses action "MS-CLS-UNL-TLR", whereas btnSaveManifest_Click uses
                     // "MS-OPN-UNL-TLR".
-                    DataTable dt = manifestPresenter.UpdateManifestDetailsFromXML(out errorStatus, "MS-CLS-UNL-TLR", strManifestXML, out locactionActivityslogtransationID, ManifestID);
+                    DataTable dt = manifestPresenter.UpdateManifestDetailsFromXML(ref errorStatus, "MS-CLS-UNL-TLR", strManifestXML, ref locactionActivityslogtransationID, ManifestID);
                     if (errorStatus == "N")
                     {
                         ManifestTransationID = locactionActivityslogtransationID;
@@ -2574,7 +2573,7 @@ namespace MobileSupervisor.View
                 // All rows are loaded in one call (page 1, up to 1000, filter "*"). Every bill of
                 // the chosen destination is then in the grid when GetManifestAnswersForLOB reads
                 // dg.Items.
-                dtManifest = manifestPresenter.GetManifestDetails(out errorStatus, 1, 1000, "ID", "ASC", out totalRecords, ManifestID, "*");
+                dtManifest = manifestPresenter.GetManifestDetails(ref errorStatus, 1, 1000, "ID", "ASC", ref totalRecords, ManifestID, "*");
                 // NA is not among the columns returned by the service, so it is added here before
                 // FormatManifestDataTable writes to it.
                 dtManifest.Columns.Add("NA");

@@ -8,8 +8,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Navigation;
 using ZaltatecIT.MobileSupervisor.Services.Entities;
-using ZaltatecIT.MobileSupervisor.Model;
-using ZaltatecIT.MobileSupervisor.Model.Entities;
 using ZaltatecIT.ExceptionHelper;
 using ZaltatecIT.MobileSupervisor.Presenter.ViewInterfaces;
 using ZaltatecIT.MobileSupervisor.Presenters;
@@ -297,11 +295,11 @@ namespace MobileSupervisor.View
             {
                 {
                     string strErrorMsg = string.Empty;
-                    string flip;
+                    string flip = "";
                     try
                     {
-                        string strSucessful;
-                        DataTable output = locationPresenter.getLocationSummary(out strSucessful, 0, "DoorOrBay", "locationNumber", out flip);
+                        string strSucessful = "";
+                        DataTable output = locationPresenter.getLocationSummary(ref strSucessful, 0, "DoorOrBay", "locationNumber", ref flip);
                         // On an "N" result the flip value is kept for later use, and every summary
                         // field is cleared.
                         if (output != null && strSucessful == "N")
@@ -377,10 +375,10 @@ namespace MobileSupervisor.View
                     string strErrorMsg = string.Empty;
                     try
                     {
-                        string strSucessful;
+                        string strSucessful = "";
                         // The whole reason list is fetched again on every page change. Only the
                         // slice from startIndex is shown.
-                        dtReasons = alertPresenter.GetAlertReasons(out strSucessful, "HOLD-LOCN", "CLOSE","*");
+                        dtReasons = alertPresenter.GetAlertReasons(ref strSucessful, "HOLD-LOCN", "CLOSE","*");
                         // Only an "N" flag with a non-null table is treated as data to show. Any
                         // other result is read as a status row whose CODE column names the error.
                         if (dtReasons != null && strSucessful == "N")

@@ -6,7 +6,6 @@ using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using ZaltatecIT;
 using ZaltatecIT.ExceptionHelper;
 using MobileSupervisor.View.CommonShared;
 

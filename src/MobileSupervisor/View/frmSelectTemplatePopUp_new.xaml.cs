@@ -4,6 +4,7 @@ using ZaltatecIT.MobileSupervisor.Presenter.ViewInterfaces;
 using ZaltatecIT.MobileSupervisor.Presenters;
 using ZaltatecIT.MobileSupervisor.Services.Entities;
 using MobileSupervisor.View.CommonShared;
+using Container = MobileSupervisor.View.CommonShared.Container;
 using System;
 using System.ComponentModel;
 using System.Data;

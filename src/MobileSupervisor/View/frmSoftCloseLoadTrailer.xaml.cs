@@ -2,7 +2,6 @@ using ZaltatecIT.ExceptionHelper;
 using ZaltatecIT.MobileSupervisor.Presenter.ViewInterfaces;
 using ZaltatecIT.MobileSupervisor.Presenters;
 using ZaltatecIT.MobileSupervisor.Services.Entities;
-using ZaltatecIT.MobileSupervisor.Services.Helper;
 using MobileSupervisor.View.CommonShared;
 using MobileSupervisor.View.Controls;
 using MobileSupervisor.View.Utility;

@@ -1,7 +1,7 @@
-using DalteTor.ExceptionHelper;
-using DalteTor.MobileSupervisor.Presenter.ViewInterfaces;
-using DalteTor.MobileSupervisor.Presenters;
-using DalteTor.MobileSupervisor.Services.Entities;
+using ZaltatecIT.ExceptionHelper;
+using ZaltatecIT.MobileSupervisor.Presenter.ViewInterfaces;
+using ZaltatecIT.MobileSupervisor.Presenters;
+using ZaltatecIT.MobileSupervisor.Services.Entities;
 using MobileSupervisor.View.CommonShared;
 using MobileSupervisor.View.Controls;
 using System;

@@ -4,7 +4,6 @@ namespace MobileSupervisor.View
     using ZaltatecIT.MobileSupervisor.Presenter.ViewInterfaces;
     using ZaltatecIT.MobileSupervisor.Presenters;
     using ZaltatecIT.MobileSupervisor.Services.Entities;
-    using MobileSupervisor.Model.Entities;
     using System;
     using System.Data;
     using System.Linq;

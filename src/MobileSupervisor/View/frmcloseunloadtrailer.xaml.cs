@@ -2800,7 +2800,7 @@ namespace MobileSupervisor.View
                 try
                 {
                     string strErrCode = string.Empty;
-                    DataTable dt = manifestPresenter.CodeManifestBills(ref strErrCode, Convert.ToInt32(objLoginType.FacilityID), ManifestID, ref totalBillCount, ref totalCodedBillCount);
+                    DataTable dt = manifestPresenter.CodeManifestBills(out strErrCode, Convert.ToInt32(objLoginType.FacilityID), ManifestID, out totalBillCount, out totalCodedBillCount);
                     if (strErrCode == "N")
                     {
                         alrtPnlMain.MsgBox("TotalBillCount: " + totalBillCount + Environment.NewLine + "TotalCodedBillCount: " + totalCodedBillCount, "CodeManifestBills");

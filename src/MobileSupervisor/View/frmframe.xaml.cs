@@ -1,10 +1,7 @@
 using ZaltatecIT.MobileSupervisor.Presenter.ViewInterfaces;
 using ZaltatecIT.MobileSupervisor.Presenters;
 using ZaltatecIT.MobileSupervisor.Services.Entities;
-using FrameworkHelper.BusinessProperties;
-using FrameworkHelper.CommonUtility;
 using MobileSupervisor.View.Controls;
-using MobileSupervisor.View.PrintManager;
 using MobileSupervisor.View.Utility;
 using System;
 using System.Collections.Generic;
@@ -169,6 +166,7 @@ namespace MobileSupervisor.View
             ActivitesSearch1.KeyPadMouseup += ActivitySearch_KeyPadMouseup;
             ActivitesSearch1.DoorbuttonMouseup += ActivitySearch_DoorbuttonMouseup;
             ActivitesSearch1.BaybuttonMouseup += ActivitySearch_BaybuttonMouseup;
+            AppListItem.SelectedIitemChanged += demoListItem_SelectedIitemChanged;
             footerMain.ButtonMouseup += footerMain_ButtonMouseup;
 
             DataGrid1.GridRowSelected += DataGrid1_GridRowSelected;
@@ -927,11 +925,11 @@ namespace MobileSupervisor.View
                 locationPresenter = new LocationPresenter(this);
                 // Always requests page 1 with up to 1000 rows sorted by location number; paging is
                 // done locally nine at a time.
-                dt = locationPresenter.getFacilityLocationsForActivity(out strStatus, 1, 1000, "LOCATIONNUMBER", "ASC", out rowCount, Convert.ToInt32(objLoginType.FacilityID), DoororBay, activityStatusCode);
+                dt = locationPresenter.getFacilityLocationsForActivity(ref strStatus, 1, 1000, "LOCATIONNUMBER", "ASC", ref rowCount, Convert.ToInt32(objLoginType.FacilityID), DoororBay, activityStatusCode);
                 // A null table also enters this branch, and then dt.Rows throws; that
                 // NullReferenceException is caught by the general handler below and reported with
                 // this method's name.
-                if (dt == null || strStatus == "N" || dt == null)
+                if (dt == null || strStatus != "N" || dt == null)
                 {
                     // The first row's CODE column carries the service status; a few codes map to
                     // known descriptions, and FMA0007 means an empty result.
@@ -1075,7 +1073,7 @@ namespace MobileSupervisor.View
                 int val = strlocationNum.IndexOf('.');
                 string strlocationnumber = strlocationNum.Substring(0, val);
                 dt = rolePresenter.getValidActionsForLocation(out strStatus, Convert.ToInt32(objLoginType.FacilityID), strlocationnumber, strDoororBay);
-                if (dt == null || strStatus == "N" || dt == null)
+                if (dt == null || strStatus != "N" || dt == null)
                 {
                     if (dt.Rows[0]["CODE"].ToString() == "FMA0003")
                     {
@@ -1238,7 +1236,7 @@ namespace MobileSupervisor.View
                 // Only the first page of role actions for the "MOBSP" source is requested; paging
                 // by nine is done locally.
                 dt = rolePresenter.getRolesActionsByRoleSource(out strStatus, 1, "MOBSP", out rowCount, "MOBSP");
-                if (dt == null || strStatus == "N")
+                if (dt == null || strStatus != "N")
                 {
                     // A null table also reaches this branch and throws on Rows; unlike the other
                     // two getters, a failed status keeps dt, so BindList still maps the error row.

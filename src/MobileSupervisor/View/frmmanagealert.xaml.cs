@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using DalteTor.MobileSupervisor.Presenters;
-using DalteTor.MobileSupervisor.Services.Entities;
+using ZaltatecIT.MobileSupervisor.Presenters;
+using ZaltatecIT.MobileSupervisor.Services.Entities;
 using MobileSupervisor.View.CommonShared;
-using DalteTor.ExceptionHelper;
+using ZaltatecIT.ExceptionHelper;
 using System.Windows.Navigation;
 using System.Windows.Input;
 using System.Windows.Controls;
@@ -16,7 +16,7 @@ namespace MobileSupervisor.View
     /// <summary>
     /// Interaction logic for frmManageAlert.xaml
     /// </summary>
-    public partial class frmManageAlert :Page,DalteTor.MobileSupervisor.Presenter.ViewInterfaces.IAlertView
+    public partial class frmManageAlert :Page,ZaltatecIT.MobileSupervisor.Presenter.ViewInterfaces.IAlertView
     {
         #region "Internal Variables"
         TouchPoint _movePoint;

@@ -2,7 +2,6 @@ using ZaltatecIT.MobileSupervisor.Presenter.ViewInterfaces;
 using ZaltatecIT.MobileSupervisor.Presenters;
 using ZaltatecIT.MobileSupervisor.Services.DataServices;
 using ZaltatecIT.MobileSupervisor.Services.Entities;
-using MobileSupervisor.Model.Entities.MobileSupervisorServiceReference;
 using MobileSupervisor.View.CommonShared;
 using System;
 using System.Data;

@@ -7,9 +7,9 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 
-using DalteTor.MobileSupervisor.Presenters;
-using DalteTor.MobileSupervisor.Presenter.ViewInterfaces; //ViewInterfaces
-using DalteTor.MobileSupervisor.Services.Entities;
+using ZaltatecIT.MobileSupervisor.Presenters;
+using ZaltatecIT.MobileSupervisor.Presenter.ViewInterfaces; //ViewInterfaces
+using ZaltatecIT.MobileSupervisor.Services.Entities;
 
 using MobileSupervisor.View.CommonShared;
 
@@ -197,7 +197,7 @@ namespace MobileSupervisor.View
                 }
                 UpdateStatusAndBind();
             }
-            catch (DalteTor.ExceptionHelper.DataLayerCustomException DataExp)
+            catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException DataExp)
             {
                 if (DataExp.Errormessage.Contains("communication error"))
                 {
@@ -208,7 +208,7 @@ namespace MobileSupervisor.View
                     MsgBox(DataExp.Errormessage.ToString(), "MobileSupervisor", false, false);
                 }
             }
-            catch (DalteTor.ExceptionHelper.ServiceLayerCustomException ServiceExp)
+            catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException ServiceExp)
             {
                 MsgBox(ServiceExp.Errormessage.ToString(), "MobileSupervisor", false, false);
             }
@@ -240,7 +240,7 @@ namespace MobileSupervisor.View
                 }
                 UpdateStatusAndBind();
             }
-            catch (DalteTor.ExceptionHelper.DataLayerCustomException DataExp)
+            catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException DataExp)
             {
                 if (DataExp.Errormessage.Contains("communication error"))
                 {
@@ -251,7 +251,7 @@ namespace MobileSupervisor.View
                     MsgBox(DataExp.Errormessage.ToString(), "MobileSupervisor", false, false);
                 }
             }
-            catch (DalteTor.ExceptionHelper.ServiceLayerCustomException ServiceExp)
+            catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException ServiceExp)
             {
                 MsgBox(ServiceExp.Errormessage.ToString(), "MobileSupervisor", false, false);
             }
@@ -386,7 +386,7 @@ namespace MobileSupervisor.View
                     this.lblErrorMsg.Content = "No Profile Definition found";
                 }
             }
-            catch (DalteTor.ExceptionHelper.DataLayerCustomException DataExp)
+            catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException DataExp)
             {
                 if (DataExp.Errormessage.Contains("communication error"))
                 {
@@ -397,7 +397,7 @@ namespace MobileSupervisor.View
                     MsgBox(DataExp.Errormessage.ToString(), "MobileSupervisor", false, false);
                 }
             }
-            catch (DalteTor.ExceptionHelper.ServiceLayerCustomException ServiceExp)
+            catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException ServiceExp)
             {
                 MsgBox(ServiceExp.Errormessage.ToString(), "MobileSupervisor", false, false);
             }
@@ -441,7 +441,7 @@ namespace MobileSupervisor.View
                     MsgBox(ErrorCodes.GetErrorDescription("FMA0027").ToString(), "MobileSupervisor", false, false);
                 }
             }
-            catch (DalteTor.ExceptionHelper.DataLayerCustomException DataExp)
+            catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException DataExp)
             {
                 if (DataExp.Errormessage.Contains("communication error"))
                 {
@@ -452,7 +452,7 @@ namespace MobileSupervisor.View
                     MsgBox(DataExp.Errormessage.ToString(), "MobileSupervisor", false, false);
                 }
             }
-            catch (DalteTor.ExceptionHelper.ServiceLayerCustomException ServiceExp)
+            catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException ServiceExp)
             {
                 MsgBox(ServiceExp.Errormessage.ToString(), "MobileSupervisor", false, false);
             }
@@ -490,7 +490,7 @@ namespace MobileSupervisor.View
                     }
                 }
             }
-            catch (DalteTor.ExceptionHelper.DataLayerCustomException DataExp)
+            catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException DataExp)
             {
                 if (DataExp.Errormessage.Contains("communication error"))
                 {
@@ -501,7 +501,7 @@ namespace MobileSupervisor.View
                     MsgBox(DataExp.Errormessage.ToString(), "MobileSupervisor", false, false);
                 }
             }
-            catch (DalteTor.ExceptionHelper.ServiceLayerCustomException ServiceExp)
+            catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException ServiceExp)
             {
                 MsgBox(ServiceExp.Errormessage.ToString(), "MobileSupervisor", false, false);
             }
@@ -647,7 +647,7 @@ namespace MobileSupervisor.View
 
                     }
                 }
-                catch (DalteTor.ExceptionHelper.DataLayerCustomException DataExp)
+                catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException DataExp)
                 {
                     if (DataExp.Errormessage.Contains("communication error"))
                     {
@@ -658,7 +658,7 @@ namespace MobileSupervisor.View
                         MsgBox(DataExp.Errormessage.ToString(), "MobileSupervisor", false, false);
                     }
                 }
-                catch (DalteTor.ExceptionHelper.ServiceLayerCustomException ServiceExp)
+                catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException ServiceExp)
                 {
                     MsgBox(ServiceExp.Errormessage.ToString(), "MobileSupervisor", false, false);
                 }
@@ -762,7 +762,7 @@ namespace MobileSupervisor.View
 
                     }
                 }
-                catch (DalteTor.ExceptionHelper.DataLayerCustomException DataExp)
+                catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException DataExp)
                 {
                     if (DataExp.Errormessage.Contains("communication error"))
                     {
@@ -773,7 +773,7 @@ namespace MobileSupervisor.View
                         MsgBox(DataExp.Errormessage.ToString(), "MobileSupervisor", false, false);
                     }
                 }
-                catch (DalteTor.ExceptionHelper.ServiceLayerCustomException ServiceExp)
+                catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException ServiceExp)
                 {
                     MsgBox(ServiceExp.Errormessage.ToString(), "MobileSupervisor", false, false);
                 }
@@ -863,7 +863,7 @@ namespace MobileSupervisor.View
 
                     }
                 }
-                catch (DalteTor.ExceptionHelper.DataLayerCustomException DataExp)
+                catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException DataExp)
                 {
                     if (DataExp.Errormessage.Contains("communication error"))
                     {
@@ -874,7 +874,7 @@ namespace MobileSupervisor.View
                         MsgBox(DataExp.Errormessage.ToString(), "MobileSupervisor", false, false);
                     }
                 }
-                catch (DalteTor.ExceptionHelper.ServiceLayerCustomException ServiceExp)
+                catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException ServiceExp)
                 {
                     MsgBox(ServiceExp.Errormessage.ToString(), "MobileSupervisor", false, false);
                 }
@@ -1065,7 +1065,7 @@ namespace MobileSupervisor.View
             {
                 DisplayFilterActiveLoadDefinition(textBox2.Text.ToString().Trim());
             }
-            catch (DalteTor.ExceptionHelper.DataLayerCustomException DataExp)
+            catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException DataExp)
             {
                 if (DataExp.Errormessage.Contains("communication error"))
                 {
@@ -1076,7 +1076,7 @@ namespace MobileSupervisor.View
                     MsgBox(DataExp.Errormessage.ToString(), "MobileSupervisor", false, false);
                 }
             }
-            catch (DalteTor.ExceptionHelper.ServiceLayerCustomException ServiceExp)
+            catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException ServiceExp)
             {
                 MsgBox(ServiceExp.Errormessage.ToString(), "MobileSupervisor", false, false);
             }
@@ -1123,7 +1123,7 @@ namespace MobileSupervisor.View
                         this.dgvActivedrops.ItemsSource = null;
                     }
                 }
-                catch (DalteTor.ExceptionHelper.DataLayerCustomException DataExp)
+                catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException DataExp)
                 {
                     if (DataExp.Errormessage.Contains("communication error"))
                     {
@@ -1134,7 +1134,7 @@ namespace MobileSupervisor.View
                         MsgBox(DataExp.Errormessage.ToString(), "MobileSupervisor", false, false);
                     }
                 }
-                catch (DalteTor.ExceptionHelper.ServiceLayerCustomException ServiceExp)
+                catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException ServiceExp)
                 {
                     MsgBox(ServiceExp.Errormessage.ToString(), "MobileSupervisor", false, false);
                 }

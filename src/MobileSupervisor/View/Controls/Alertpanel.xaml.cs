@@ -6,14 +6,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Navigation;
-using DalteTor.MobileSupervisor.Model.Interfaces;
-using DalteTor.MobileSupervisor.Model.Entities;
-using DalteTor.MobileSupervisor.Presenter.Base;
-using DalteTor.MobileSupervisor.Presenter.Base.Enums;
-using DalteTor.MobileSupervisor.Presenters;
-using DalteTor.MobileSupervisor.Presenter.ViewInterfaces;
-using DalteTor.MobileSupervisor.Model.SharedInterface;
-using DalteTor.MobileSupervisor.Services.Entities;
+using ZaltatecIT.MobileSupervisor.Presenters;
+using ZaltatecIT.MobileSupervisor.Presenter.ViewInterfaces;
+using ZaltatecIT.MobileSupervisor.Services.Entities;
 
 namespace MobileSupervisor.View.Controls
 {
@@ -394,7 +389,7 @@ namespace MobileSupervisor.View.Controls
                     }
                 }
             }
-            catch (DalteTor.ExceptionHelper.DataLayerCustomException ex)
+            catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException ex)
             {
                 // Communication failures, matched by message text, show a generic network error
                 // description instead of the raw message.
@@ -407,7 +402,7 @@ namespace MobileSupervisor.View.Controls
                     this.MsgBox(ex.Errormessage.ToString(), "MobileSupervisor");
                 }
             }
-            catch (DalteTor.ExceptionHelper.ServiceLayerCustomException ex)
+            catch (ZaltatecIT.ExceptionHelper.ServiceLayerCustomException ex)
             {
 
                 this.MsgBox((ex.Errormessage.ToString()), "MobileSupervisor");
@@ -429,7 +424,7 @@ namespace MobileSupervisor.View.Controls
         {
             try
             {
-                eDockMobile.frmAlertPopUp popUp = new eDockMobile.frmAlertPopUp(DialogMsg, Title);
+                frmAlertPopUp popUp = new frmAlertPopUp(DialogMsg, Title);
                 popUp.Topmost = true;
                 if (OkButton)
                 {

@@ -9,13 +9,9 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using MobileSupervisor.View.Controls;
 using Microsoft.Win32;
-using MobileSupervisor.Model.Entities;
-using MobileSupervisor.Presenter;
 using MobileSupervisor.View;
-using DalteTor.MobileSupervisor.Services.Entities;
-using DalteTor.MobileSupervisor.Services.Repositories;
+using ZaltatecIT.MobileSupervisor.Services.Entities;
 using System.Windows.Threading;
-using CommonHelpers;
 using MobileSupervisor.View.Utility;
 
 namespace MobileSupervisor.View.Controls

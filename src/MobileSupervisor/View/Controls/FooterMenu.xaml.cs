@@ -6,7 +6,7 @@ using System.Windows.Input;
 using System.Windows.Navigation;
 using System.Windows.Media.Animation;
 using MobileSupervisor.View;
-using DalteTor.MobileSupervisor.Services.Entities;
+using ZaltatecIT.MobileSupervisor.Services.Entities;
 using System.Reflection;
 using System.Configuration;
 using System.Net;

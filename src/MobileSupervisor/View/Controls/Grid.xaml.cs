@@ -7,13 +7,9 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using MobileSupervisor.View.Utility;
-using MobileSupervisor.Model.Entities;
-using MobileSupervisor.Presenter;
 using MobileSupervisor.View;
 using System.Data.SqlClient;
-using CommonHelpers;
-using DalteTor.MobileSupervisor.Services.Entities;
-using DalteTor.MobileSupervisor.Services.Repositories;
+using ZaltatecIT.MobileSupervisor.Services.Entities;
 
 namespace MobileSupervisor.View.Controls
 {

@@ -13,6 +13,15 @@ namespace MobileSupervisor.View.Controls
 
 		public event ClickOnButton OnButtonClick;
 
+		public static readonly DependencyProperty MainContentProperty =
+			DependencyProperty.Register("MainContent", typeof(object), typeof(WindowHeaderPanel));
+
+		public object MainContent
+		{
+			get { return GetValue(MainContentProperty); }
+			set { SetValue(MainContentProperty, value); }
+		}
+
 		public WindowHeaderPanel()
 		{
 			InitializeComponent();
