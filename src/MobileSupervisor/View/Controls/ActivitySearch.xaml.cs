@@ -1,0 +1,162 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace MobileSupervisor.View.Controls
+{
+    /// <summary>
+    /// Interaction logic for ActivitySearch.xaml
+    /// </summary>
+    public partial class ActivitySearch : UserControl
+    {
+        List<Activities> _DataSource;
+        public ActivitySearch()
+        {
+            InitializeComponent();
+            // No-op subscribers keep every event non-null, so the Invoke calls below always have a
+            // target.
+            GridRowMouseup += new MouseUpdelegate(ActivitySearch_GridRowMouseup);
+            PreviousMouseup += new Previousdelegate(ActivitySearch_PreviousMouseup);
+            NextMouseup += new Nextdelegate(ActivitySearch_NextMouseup);
+            KeyPadMouseup += new KeyPaddelegate(ActivitySearch_KeyPadMouseup);
+            DoorbuttonMouseup += new Buttondelegate(ActivitySearch_DoorbuttonMouseup);
+            BaybuttonMouseup += new Buttondelegate(ActivitySearch_BaybuttonMouseup);
+        }
+        public event MouseUpdelegate GridRowMouseup;
+
+        public event Previousdelegate PreviousMouseup;
+
+        public event Nextdelegate NextMouseup;
+
+        public event KeyPaddelegate KeyPadMouseup;
+
+        public event Buttondelegate DoorbuttonMouseup;
+
+        public event Buttondelegate BaybuttonMouseup;
+
+        private void ActivitySearch_GridRowMouseup(object sender, MouseButtonEventArgs e)
+        {
+        }
+
+        private void ActivitySearch_PreviousMouseup(object sender, MouseButtonEventArgs e)
+        {
+        }
+
+        private void ActivitySearch_NextMouseup(object sender, MouseButtonEventArgs e)
+        {
+        }
+
+        private void ActivitySearch_KeyPadMouseup(object sender, MouseButtonEventArgs e)
+        {
+        }
+
+        private void ActivitySearch_DoorbuttonMouseup(object sender, EventArgs e)
+        {
+        }
+
+        private void ActivitySearch_BaybuttonMouseup(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// The previous and next borders are shown only when the grid has rows; an empty or null
+        /// source hides both.
+        /// </summary>
+        private void dgActivities_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (dgActivities.Items.Count < 1)
+            {
+                brdPrevious.Visibility = Visibility.Hidden;
+                brdNext.Visibility = Visibility.Hidden;
+            }
+            else
+            {
+                brdPrevious.Visibility = Visibility.Visible;
+                brdNext.Visibility = Visibility.Visible;
+            }
+        }
+
+        public delegate void MouseUpdelegate(object sender, MouseButtonEventArgs e);
+        public delegate void Previousdelegate(object sender, MouseButtonEventArgs e);
+        public delegate void Nextdelegate(object sender, MouseButtonEventArgs e);
+        public delegate void KeyPaddelegate(object sender, MouseButtonEventArgs e);
+        public delegate void Buttondelegate(object sender, EventArgs e);
+
+        public List<Activities> DataSource
+        {
+            get
+            {
+                return _DataSource;
+            }
+            set
+            {
+                // The visibility check runs after assigning ItemsSource, because Items.Count
+                // reflects the new list only then.
+                _DataSource = value;
+                dgActivities.ItemsSource = _DataSource;
+                if (dgActivities.Items.Count < 1)
+                {
+                    brdPrevious.Visibility = Visibility.Hidden;
+                    brdNext.Visibility = Visibility.Hidden;
+                }
+                else
+                {
+                    brdPrevious.Visibility = Visibility.Visible;
+                    brdNext.Visibility = Visibility.Visible;
+                }
+            }
+        }
+
+        private void dgActivities_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            // Row mouse-up is forwarded with the DataGrid as sender; the page reads its SelectedItem.
+            GridRowMouseup.Invoke(dgActivities, e);
+        }
+
+        private void brdPrevious_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            PreviousMouseup.Invoke(sender, e);
+        }
+
+        private void brdNext_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            NextMouseup.Invoke(sender, e);
+        }
+
+        private void brdKeyPad_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            KeyPadMouseup.Invoke(sender, e);
+        }
+
+        private void btnDoor_Click(object sender, RoutedEventArgs e)
+        {
+            DoorbuttonMouseup.Invoke(sender, e);
+        }
+
+        private void btnBay_Click(object sender, RoutedEventArgs e)
+        {
+            BaybuttonMouseup.Invoke(sender, e);
+        }
+    }
+
+    /// <summary>
+    /// Row of the activity search, filled from the valid actions of a location. The lower-case
+    /// property names are the binding paths used by the grid columns.
+    /// </summary>
+    public class Activities
+    {
+        public string activity { get; set; }
+        public string updatedtimestamp { get; set; }
+        public string trailernumber { get; set; }
+        /// <summary>
+        /// Kept as a string; the page parses it with Convert.ToInt64.
+        /// </summary>
+        public string locationid { get; set; }
+        public string transactioncode { get; set; }
+        public long atdoordefinitionid { get; set; }
+        public long TrailerLength { get; set; }
+        public string surveyRequiredAtFacility { get; set; }
+    }
+}
