@@ -51,11 +51,44 @@ INSERT INTO EQUIPMENT (ID, UNIT, EQUIPMENTCATEGORY, TRAILERTYPEID, TRAILERLENGTH
 
 -- ===== Alerts and held locations (alert issue) =====
 
+INSERT INTO ALERTCLASS VALUES (1, 'Misload', 1), (2, 'Exception', 2), (3, 'Close', 3), (4, 'Cut', 4),
+  (5, 'Hot', 5), (6, 'Held', 6), (7, 'Scale', 7), (9, 'Conflict', 8);
+INSERT INTO ALERTTYPE VALUES ('MIS-LOAD', 1, 'Bill Misloaded'), ('OSD-EXCP', 2, 'OS&D Exception'), ('CLS-LATE', 3, 'Late Close'),
+  ('CUT-MISS', 4, 'Missed Cut Time'), ('HOT-BILL', 5, 'Hot Bill Waiting'), ('HOLD-LOCN', 6, 'Location Held'),
+  ('SCALE-WGT', 7, 'Weight Variance'), ('DOOR-CONF', 9, 'Door Conflict');
+INSERT INTO ALERTREASON VALUES
+  (1, 10, 'HOLD-LOCN', 'OPEN', 'Safety Issue', 'Safety issue at door', 'SAFETY', 1),
+  (2, 10, 'HOLD-LOCN', 'OPEN', 'Dock Plate Broken', 'Dock plate broken', 'MAINT', 2),
+  (3, 10, 'HOLD-LOCN', 'OPEN', 'Door Damaged', 'Door damaged', 'MAINT', 3),
+  (4, 11, 'HOLD-LOCN', 'CLOSE', 'Safety Cleared', 'Safety issue cleared', 'SAFETY', 1),
+  (5, 11, 'HOLD-LOCN', 'CLOSE', 'Repaired', 'Repaired by maintenance', 'MAINT', 2),
+  (6, 11, 'HOLD-LOCN', 'CLOSE', 'Released', 'Released by supervisor', '*', 3),
+  (7, 21, 'MIS-LOAD', 'CLOSE', 'Bill Reloaded', 'Bill moved to the right trailer', '*', 1),
+  (8, 21, 'MIS-LOAD', 'CLOSE', 'Already Updated', 'Confirm bill already updated', '*', 2),
+  (9, 51, 'HOT-BILL', 'CLOSE', 'Loaded', 'Hot bill loaded', '*', 1),
+  (10, 91, 'DOOR-CONF', 'CLOSE', 'Resolved', 'Conflict resolved', '*', 1);
+INSERT INTO ALERT (ID, FACILITYID, ALERTCODE, LOCATIONID, UNIT, BILLNUMBER, ALERTSTATUS, OPENREASONID, OPENPROFILEID, OPENTIMESTAMP, CLOSEREASONID, CLOSEPROFILEID, CLOSETIMESTAMP) VALUES
+  (1, 10, 'MIS-LOAD', 1002, '530101', '1000000017', 'O', 0, 0, '2026-12-13-06.10.00.000000', 0, 0, NULL),
+  (2, 10, 'HOT-BILL', 1001, '', '1000000025', 'O', 0, 0, '2026-12-13-06.20.00.000000', 0, 0, NULL),
+  (3, 10, 'HOT-BILL', 1003, '', '1000000033', 'O', 0, 0, '2026-12-13-06.25.00.000000', 0, 0, NULL),
+  (4, 10, 'HOLD-LOCN', 1006, '', '', 'O', 2, 100, '2026-12-13-06.30.00.000000', 0, 0, NULL),
+  (5, 10, 'MIS-LOAD', 1004, '530102', '1000000041', 'C', 0, 0, '2026-12-13-05.00.00.000000', 7, 100, '2026-12-13-05.30.00.000000'),
+  (6, 10, 'DOOR-CONF', 1005, '', '', 'O', 0, 0, '2026-12-13-06.40.00.000000', 0, 0, NULL);
+UPDATE LOCATION SET ISHELD = 'Y' WHERE ID = 1006;
+
 -- ===== Messages (message issue) =====
 
 -- ===== Moves (moves issue) =====
 
 -- ===== Cubing (cubing issue) =====
+
+-- Four sections per trailer, 8 ft high and wide inside; SECTIONCUBE = SECTIONFEET x 8 x 8
+INSERT INTO TRAILERSPEC VALUES
+  (28, 4, 7, 8, 8, 448, 1792),
+  (40, 4, 10, 8, 8, 640, 2560),
+  (45, 4, 11.25, 8, 8, 720, 2880),
+  (48, 4, 12, 8, 8, 768, 3072),
+  (53, 4, 13.25, 8, 8, 848, 3392);
 
 -- ===== Surveys (trailer-activity issues) =====
 
