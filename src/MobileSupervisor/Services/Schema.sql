@@ -291,3 +291,42 @@ CREATE TABLE MOVE (
 -- ===== Surveys (trailer-activity issues) =====
 
 -- ===== Bill locks, blocks and planning (bill issues) =====
+
+-- ===== Door definitions, templates, manifests and bills =====
+
+-- Flags on a freight bill (e.g. APPT appointment, LIFT lift gate); shared by the manifest and bill presenters
+CREATE TABLE BILLFLAG (
+    ID INTEGER PRIMARY KEY,
+    BILLID INTEGER NOT NULL REFERENCES BILL(ID),
+    FLAGCODE TEXT NOT NULL,
+    FLGCDESHORTDESCRIPTION TEXT NOT NULL
+);
+
+-- Miscellaneous equipment travelling with a manifest (straps, load bars, ...)
+CREATE TABLE MANIFESTEQUIPMENT (
+    ID INTEGER PRIMARY KEY,
+    MANIFESTID INTEGER NOT NULL REFERENCES MANIFEST(ID),
+    MISCEQUIPSHORTDESC TEXT NOT NULL,
+    QUANTITY INTEGER NOT NULL
+);
+
+-- One save of a manifest's bill answers from a trailer-activity page; its ID is the transaction id
+-- the page then hands to ChangeTrailerActivity
+CREATE TABLE MANIFESTTRANSACTION (
+    ID INTEGER PRIMARY KEY,
+    MANIFESTID INTEGER NOT NULL REFERENCES MANIFEST(ID),
+    ACTIONCODE TEXT NOT NULL,                  -- e.g. MS-CLS-UNL-TLR
+    PROFILEID INTEGER NOT NULL,
+    CREATETIMESTAMP TEXT NOT NULL
+);
+
+-- The answers of a save, one per bill: leave on board, lock, N/A, clear (cleared = taken off the trailer)
+CREATE TABLE MANIFESTANSWER (
+    TRANSACTIONID INTEGER NOT NULL REFERENCES MANIFESTTRANSACTION(ID),
+    BILLID INTEGER NOT NULL REFERENCES BILL(ID),
+    LOB TEXT NOT NULL,
+    LOCK TEXT NOT NULL,
+    NA TEXT NOT NULL,
+    CLR TEXT NOT NULL,
+    PRIMARY KEY (TRANSACTIONID, BILLID)
+);
