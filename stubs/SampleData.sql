@@ -29,6 +29,23 @@ INSERT INTO UNITSTATUS VALUES
   ('ALL', 'All', 'STRIP', 0), ('LOADED', 'Loaded', 'STRIP', 1), ('ARRIVED', 'Arrived', 'STRIP', 2);
 INSERT INTO TEMPLATESCOPE VALUES ('LOCAL', 'Local', 1), ('LINEHAUL', 'Linehaul', 2), ('BOTH', 'Both', 3);
 INSERT INTO RULECODE VALUES ('YARD', 'YM-RTV-RTY', NULL, 3), ('MBLOD', 'ALW-CTY-STY-LOD', 'Y', NULL), ('MBLOD', 'ALW-ROD-STY-LOD', 'N', NULL);
+-- Sign-on: wrong passwords allowed before a profile is locked (FMA0060)
+INSERT INTO RULECODE VALUES ('LOGIN', 'MAX-SGN-ATT', NULL, 3);
+-- The frame's action list: the supervisor role has every action, the clerk a few
+INSERT INTO ACTION (ID, ACTIONCODE, ACTIONDESCRIPTION, ROLESOURCE, SEQUENCE) VALUES
+  (1, 'MS-ACT-SEARCH', 'Activity Search', 'MOBSP', 1),
+  (2, 'MS-HLD-ACT-LOC', 'Hold Active Location', 'MOBSP', 2),
+  (3, 'MS-RLS-HLD-LOC', 'Release Held Location', 'MOBSP', 3),
+  (4, 'MS-OPN-UNL-TLR', 'Open Unload Trailer', 'MOBSP', 4),
+  (5, 'MS-CLS-UNL-TLR', 'Close Unload Trailer', 'MOBSP', 5),
+  (6, 'MS-OPN-LOD-TLR', 'Open Load Trailer', 'MOBSP', 6),
+  (7, 'MS-SET-TLR-CUB', 'Set Trailer Cube', 'MOBSP', 7),
+  (8, 'MS-SFC-LOD-TLR', 'Soft Close Load Trailer', 'MOBSP', 8),
+  (9, 'MS-HRC-LOD-TLR', 'Hard Close Load Trailer', 'MOBSP', 9),
+  (10, 'MS-RVS-SFC-LOD', 'Reverse Soft Close Load', 'MOBSP', 10);
+INSERT INTO ROLEACTION VALUES
+  (1, 1), (1, 2), (1, 3), (1, 4), (1, 5), (1, 6), (1, 7), (1, 8), (1, 9), (1, 10),
+  (2, 1), (2, 4), (2, 5), (2, 6);
 
 -- ===== Doors, bays and trailers at Springfield =====
 
@@ -53,7 +70,22 @@ INSERT INTO EQUIPMENT (ID, UNIT, EQUIPMENTCATEGORY, TRAILERTYPEID, TRAILERLENGTH
 
 -- ===== Messages (message issue) =====
 
+INSERT INTO MESSAGE (FROMPROFILEID, TOPROFILEID, FACILITYID, SUBJECT, BODY, CREATETIMESTAMP) VALUES
+  (100, 101, 10, 'Door 3', 'Please strip the trailer at door 3 first.', '2026-12-13-07.30.00.000000');
+
 -- ===== Moves (moves issue) =====
+
+-- Bills 9001-9003 are the moves' own (other sections use other IDs)
+INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRENTFACILITYID, SHIPPERLINE, CONSIGNEELINE, HANDLINGUNITS, WEIGHT, BILLSTATUS, DUEDATETIME, UPDATETIMESTAMP) VALUES
+  (9001, '9990000001', 20, 10, 10, 'Acme Tools', 'Springfield Hardware', 4, 1200, 'A', '2026-12-15-17.00.00.000000', '2026-12-13-06.00.00.000000'),
+  (9002, '9990000002', 10, 20, 10, 'Springfield Mill', 'Shelbyville Foods', 2, 800, 'A', '2026-12-16-17.00.00.000000', '2026-12-13-06.00.00.000000'),
+  (9003, '9990000003', 10, 30, 10, 'Springfield Mill', 'Capital Office Supply', 6, 2100, 'P', '2026-12-17-17.00.00.000000', '2026-12-13-06.00.00.000000');
+INSERT INTO MOVE (FACILITYID, LOCATIONID, BILLID, TRANSACTIONTYPE, WORKER, HANDLINGUNITS, MOVETIMESTAMP) VALUES
+  (10, 1001, 9001, 'PICK', 'FORK07', 4, '2026-12-12-22.15.00.000000'),
+  (10, 1101, 9001, 'DROP', 'FORK07', 4, '2026-12-12-22.25.00.000000'),
+  (10, 1101, 9002, 'PICK', 'FORK12', 2, '2026-12-13-06.40.00.000000'),
+  (10, 1002, 9002, 'DROP', 'FORK12', 2, '2026-12-13-06.50.00.000000'),
+  (10, 1002, 9003, 'WEIGH', 'FORK07', 6, '2026-12-13-07.10.00.000000');
 
 -- ===== Cubing (cubing issue) =====
 

@@ -272,6 +272,18 @@ CREATE TABLE MANIFESTDETAIL (
 
 -- ===== Messages (message issue) =====
 
+-- A message from one operator's profile to another's, sent from the message page
+CREATE TABLE MESSAGE (
+    ID INTEGER PRIMARY KEY,
+    FROMPROFILEID INTEGER NOT NULL REFERENCES PROFILE(ID),
+    TOPROFILEID INTEGER NOT NULL REFERENCES PROFILE(ID),
+    FACILITYID INTEGER NOT NULL REFERENCES FACILITY(ID),  -- the sender's facility
+    SUBJECT TEXT NOT NULL,
+    BODY TEXT NOT NULL,
+    ISREAD TEXT NOT NULL DEFAULT 'N',
+    CREATETIMESTAMP TEXT NOT NULL
+);
+
 -- ===== Moves (moves issue) =====
 
 -- Freight moves recorded by the forklift side of the terminal (this program only reads them)
