@@ -7,7 +7,6 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
     /// <summary>
     /// The session's role: the profile's roles, regions and facilities to choose from, switching the session
     /// to another role, and the actions the role may take (in general and at one door or bay).
-    /// A profile role with region 0 lets the operator pick the region, one with facility 0 the facility.
     /// </summary>
     public static class RoleService
     {
@@ -86,12 +85,9 @@ FROM PROFILEROLE PR JOIN ROLE R ON R.ID = PR.ROLEID WHERE PR.ID = @p0", login.Pr
                 return DataAccess.Error(out status, "FMA0074", "The profile role belongs to another profile.");
             if ((string)role["ROLEACTIVE"] != "Y")
                 return DataAccess.Error(out status, "FMA0072", "Role is not active.");
-            long fixedFacility = (long)role["FACILITYID"];
-            long fixedRegion = (long)role["REGIONID"];
-            // The profile role row must be active, be for the role asked for, and its fixed facility and
-            // region (non-zero) must be the ones chosen.
+            // The profile role row must be active, be for the role asked for, and hold the facility and region chosen.
             if ((string)role["ISACTIVE"] != "Y" || (long)role["ROLEID"] != roleId
-                || (fixedFacility != 0 && fixedFacility != login.FacilityID) || (fixedRegion != 0 && fixedRegion != login.RegionID))
+                || (long)role["FACILITYID"] != login.FacilityID || (long)role["REGIONID"] != login.RegionID)
                 return DataAccess.Error(out status, "FMA0076", "Profile role is not valid for this change.");
             if (login.RegionID != (long)current["REGIONID"] && login.FacilityID == (long)current["FACILITYID"])
                 return DataAccess.Error(out status, "FMA0073", "Changing the region needs a change of facility.");
