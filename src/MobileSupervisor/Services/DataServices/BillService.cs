@@ -172,10 +172,11 @@ ORDER BY P.ID", billId);
             if (!DataAccess.ValidSession(login))
                 return DataAccess.SessionError(out status);
             DataTable lanes = DataAccess.Query(@"
-SELECT F.DSPNAME AS DESTDSPNAME FROM BILL B JOIN LANE N ON N.FROMFACILITYID = B.CURRENTFACILITYID AND N.TOFACILITYID = B.DESTINATIONFACILITYID
+SELECT F.DSPNAME AS DESTDSPNAME, N.SEQUENCE FROM BILL B JOIN LANE N ON N.FROMFACILITYID = B.CURRENTFACILITYID AND N.TOFACILITYID = B.DESTINATIONFACILITYID
   JOIN FACILITY F ON F.ID = N.VIAFACILITYID WHERE B.ID = @p0
 UNION ALL
-SELECT F.DSPNAME FROM BILL B JOIN FACILITY F ON F.ID = B.DESTINATIONFACILITYID WHERE B.ID = @p0 AND B.CURRENTFACILITYID <> B.DESTINATIONFACILITYID", billId);
+SELECT F.DSPNAME, 1000000 FROM BILL B JOIN FACILITY F ON F.ID = B.DESTINATIONFACILITYID WHERE B.ID = @p0 AND B.CURRENTFACILITYID <> B.DESTINATIONFACILITYID
+ORDER BY 2", billId);
             if (lanes.Rows.Count == 0)
                 return DataAccess.Error(out status, "FMA0007", "The bill is at its destination.");
             status = "N";
@@ -485,8 +486,8 @@ ORDER BY B.ID", definitionId);
 
         // ----- Priority-bill planning -----
 
-        // Open bills at the session's terminal: road bills leave it, city bills are delivered from it.
-        const string OpenBills = "B.CURRENTFACILITYID = @p0 AND B.BILLSTATUS <> 'C' AND ((@p1 = 'R' AND B.DESTINATIONFACILITYID <> @p0) OR (@p1 = 'C' AND B.DESTINATIONFACILITYID = @p0))";
+        // Open bills (not closed or inactive) at the session's terminal: road bills leave it, city bills are delivered from it.
+        const string OpenBills = "B.CURRENTFACILITYID = @p0 AND B.BILLSTATUS NOT IN ('C', 'I') AND ((@p1 = 'R' AND B.DESTINATIONFACILITYID <> @p0) OR (@p1 = 'C' AND B.DESTINATIONFACILITYID = @p0))";
 
         /// <summary>Bill counts by lane (roadCity "R") or by city route ("C").</summary>
         public static DataTable GetPriorityBillsSummary(LoginType login, out string status, int startRow, int pageSize, string sortColumn, string sortDirection, ref int total, string roadCity)
