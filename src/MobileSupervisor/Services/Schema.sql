@@ -384,6 +384,62 @@ CREATE TABLE MANIFESTCUBE (
 
 -- ===== Surveys (trailer-activity issues) =====
 
+-- Questions of the trailer surveys; TYPECODE picks the control (BOLYN yes/no, RB05/RB03 rating),
+-- CATEGORYCODE the wizard page (CKITM check, RDITM rate, FINAL hard-close final page)
+CREATE TABLE SURVEYQUESTION (
+    ID INTEGER PRIMARY KEY,
+    LONGCODE TEXT NOT NULL UNIQUE,             -- e.g. TLR-STS-ROAD
+    LONGDESC TEXT NOT NULL,                    -- the question text
+    TYPECODE TEXT NOT NULL,
+    CATEGORYCODE TEXT NOT NULL
+);
+
+-- The questions asked for an action code, in SORTORDER
+CREATE TABLE SURVEYACTIONQUESTION (
+    ACTIONCODE TEXT NOT NULL,                  -- e.g. MS-OPN-LOD-TLR
+    SURVEYQUESTIONID INTEGER NOT NULL REFERENCES SURVEYQUESTION(ID),
+    SORTORDER INTEGER NOT NULL,
+    ISREQUIRED TEXT NOT NULL DEFAULT 'Y',
+    ISACTIVE TEXT NOT NULL DEFAULT 'Y',
+    PRIMARY KEY (ACTIONCODE, SURVEYQUESTIONID)
+);
+
+-- The answers a control of one type and category offers for an action code
+CREATE TABLE SURVEYCONTROL (
+    ACTIONCODE TEXT NOT NULL,
+    TYPECODE TEXT NOT NULL,
+    CATEGORYCODE TEXT NOT NULL,
+    ANSWERTEXT1 TEXT NOT NULL DEFAULT '',
+    ANSWERTEXT2 TEXT NOT NULL DEFAULT '',
+    ANSWERTEXT3 TEXT NOT NULL DEFAULT '',
+    ANSWERTEXT4 TEXT NOT NULL DEFAULT '',
+    ANSWERTEXT5 TEXT NOT NULL DEFAULT '',
+    PRIMARY KEY (ACTIONCODE, TYPECODE, CATEGORYCODE)
+);
+
+-- One row per trailer activity change (open, close, flip, ...): the seal and the survey answers XML
+CREATE TABLE SURVEYRESPONSE (
+    ID INTEGER PRIMARY KEY,
+    ACTIONCODE TEXT NOT NULL,
+    LOCATIONID INTEGER NOT NULL,
+    MANIFESTID INTEGER NOT NULL,
+    UNIT TEXT NOT NULL,
+    SEAL TEXT NOT NULL DEFAULT '',
+    SEALREASONCODE TEXT NOT NULL DEFAULT '',
+    MANIFESTTRANSACTIONID INTEGER NOT NULL DEFAULT 0,
+    RESPONSEXML TEXT NOT NULL DEFAULT '',
+    PROFILEID INTEGER NOT NULL,
+    CREATETIMESTAMP TEXT NOT NULL
+);
+
+-- Trailer setups recorded by central dispatch (stand-in for the remote system ConfirmTrailerSetup asks)
+CREATE TABLE TRAILERSETUP (
+    UNIT TEXT PRIMARY KEY,
+    FACILITYID INTEGER NOT NULL REFERENCES FACILITY(ID),
+    DESTINATIONFACILITYID INTEGER NOT NULL REFERENCES FACILITY(ID),
+    SETUPSTATUS TEXT NOT NULL                  -- A complete, 1 validated, E failed in dispatch
+);
+
 -- ===== Bill locks, blocks and planning (bill issues) =====
 
 -- Commodity lines of a bill
