@@ -291,3 +291,11 @@ CREATE TABLE MOVE (
 -- ===== Surveys (trailer-activity issues) =====
 
 -- ===== Bill locks, blocks and planning (bill issues) =====
+
+-- ===== Door definitions and templates (location issue) =====
+
+-- Kinds of city (local) manifest a CITY load template makes
+CREATE TABLE LOCALMANIFESTTYPE (
+    ID INTEGER PRIMARY KEY,
+    SHORTDESCRIPTION TEXT NOT NULL
+);
