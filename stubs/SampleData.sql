@@ -60,3 +60,26 @@ INSERT INTO EQUIPMENT (ID, UNIT, EQUIPMENTCATEGORY, TRAILERTYPEID, TRAILERLENGTH
 -- ===== Surveys (trailer-activity issues) =====
 
 -- ===== Door definitions, templates, manifests and bills =====
+
+-- ===== Door definitions and templates (location issue) =====
+-- Door 001 loads for Shelbyville (trailer 530101 at the door, to be loaded; an unload stacked behind),
+-- 002 loads for Capital City (trailer 530102 still in the yard: "Bring Trailer To Dock"),
+-- 003 unloads 530103 (at the door, to be unloaded), 004 has trailer 280201 without a definition.
+
+INSERT INTO LOCALMANIFESTTYPE VALUES (1, 'P&D'), (2, 'Shuttle');
+INSERT INTO TEMPLATEHEADER VALUES
+  (1, 10, 'SHV ROAD', 'Springfield to Shelbyville road', 'LINEHAUL', 1, 'LOAD', 20, 'H', 0, 1, '18:00'),
+  (2, 10, 'CAP ROAD', 'Springfield to Capital City road', 'BOTH', 1, 'LOAD', 30, '', 0, 1, '19:30'),
+  (3, 10, 'SPF CITY', 'Springfield city deliveries', 'LOCAL', 2, 'LOAD', 10, '', 1, 2, '07:00');
+INSERT INTO PROFILEDEFINITION (ID, LOCATIONID, STACKPOSITION, DEFINITIONACTION, DEFINITIONSTATUS, LOADTYPEID, TEMPLATEHEADERID, USEDISPLAY, UNIT,
+    TRAILERTYPEID, DESTINATIONFACILITYID, CUTTIME, CUTDATE, ISAUTOCOPY, UPDATETIMESTAMP) VALUES
+  (101, 1001, 0, 'LOAD', 'A', 1, 1, 'SHV ROAD', '530101', 1, 20, '18:00', '2026-12-13', 'Y', '2026-12-13-06.00.00.000000'),
+  (102, 1001, 1, 'STRIP', 'P', 0, 0, 'Unload', '', 0, 0, '00:00', '0001-01-01', 'N', '2026-12-13-06.00.00.000000'),
+  (103, 1001, 2, '', 'P', 0, 0, '', '', 0, 0, '00:00', '0001-01-01', 'N', '2026-12-13-06.00.00.000000'),
+  (104, 1002, 0, 'LOAD', 'A', 1, 2, 'CAP ROAD', '530102', 1, 30, '19:30', '2026-12-13', 'N', '2026-12-13-06.00.00.000000'),
+  (105, 1003, 0, 'STRIP', 'A', 0, 0, 'Unload 530103', '530103', 0, 0, '00:00', '0001-01-01', 'N', '2026-12-13-06.00.00.000000');
+UPDATE LOCATION SET LOCATIONACTIVITYCODE = 'LOAD', ACTIVITYSTATUSCODE = 'P', UNIT = '530101', ATDOORDEFINITIONID = 101 WHERE ID = 1001;
+UPDATE LOCATION SET LOCATIONACTIVITYCODE = 'LOAD', ATDOORDEFINITIONID = 104 WHERE ID = 1002;
+UPDATE LOCATION SET LOCATIONACTIVITYCODE = 'STRIP', ACTIVITYSTATUSCODE = 'P', UNIT = '530103', ATDOORDEFINITIONID = 105 WHERE ID = 1003;
+UPDATE LOCATION SET UNIT = '280201' WHERE ID = 1004;
+UPDATE EQUIPMENT SET LOCATIONID = CASE UNIT WHEN '530101' THEN 1001 WHEN '530103' THEN 1003 ELSE 1004 END WHERE UNIT IN ('530101', '530103', '280201');
