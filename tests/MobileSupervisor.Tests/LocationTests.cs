@@ -241,8 +241,8 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
             Assert.Equal(("LOAD", "P", 20L), (Value("SELECT LOCATIONACTIVITYCODE FROM LOCATION WHERE ID = 1001"), Value("SELECT ACTIVITYSTATUSCODE FROM LOCATION WHERE ID = 1001"),
                 Value("SELECT DESTINATIONID FROM MANIFEST WHERE ID = 5")));
             string flip = "";
-            location.getLocationSummary(ref s, 10, "D", "001", ref flip);
-            Assert.Equal("Y", flip);
+            DataRow summary = location.getLocationSummary(ref s, 10, "D", "001", ref flip).Rows[0];
+            Assert.Equal(("Y", "G", 1L, 0L), (flip, summary["FLAGCLASSCODE3"], summary["FLAGCLASSCOUNT3"], summary["FLAGCLASSCOUNT1"]));
             Assert.Equal("FMA0027", Code(template.submitflipUnloadTrailerMM(ref s, "001", "1", "N", "Y", DateTime.MinValue, Ts(1001), DateTime.Today, "18:00")));
         }
 
