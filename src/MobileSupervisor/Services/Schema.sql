@@ -512,3 +512,11 @@ CREATE TABLE MANIFESTANSWER (
     CLR TEXT NOT NULL,
     PRIMARY KEY (TRANSACTIONID, BILLID)
 );
+
+-- ===== Door definitions and templates (location issue) =====
+
+-- Kinds of city (local) manifest a CITY load template makes
+CREATE TABLE LOCALMANIFESTTYPE (
+    ID INTEGER PRIMARY KEY,
+    SHORTDESCRIPTION TEXT NOT NULL
+);
