@@ -13,7 +13,6 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
     /// </summary>
     public static class BillService
     {
-        const string LocationDisplay = "printf('%03d-%s', {0}.LOCATIONNUMBER, CASE {0}.DOORORBAY WHEN 'D' THEN 'TLR' ELSE 'BAY' END)";
         const string FlagDisplay = "COALESCE((SELECT group_concat(FLAGCODE, '') FROM (SELECT FLAGCODE FROM BILLFLAG WHERE BILLID = B.ID ORDER BY FLAGCODE)), '')";
         const string HasFlag = "EXISTS (SELECT 1 FROM BILLFLAG WHERE BILLID = B.ID AND FLAGCODE = '{0}')";
         const string Blocked = "EXISTS (SELECT 1 FROM BILLBLOCK K WHERE K.PROFILEDEFINITIONID = P.ID AND K.BILLID = B.ID)";
@@ -21,16 +20,11 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
         const string LastMoveLocation = "(SELECT M.LOCATIONID FROM MOVE M WHERE M.BILLID = B.ID AND M.FACILITYID = B.CURRENTFACILITYID ORDER BY M.MOVETIMESTAMP DESC, M.ID DESC LIMIT 1)";
         // The next terminal on the bill's lane: the first via terminal, or the destination itself.
         const string NextFacility = "COALESCE((SELECT VIAFACILITYID FROM LANE WHERE FROMFACILITYID = B.CURRENTFACILITYID AND TOFACILITYID = B.DESTINATIONFACILITYID ORDER BY SEQUENCE LIMIT 1), B.DESTINATIONFACILITYID)";
-        const string CurrentDetail = @"
-SELECT MD.ID, MD.MANIFESTID, MF.MANIFESTNUMBER, MF.UNIT, COALESCE(" + "printf('%03d-%s', L.LOCATIONNUMBER, CASE L.DOORORBAY WHEN 'D' THEN 'TLR' ELSE 'BAY' END)" + @", '') AS LOCATIONDISPLAY
+        static readonly string CurrentDetail = @"
+SELECT MD.ID, MD.MANIFESTID, MF.MANIFESTNUMBER, MF.UNIT, COALESCE(" + LocationRules.Display("L") + @", '') AS LOCATIONDISPLAY
 FROM MANIFESTDETAIL MD JOIN MANIFEST MF ON MF.ID = MD.MANIFESTID LEFT JOIN LOCATION L ON L.ID = MF.LOCATIONID
 WHERE MD.BILLID = @p0 AND MD.DETAILSTATUS <> 'U' AND MF.ISACTIVE = 'Y' AND MF.MANIFESTSTATUSCODE IN ('O', 'S')
 ORDER BY MD.ID DESC LIMIT 1";
-
-        static string Display(string alias)
-        {
-            return string.Format(LocationDisplay, alias);
-        }
 
         /// <summary>The requested page, or FMA0007 when there are no rows.</summary>
         static DataTable PageOrNone(out string status, DataTable all, int startRow, int pageSize, string sortColumn, string sortDirection, ref int total, string none)
@@ -129,7 +123,7 @@ WHERE B.BILLNUMBER = @p0", (billNumber ?? "").Replace("-", "").Trim());
             if (!DataAccess.ValidSession(login))
                 return DataAccess.SessionError(out status);
             DataTable rows = DataAccess.Query(@"
-SELECT MD.ID, COALESCE(" + Display("L") + @", 'YARD') AS LOCATIONDISPLAY, MF.UNIT AS TRAILERNUMBER, B.BILLSTATUS AS BILSTATUS, MD.HANDLINGUNITS
+SELECT MD.ID, COALESCE(" + LocationRules.Display("L") + @", 'YARD') AS LOCATIONDISPLAY, MF.UNIT AS TRAILERNUMBER, B.BILLSTATUS AS BILSTATUS, MD.HANDLINGUNITS
 FROM MANIFESTDETAIL MD JOIN MANIFEST MF ON MF.ID = MD.MANIFESTID JOIN BILL B ON B.ID = MD.BILLID LEFT JOIN LOCATION L ON L.ID = MF.LOCATIONID
 WHERE MD.BILLID = @p0 AND MD.DETAILSTATUS = 'L' AND MF.ISACTIVE = 'Y' ORDER BY MD.ID", billId);
             return PageOrNone(out status, rows, startRow, pageSize, sortColumn, sortDirection, ref total, "The bill is on no trailer.");
@@ -154,7 +148,7 @@ FROM BILLCOMMODITY WHERE BILLID = @p0 ORDER BY ID", billId);
             if (!DataAccess.ValidSession(login))
                 return DataAccess.SessionError(out status);
             DataTable rows = DataAccess.Query(@"
-SELECT P.ID, P.ID AS DEFINITIONID, " + Display("L") + @" AS LOCATIONDISPLAY,
+SELECT P.ID, P.ID AS DEFINITIONID, " + LocationRules.Display("L") + @" AS LOCATIONDISPLAY,
   CASE WHEN P.UNIT <> '' THEN P.UNIT WHEN L.UNIT <> '*None' THEN L.UNIT ELSE '' END AS TRAILERNUMBER,
   COALESCE(T.FLAGSSUMMARY, '') AS FLAGS, P.USEDISPLAY,
   CASE WHEN BL.PROFILEDEFINITIONID = P.ID THEN 'Y' ELSE 'N' END AS ISLOCKED, P.CUTTIME AS cutTimeHHMM
@@ -189,7 +183,7 @@ ORDER BY 2", billId);
             if (!DataAccess.ValidSession(login))
                 return DataAccess.SessionError(out status);
             DataTable rows = DataAccess.Query(@"
-SELECT MV.ID AS moveId, F.DSPNAME, COALESCE(" + Display("L") + @", '') AS LOCATIONDISPLAY,
+SELECT MV.ID AS moveId, F.DSPNAME, COALESCE(" + LocationRules.Display("L") + @", '') AS LOCATIONDISPLAY,
   CASE MV.TRANSACTIONTYPE WHEN 'DROP' THEN 'Drop' WHEN 'PICK' THEN 'Pick' WHEN 'WEIGH' THEN 'Weigh' ELSE MV.TRANSACTIONTYPE END AS TRANSACTIONTYPESHORTDESC,
   '' AS UNIT, MV.HANDLINGUNITS AS UNITQUANTITY,
   CASE WHEN B.HANDLINGUNITS > 0 THEN B.WEIGHT * MV.HANDLINGUNITS / B.HANDLINGUNITS ELSE B.WEIGHT END AS WEIGHT,
@@ -404,7 +398,7 @@ SELECT P.LOCATIONID, L.FACILITYID FROM PROFILEDEFINITION P JOIN LOCATION L ON L.
             if (!DataAccess.ValidSession(login))
                 return DataAccess.SessionError(out status);
             DataTable rows = DataAccess.Query(@"
-SELECT P.ID, L.LOCATIONNUMBER, " + Display("L") + @" AS LOCATIONNUMBERSUBST, P.USEDISPLAY, P.STACKPOSITION, P.DEFINITIONSTATUS,
+SELECT P.ID, L.LOCATIONNUMBER, " + LocationRules.Display("L") + @" AS LOCATIONNUMBERSUBST, P.USEDISPLAY, P.STACKPOSITION, P.DEFINITIONSTATUS,
   P.CUTTIME AS cutTimeHHMM, P.UNIT AS PROFILEDEFSUNIT,
   CASE WHEN EXISTS (SELECT 1 FROM BILLLOCK WHERE BILLID = @p3 AND PROFILEDEFINITIONID = P.ID) THEN 'Y' ELSE 'N' END AS ISLOCKED
 FROM PROFILEDEFINITION P JOIN LOCATION L ON L.ID = P.LOCATIONID
@@ -419,7 +413,7 @@ ORDER BY L.LOCATIONNUMBER, P.STACKPOSITION", facilityId, definitionAction, defin
         {
             return DataAccess.Query(@"
 SELECT B.ID AS " + idColumn + @", B.BILLNUMBER, D.DSPNAME AS DESTINATIONFACILITYDISPLAYNAME,
-  COALESCE((SELECT " + Display("ML") + @" FROM LOCATION ML WHERE ML.ID = " + LastMoveLocation + @"), '') AS LOCATIONDISPLAY,
+  COALESCE((SELECT " + LocationRules.Display("ML") + @" FROM LOCATION ML WHERE ML.ID = " + LastMoveLocation + @"), '') AS LOCATIONDISPLAY,
   " + FlagDisplay + @" AS FLAGDISPLAY, B.BILLSTATUS, B.HANDLINGUNITS AS UNITQUANTITY, B.WEIGHT,
   CASE WHEN MD.DETAILSTATUS = 'L' THEN MD.HANDLINGUNITS ELSE 0 END AS TOTALHUSLOADED,
   CASE WHEN MD.DETAILSTATUS = 'L' THEN MD.HANDLINGUNITS ELSE 0 END AS TOTALPIECESLOADED,
@@ -518,9 +512,9 @@ WHERE " + OpenBills + " GROUP BY B.CURRENTFACILITYID, B.DESTINATIONFACILITYID OR
             DataTable rows = DataAccess.Query(@"
 SELECT B.ID, C.DSPNAME AS origFacility, B.BILLNUMBER AS billNumber, N.DSPNAME AS nextFacility, D.DSPNAME AS destinationFacility,
   B.CITYROUTE AS definitionRoute, COALESCE(ML.ID, 0) AS locId,
-  COALESCE(" + Display("ML") + @", '') AS locationDisplay, CASE WHEN ML.UNIT IS NULL OR ML.UNIT = '*None' THEN '' ELSE ML.UNIT END AS Unit,
-  CASE WHEN BL.ID IS NOT NULL THEN " + Display("LL") + @"
-    ELSE COALESCE((SELECT " + Display("AL") + @" FROM PROFILEDEFINITION P JOIN LOCATION AL ON AL.ID = P.LOCATIONID
+  COALESCE(" + LocationRules.Display("ML") + @", '') AS locationDisplay, CASE WHEN ML.UNIT IS NULL OR ML.UNIT = '*None' THEN '' ELSE ML.UNIT END AS Unit,
+  CASE WHEN BL.ID IS NOT NULL THEN " + LocationRules.Display("LL") + @"
+    ELSE COALESCE((SELECT " + LocationRules.Display("AL") + @" FROM PROFILEDEFINITION P JOIN LOCATION AL ON AL.ID = P.LOCATIONID
       WHERE AL.FACILITYID = B.CURRENTFACILITYID AND P.DEFINITIONACTION = 'LOAD' AND P.DEFINITIONSTATUS = 'A'
         AND P.DESTINATIONFACILITYID = B.DESTINATIONFACILITYID AND NOT " + Blocked + @" ORDER BY AL.LOCATIONNUMBER LIMIT 1), '') END AS attractedLocationDisplay,
   CASE WHEN BL.ID IS NULL THEN 'N' ELSE 'Y' END AS isLocked, B.CONSIGNEELINE AS consigneeLine, B.SHIPPERLINE AS shipperLine,

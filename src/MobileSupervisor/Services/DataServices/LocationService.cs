@@ -13,7 +13,7 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
     public static class LocationService
     {
         /// <summary>Door text as the pages show it: number, '-', kind (e.g. 001-D); pages cut it before the '-'.</summary>
-        internal const string Display = "printf('%03d-%s', L.LOCATIONNUMBER, L.DOORORBAY)";
+        internal static readonly string Display = LocationRules.Display("L");
 
         internal const string DoorStatus = @"CASE WHEN L.ISACTIVE = 'N' THEN 'Inactive'
             WHEN L.ACTIVITYSTATUSCODE = 'S' THEN 'Soft Close'

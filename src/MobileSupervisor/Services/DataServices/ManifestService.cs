@@ -18,10 +18,10 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
     /// </summary>
     public static class ManifestService
     {
-        const string LocationDisplay =
-            "CASE WHEN L.ID IS NULL THEN '' ELSE printf('%03d-%s', L.LOCATIONNUMBER, CASE L.DOORORBAY WHEN 'D' THEN 'TLR' ELSE 'BAY' END) END";
+        static readonly string LocationDisplay =
+            "CASE WHEN L.ID IS NULL THEN '' ELSE " + LocationRules.Display("L") + " END";
 
-        const string HeaderSql = @"
+        static readonly string HeaderSql = @"
 SELECT M.ID, M.UNIT, M.MANIFESTNUMBER, M.MANIFESTCLASS, M.ORIGINID, M.DESTINATIONID, M.CURRENTID,
   O.SHORTNAME AS ORIGINALPHACODE, DS.SHORTNAME AS DESTINATIONALPHACODE, C.SHORTNAME AS CURRENTALPHACODE,
   COALESCE(OW.SHORTNAME, '') AS OWNERALPHACODE, COALESCE(E.OWNERFACILITYID, 0) AS OWNERFACILITYID,
