@@ -87,7 +87,7 @@ INSERT INTO ALERT (ID, FACILITYID, ALERTCODE, LOCATIONID, UNIT, BILLNUMBER, ALER
             DataRow row = alert.Rows[0];
             Assert.Equal("Misload", row["ALERTCLASSSHORTDESC"]);
             Assert.Equal("Bill Misloaded", row["SHORTDESC"]);
-            Assert.Equal("001-DOOR", row["locationDisplay"]);
+            Assert.Equal("001-TLR", row["locationDisplay"]);
             Assert.Equal("530101", row["UNIT"]);
             Assert.Equal("SUP1", row["OPENUSERPROFILEVALUE"]);
             Assert.Equal("MIS-LOAD", row["ALERTCODE"]);

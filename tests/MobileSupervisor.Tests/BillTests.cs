@@ -75,7 +75,7 @@ INSERT INTO BILLBLOCK VALUES (81, 3);");
             int total = 0;
             DataTable location = bills.getBillInventoryLocation(ref status, 1, 4, "ID", "ASC", ref total, 1);
             Assert.Equal(("N", 1), (status, total));
-            Assert.Equal(("005-DOOR", "530102", "P"), ((string)location.Rows[0]["LOCATIONDISPLAY"], (string)location.Rows[0]["TRAILERNUMBER"], (string)location.Rows[0]["BILSTATUS"]));
+            Assert.Equal(("005-TLR", "530102", "P"), ((string)location.Rows[0]["LOCATIONDISPLAY"], (string)location.Rows[0]["TRAILERNUMBER"], (string)location.Rows[0]["BILSTATUS"]));
 
             DataTable drops = bills.getBillDropLocations(ref status, 1, 4, "ID", "ASC", ref total, 1);
             Assert.Equal(81L, drops.Rows[0]["DEFINITIONID"]);
@@ -99,7 +99,7 @@ INSERT INTO BILLBLOCK VALUES (81, 3);");
             int moveId = -1;
             string manifest = "", trailer = "", door = "";
             bills.GetBillCurrentManifest(ref status, 1, ref moveId, ref manifest, ref trailer, ref door);
-            Assert.Equal(("N", 2, "820001", "530102", "005-DOOR"), (status, moveId, manifest, trailer, door));
+            Assert.Equal(("N", 2, "820001", "530102", "005-TLR"), (status, moveId, manifest, trailer, door));
             Assert.Equal("FMA0007", Code(bills.GetBillCurrentManifest(ref status, 2, ref moveId, ref manifest, ref trailer, ref door)));
         }
 
@@ -109,7 +109,7 @@ INSERT INTO BILLBLOCK VALUES (81, 3);");
             DataTable moves = bills.getMoveDetailsByBill(out string status, 1, 4, "moveId", "desc", out int total, "8880000001", "*");
             Assert.Equal(("N", 2), (status, total));
             Assert.Equal(2L, moves.Rows[0]["moveId"]);
-            Assert.Equal(("Pick", "FORK07", "005-DOOR"), ((string)moves.Rows[0]["TRANSACTIONTYPESHORTDESC"], (string)moves.Rows[0]["PROFILENAME"], (string)moves.Rows[0]["LOCATIONDISPLAY"]));
+            Assert.Equal(("Pick", "FORK07", "005-TLR"), ((string)moves.Rows[0]["TRANSACTIONTYPESHORTDESC"], (string)moves.Rows[0]["PROFILENAME"], (string)moves.Rows[0]["LOCATIONDISPLAY"]));
             Assert.True(moves.Rows[0]["SOURCETIMESTAMP"].ToString().Length > 6);
 
             bills.getMoveDetailsByBill(out status, 1, 4, "moveId", "asc", out total, "888-0000001", "DROP");
@@ -237,7 +237,7 @@ INSERT INTO BILLBLOCK VALUES (81, 3);");
                 "0001-01-01", "0001-01-01", "0001-01-01", "0001-01-01", "0001-01-01", "*", 0, "N");
             Assert.Equal(new[] { "8880000001", "8880000002" }, roadBills.Rows.Cast<DataRow>().Select(r => (string)r["billNumber"]));
             DataRow superHot = roadBills.Rows[1];
-            Assert.Equal(("005-DOOR", "001-BAY", "2026-12-13", "05:20"), ((string)superHot["attractedLocationDisplay"],
+            Assert.Equal(("005-TLR", "001-BAY", "2026-12-13", "05:20"), ((string)superHot["attractedLocationDisplay"],
                 (string)superHot["locationDisplay"], (string)superHot["arrivalDate"], (string)superHot["arrivalTime"]));
 
             DataTable cityBills = bills.getviewPriorityBillsCity(out status, 1, 10, "ID", "ASC", out total, "*", "*", "*", 0, 0,

@@ -82,7 +82,7 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
             Assert.Equal("N", s);
             Assert.Equal(3, total);
             DataRow row = page.Rows[0];
-            Assert.Equal("001-DOOR", row["LOCATIONDISPLAY"]);
+            Assert.Equal("001-TLR", row["LOCATIONDISPLAY"]);
             Assert.Equal(("TBL", "530101", "LOAD0"), (row["DOORSTATUS"], row["UNIT"], row["USEDISPLAY"]));
             Assert.Equal(new long[] { 1, 3, 500, 1, 2, 200, 1, 1, 1 }, new[] { "TOTALBILLSLOADED", "TOTALHUSLOADED", "TOTALWEIGHTLOADED", "TOTALBILLSPENDING",
                 "TOTALHUSPENDING", "TOTALWEIGHTPENDING", "BILLSATTRACTED", "PRIORITYBILLCOUNT", "TIMECRITICALBILLCOUNT" }.Select(c => (long)row[c]));
@@ -105,7 +105,7 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
             DataTable page = location.getLocationsWithProfileDefinitions(ref s, 1, 8, "LOCATIONDISPLAY", "ASC", ref total, 10, "", "D", "*", 3, "*", "*");
             Assert.Equal(("N", 1), (s, total));
             DataRow row = page.Rows[0];
-            Assert.Equal(("001-DOOR", "LOAD0", "STRIP", "530102", ""), (row["LOCATIONDISPLAY"], row["USEDISPLAY_0"], row["DEFINITIONACTION_1"], row["UNIT_1"], row["USEDISPLAY_2"]));
+            Assert.Equal(("001-TLR", "LOAD0", "STRIP", "530102", ""), (row["LOCATIONDISPLAY"], row["USEDISPLAY_0"], row["DEFINITIONACTION_1"], row["UNIT_1"], row["USEDISPLAY_2"]));
             Assert.False(page.Columns.Contains("UNIT_0_VISIBLE"));
         }
 

@@ -46,7 +46,7 @@ INSERT INTO MOVE (FACILITYID, BILLID, TRANSACTIONTYPE, WORKER, HANDLINGUNITS, MO
             Assert.Equal("N", status);
             DataRow h = door.Rows[0];
             Assert.Equal(601, System.Convert.ToInt32(h["ID"].ToString()));
-            Assert.Equal("001-DOOR", h["LOCATIONDISPLAY"]);
+            Assert.Equal("001-TLR", h["LOCATIONDISPLAY"]);
             Assert.Equal("STRIP", h["DEFINITIONACTION"]);
             Assert.Equal("801", h["ATDOORDEFINITIONID"].ToString());
             Assert.Equal("20", h["OWNERFACILITYID"].ToString());

@@ -38,7 +38,7 @@ INSERT INTO MOVE (ID, FACILITYID, LOCATIONID, BILLID, TRANSACTIONTYPE, WORKER, M
             DataTable locations = presenter.GetAllLocations(10, "2");
             Assert.Equal("ID", locations.Columns[0].ColumnName);
             Assert.Equal("LOCATIONDISPLAY", locations.Columns[6].ColumnName);
-            Assert.Equal(new[] { ("1001", "001.0", "001-DOOR"), ("1002", "002.0", "002-DOOR"), ("1101", "001.1", "001-BAY") },
+            Assert.Equal(new[] { ("1001", "001.0", "001-TLR"), ("1002", "002.0", "002-TLR"), ("1101", "001.1", "001-BAY") },
                 locations.AsEnumerable().Select(r => ((string)r[0], (string)r[1], (string)r[6])).ToArray());
             DataRow all = locations.NewRow();
             all[0] = "0"; all[1] = "000.0"; all[2] = "ALL"; all[3] = "0"; all[4] = "All"; all[5] = "00000"; all[6] = "All-000";

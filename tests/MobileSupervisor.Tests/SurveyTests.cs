@@ -340,7 +340,7 @@ INSERT INTO SURVEYCONTROL VALUES ('MS-OPN-LOD-TLR', 'BOLYN', 'CKITM', 'YES', 'NO
             Assert.Equal("530101|N|N|N|YARD", Flags(trailers.Rows[0]));
             Assert.Equal("530102|Y|Y|N|YARD", Flags(trailers.Rows[1]));
             trailers = presenter.getTrailersByAction(ref status, 3, 2, "UNIT", "ASC", ref total, 10, "LOAD", "*", "*", "*", " ");
-            Assert.Equal("530904|N|N|Y|010-DOOR|1|000903", Flags(trailers.Rows[0]) + "|" + trailers.Rows[0]["TOTALBILLSLOADED"] + "|" + trailers.Rows[0]["MANIFESTNUMBER"]);
+            Assert.Equal("530904|N|N|Y|010-TLR|1|000903", Flags(trailers.Rows[0]) + "|" + trailers.Rows[0]["TOTALBILLSLOADED"] + "|" + trailers.Rows[0]["MANIFESTNUMBER"]);
 
             trailers = presenter.getTrailersByAction(ref status, 1, 8, "UNIT", "ASC", ref total, 10, "LOAD", "EMPTY", "53099", "TRL", " ");
             Assert.Equal("530999|N|Y|N|YARD", Flags(trailers.Rows[0]));
