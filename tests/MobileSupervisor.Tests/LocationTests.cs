@@ -209,7 +209,7 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
 
             Assert.Equal("FMA0002", Code(Save("2026-12-13-05.00.00.000000", "STRIP", 0, "530101")));
             Assert.Equal("FMA0027", Code(Save(T0, "STRIP", 0, "999999")));
-            Assert.Contains("002-D", Save(T0, "STRIP", 0, "530102").Rows[0]["HELPMESSAGE"].ToString());
+            Assert.Contains("002-TLR", Save(T0, "STRIP", 0, "530102").Rows[0]["HELPMESSAGE"].ToString());
             Assert.Equal("FMA0027", Code(Save(T0, "LOAD", 7, "")));
             Assert.Null(Save(T0, "STRIP", 0, "530101"));
             Assert.Equal(("N", "STRIP", "A"), (s, Value("SELECT LOCATIONACTIVITYCODE FROM LOCATION WHERE ID = 1001"), Value("SELECT DEFINITIONSTATUS FROM PROFILEDEFINITION WHERE ID = @p0", id)));
