@@ -16,6 +16,10 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
         const string FlagDisplay = "COALESCE((SELECT group_concat(FLAGCODE, '') FROM (SELECT FLAGCODE FROM BILLFLAG WHERE BILLID = B.ID ORDER BY FLAGCODE)), '')";
         const string HasFlag = "EXISTS (SELECT 1 FROM BILLFLAG WHERE BILLID = B.ID AND FLAGCODE = '{0}')";
         const string Blocked = "EXISTS (SELECT 1 FROM BILLBLOCK K WHERE K.PROFILEDEFINITIONID = P.ID AND K.BILLID = B.ID)";
+        // The bills the definition P at location L attracts (BL: the bill's lock): pending bills at its terminal going to
+        // its destination, neither blocked from it nor locked elsewhere, and the bills locked to it.
+        internal const string Attracts = @"B.CURRENTFACILITYID = L.FACILITYID AND B.BILLSTATUS <> 'C'
+  AND (BL.PROFILEDEFINITIONID = P.ID OR (B.BILLSTATUS = 'P' AND B.DESTINATIONFACILITYID = P.DESTINATIONFACILITYID AND BL.ID IS NULL AND NOT " + Blocked + "))";
         // The door or bay the bill's freight was last moved to at its terminal.
         const string LastMoveLocation = "(SELECT M.LOCATIONID FROM MOVE M WHERE M.BILLID = B.ID AND M.FACILITYID = B.CURRENTFACILITYID ORDER BY M.MOVETIMESTAMP DESC, M.ID DESC LIMIT 1)";
         // The next terminal on the bill's lane: the first via terminal, or the destination itself.
@@ -441,9 +445,7 @@ ORDER BY B.ID", definitionId);
         {
             if (!DataAccess.ValidSession(login))
                 return DataAccess.SessionError(out status);
-            DataTable rows = DefinitionBills("BILLID", @"B.CURRENTFACILITYID = L.FACILITYID AND B.BILLSTATUS <> 'C'
-  AND (BL.PROFILEDEFINITIONID = P.ID OR (B.BILLSTATUS = 'P' AND B.DESTINATIONFACILITYID = P.DESTINATIONFACILITYID AND BL.ID IS NULL AND NOT " + Blocked + "))",
-                atDoorDefinitionId);
+            DataTable rows = DefinitionBills("BILLID", Attracts, atDoorDefinitionId);
             return PageOrNone(out status, rows, startRow, pageSize, sortColumn, sortDirection, ref total, "No bills attracted.");
         }
 

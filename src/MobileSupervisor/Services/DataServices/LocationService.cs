@@ -23,13 +23,13 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
             WHEN L.UNIT = '*None' THEN 'Vacant' ELSE 'Inactive' END";
 
         /// <summary>
-        /// Bills attracted by the door L's working LOAD definition P: at the facility, bound for the
-        /// definition's destination, pending or active, and on no open manifest yet.
+        /// Bills attracted by the door L's working LOAD definition P (the bill pages' rule, BillService.Attracts)
+        /// that are on no open manifest yet.
         /// </summary>
-        internal const string Attracted = @"JOIN BILL BL ON BL.CURRENTFACILITYID = L.FACILITYID AND BL.DESTINATIONFACILITYID = P.DESTINATIONFACILITYID
-            AND BL.BILLSTATUS IN ('P', 'A') AND L.LOCATIONACTIVITYCODE = 'LOAD'
+        internal const string Attracted = @"JOIN BILL B LEFT JOIN BILLLOCK BL ON BL.BILLID = B.ID
+            WHERE L.LOCATIONACTIVITYCODE = 'LOAD' AND " + BillService.Attracts + @"
             AND NOT EXISTS (SELECT 1 FROM MANIFESTDETAIL X JOIN MANIFEST M ON M.ID = X.MANIFESTID
-                WHERE X.BILLID = BL.ID AND X.DETAILSTATUS IN ('L', 'P') AND M.MANIFESTSTATUSCODE IN ('O', 'S'))";
+                WHERE X.BILLID = B.ID AND X.DETAILSTATUS IN ('L', 'P') AND M.MANIFESTSTATUSCODE IN ('O', 'S'))";
 
         static readonly Dictionary<string, string> actStatusFilter = new Dictionary<string, string> { { "A", "O" }, { "I", "" } };
 
@@ -203,9 +203,9 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
                     FROM LOCATION L JOIN MANIFESTDETAIL MD ON MD.MANIFESTID = L.MANIFESTID AND MD.DETAILSTATUS IN ('L', 'P') JOIN BILL BL ON BL.ID = MD.BILLID
                     WHERE L.FACILITYID = @p0
                     UNION ALL
-                    SELECT L.ID, 'A', BL.HANDLINGUNITS, BL.WEIGHT, BL.ISTIMECRITICAL, BL.ISPRIORITY, BL.ISSUPERHOT
+                    SELECT L.ID, 'A', B.HANDLINGUNITS, B.WEIGHT, B.ISTIMECRITICAL, B.ISPRIORITY, B.ISSUPERHOT
                     FROM LOCATION L JOIN PROFILEDEFINITION P ON P.ID = L.ATDOORDEFINITIONID " + Attracted + @"
-                    WHERE L.FACILITYID = @p0),
+                    AND L.FACILITYID = @p0),
                 T AS (SELECT LOCATIONID, SUM(STATE = 'L') AS BL, SUM(CASE STATE WHEN 'L' THEN HU ELSE 0 END) AS HL, SUM(CASE STATE WHEN 'L' THEN WT ELSE 0 END) AS WL,
                     SUM(STATE <> 'L') AS BP, SUM(CASE STATE WHEN 'L' THEN 0 ELSE HU END) AS HP, SUM(CASE STATE WHEN 'L' THEN 0 ELSE WT END) AS WP,
                     SUM(ISTIMECRITICAL = 'Y') AS TC, SUM(ISPRIORITY = 'Y') AS PR, SUM(ISSUPERHOT = 'Y') AS SH, SUM(STATE = 'A') AS ATT
@@ -216,7 +216,7 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
                     CASE L.UNIT WHEN '*None' THEN '' ELSE L.UNIT END AS UNIT,
                     COALESCE(T.BL, 0) AS TOTALBILLSLOADED, COALESCE(T.HL, 0) AS TOTALHUSLOADED, COALESCE(T.WL, 0) AS TOTALWEIGHTLOADED,
                     COALESCE(T.BP, 0) AS TOTALBILLSPENDING, COALESCE(T.HP, 0) AS TOTALHUSPENDING, COALESCE(T.WP, 0) AS TOTALWEIGHTPENDING,
-                    L.ISHELD, L.ISHELD AS HASALERT, COALESCE(T.TC, 0) AS TIMECRITICALBILLCOUNT, COALESCE(T.PR, 0) AS PRIORITYBILLCOUNT,
+                    L.ISHELD, CASE WHEN EXISTS (SELECT 1 FROM ALERT AL WHERE AL.LOCATIONID = L.ID AND AL.ALERTSTATUS = 'O') THEN 'Y' ELSE 'N' END AS HASALERT, COALESCE(T.TC, 0) AS TIMECRITICALBILLCOUNT, COALESCE(T.PR, 0) AS PRIORITYBILLCOUNT,
                     COALESCE(T.SH, 0) AS SUPERHOTBILLCOUNT, COALESCE(T.ATT, 0) AS BILLSATTRACTED, L.UPDATETIMESTAMP AS CHARUPDATETIMESTAMP,
                     L.ID AS LOCATIONID, L.LOCATIONNUMBER, L.DOORORBAY, L.LOCATIONACTIVITYCODE, L.ACTIVITYSTATUSCODE
                     FROM LOCATION L LEFT JOIN PROFILEDEFINITION P ON P.ID = L.ATDOORDEFINITIONID
