@@ -19,7 +19,7 @@ INSERT INTO PROFILEROLE VALUES
   (500, 100, 1, 10, 1, 1, 'Y', 'Y'),
   (501, 100, 1, 30, 2, 2, 'N', 'Y'),
   (502, 101, 2, 10, 1, 1, 'Y', 'Y');
-INSERT INTO LOCATIONACTIVITY VALUES ('LOAD', 'Load', 'Load', 1), ('STRIP', 'Strip', 'Strip', 2), ('STAGE', 'Stage', 'Stage', 3);
+INSERT INTO LOCATIONACTIVITY VALUES ('LOAD', 'Load', 'Load', 1), ('STRIP', 'Unload', 'Unload', 2), ('STAGE', 'Stage', 'Stage', 3);
 INSERT INTO ACTIVITYSTATUS VALUES ('O', 'Open'), ('S', 'Soft Closed'), ('C', 'Closed'), ('P', 'Pending');
 INSERT INTO LOADTYPE VALUES (1, 'ROAD', 'Road', 'Road Load', 1), (2, 'CITY', 'City', 'City Load', 2), (3, 'TRAP', 'Trap', 'Trap Load', 3);
 INSERT INTO TRAILERTYPE VALUES (1, 'VAN', 'Dry Van', 'VAN'), (2, 'PUP', 'Pup Trailer', 'PUP');
@@ -116,6 +116,7 @@ INSERT INTO MOVE (FACILITYID, LOCATIONID, BILLID, TRANSACTIONTYPE, WORKER, HANDL
 
 -- Four sections per trailer, 8 ft high and wide inside; SECTIONCUBE = SECTIONFEET x 8 x 8
 INSERT INTO TRAILERSPEC VALUES
+  (20, 4, 5, 8, 8, 320, 1280),
   (28, 4, 7, 8, 8, 448, 1792),
   (40, 4, 10, 8, 8, 640, 2560),
   (45, 4, 11.25, 8, 8, 720, 2880),
