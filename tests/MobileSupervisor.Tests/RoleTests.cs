@@ -125,5 +125,21 @@ INSERT INTO LOCATION (ID, FACILITYID, LOCATIONNUMBER, DOORORBAY, LOCATIONACTIVIT
             Assert.Equal("FMA0007", Presenter.getValidActionsForLocation(out status, 10, "2", "D").Rows[0]["CODE"]);
             Assert.Equal("FMA0004", Presenter.getValidActionsForLocation(out status, 10, "1", "B").Rows[0]["CODE"]);
         }
+
+        [Fact]
+        public void FrameListsSoftClosedDoorsForHardCloseAndReverseButNoHeldDoor()
+        {
+            DataAccess.Execute(@"INSERT INTO LOCATION (ID, FACILITYID, LOCATIONNUMBER, DOORORBAY, LOCATIONACTIVITYCODE, ACTIVITYSTATUSCODE, UNIT, ISHELD, UPDATETIMESTAMP) VALUES
+  (1001, 10, 1, 'D', 'LOAD', 'S', '530101', 'N', '2026-12-13-08.00.00.000000'), (1002, 10, 2, 'D', 'LOAD', 'O', '530102', 'N', '2026-12-13-08.00.00.000000'),
+  (1003, 10, 3, 'D', 'LOAD', 'S', '530103', 'Y', '2026-12-13-08.00.00.000000');");
+            var location = new LocationPresenter(View);
+            string status = "";
+            int total = 0;
+            string[] Doors(string action) => location.getFacilityLocationsForActivity(ref status, 1, 1000, "LOCATIONNUMBER", "ASC", ref total, 10, "D", action)
+                .AsEnumerable().Select(r => r.Field<string>("LocationNumber") + r.Field<string>("ACTIVITYSTATUSCODE")).ToArray();
+            Assert.Equal(new[] { "001.0S", "002.0O" }, Doors("MS-HRC-LOD-TLR"));
+            Assert.Equal(new[] { "001.0S" }, Doors("MS-RVS-SFC-LOD"));
+            Assert.Equal(new[] { "002.0O" }, Doors("MS-SFC-LOD-TLR"));
+        }
     }
 }
