@@ -212,6 +212,9 @@ INSERT INTO BILLBLOCK VALUES (81, 3);");
             Assert.Equal("N", status);
             DataTable definitions = bills.getActiveLoadDefinitionsForFacility(ref status, 1, 4, "LOCATIONNUMBER", "ASC", ref total, 10, "*", "*", 1, "LOAD", "A", 3);
             Assert.Equal(("N", 1, 81L, "Y"), (status, total, (long)definitions.Rows[0]["ID"], (string)definitions.Rows[0]["ISLOCKED"]));
+            bills.getActiveLoadDefinitionsForFacility(ref status, 1, 4, "USEDISPLAY", "ASC", ref total, 10, "*", "Shelby", 1, "LOAD", "A", 3);
+            Assert.Equal(("N", 1), (status, total));
+            Assert.Equal("FMA0007", Code(bills.getActiveLoadDefinitionsForFacility(ref status, 1, 4, "USEDISPLAY", "ASC", ref total, 10, "*", "Capital", 1, "LOAD", "A", 3)));
             Assert.Equal("Y", bills.getBillDropLocations(ref status, 1, 4, "ID", "ASC", ref total, 3).Rows[0]["ISLOCKED"]);
             Assert.Equal("FMA0027", Code(bills.LockBillDropLocation(ref status, 6, 81, "*", "C")));
 
@@ -242,7 +245,7 @@ INSERT INTO BILLBLOCK VALUES (81, 3);");
 
             DataTable cityBills = bills.getviewPriorityBillsCity(out status, 1, 10, "ID", "ASC", out total, "*", "*", "*", 0, 0,
                 "0001-01-01", "0001-01-01", "0001-01-01", "0001-01-01", "*", "0001-01-01", "*", "Coal Region", 0, "N");
-            Assert.Equal(("N", "8880000004"), (status, (string)cityBills.Rows[0]["billNumber"]));
+            Assert.Equal(("N", "8880000004", ""), (status, (string)cityBills.Rows[0]["billNumber"], (string)cityBills.Rows[0]["locationDisplay"]));
             Assert.Equal("FMA0007", Code(bills.getviewPriorityBillsCity(out status, 1, 10, "ID", "ASC", out total, "*", "*", "*", 0, 0,
                 "0001-01-01", "0001-01-01", "0001-01-01", "0001-01-01", "*", "0001-01-01", "*", "Downtown", 0, "N")));
         }

@@ -22,10 +22,10 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
             { "MS-SET-TLR-CUB", "L.ISHELD = 'N' AND L.LOCATIONACTIVITYCODE = 'LOAD' AND L.ACTIVITYSTATUSCODE IN ('O', 'S')" },
         };
 
-        /// <summary>SQL for the display name of the location aliased alias, e.g. 007-TLR (a door: frmOpenUnloadTrailer opens only there) or 002-BAY.</summary>
+        /// <summary>SQL for the display name of the location aliased alias, e.g. 007-TLR (a door: frmOpenUnloadTrailer opens only there) or 002-BAY; NULL for no location.</summary>
         public static string Display(string alias)
         {
-            return string.Format("printf('%03d-%s', {0}.LOCATIONNUMBER, CASE {0}.DOORORBAY WHEN 'B' THEN 'BAY' ELSE 'TLR' END)", alias);
+            return string.Format("CASE WHEN {0}.ID IS NOT NULL THEN printf('%03d-%s', {0}.LOCATIONNUMBER, CASE {0}.DOORORBAY WHEN 'B' THEN 'BAY' ELSE 'TLR' END) END", alias);
         }
 
         /// <summary>The SQL condition on L for the action, or null for an action that works on no location.</summary>
