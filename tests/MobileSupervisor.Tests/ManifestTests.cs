@@ -1,5 +1,10 @@
 using System.Data;
+using System.IO;
 using System.Linq;
+using System.Text;
+using System.Xml;
+using System.Xml.Serialization;
+using MobileSupervisor.View;
 using Xunit;
 using ZaltatecIT.MobileSupervisor.Presenters;
 using ZaltatecIT.MobileSupervisor.Services.DataServices;
@@ -134,15 +139,39 @@ INSERT INTO MOVE (FACILITYID, BILLID, TRANSACTIONTYPE, WORKER, HANDLINGUNITS, MO
         {
             string status = "";
             int transaction = 0;
-            string xml = "<?xml version='1.0' ?><QuestionAnswerHeaderManifest>" + Answer(7001, "True", "False", "False", "")
-                + Answer(7002, "False", "False", "True", "") + Answer(7004, "False", "True", "False", "False")
-                + Answer(7003, "False", "False", "False", "True") + "</QuestionAnswerHeaderManifest>";
+            // As frmcloseunloadtrailer saves: manifest-tab rows carry one true flag, Clear-tab rows only CLR (an untouched one none).
+            string xml = PageXml(new QuestionAnswerManifest("7001", "True", "False", "False", "False"),
+                new QuestionAnswerManifest("7002", "False", "False", "False", "False"), new QuestionAnswerManifest("7004", "False", "True", "False", "False"),
+                new QuestionAnswerManifest("7003", "False", "False", "False", "True"));
             Assert.Null(presenter.UpdateManifestDetailsFromXML(ref status, "MS-CLS-UNL-TLR", xml, ref transaction, 601));
             Assert.Equal("N", status);
             Assert.True(transaction > 0);
-            Assert.Equal("7001YNL 7002NNL 7003NNU 7004NYL", string.Join(" ", DataAccess.Query(
-                "SELECT BILLID || ISLEAVEONBOARD || ISLOCKED || DETAILSTATUS AS X FROM MANIFESTDETAIL ORDER BY BILLID").Rows.Cast<DataRow>().Select(r => r["X"])));
+            Assert.Equal("7001YNL 7002NYL 7003NNU 7004NYL", Flags());
             Assert.Equal(4L, DataAccess.Scalar("SELECT COUNT(*) FROM MANIFESTANSWER WHERE TRANSACTIONID = @p0", transaction));
+
+            presenter.UpdateManifestDetailsFromXML(ref status, "MS-CLS-UNL-TLR", PageXml(new QuestionAnswerManifest("7002", "False", "False", "True", "False")), ref transaction, 601);
+            Assert.Equal("7001YNL 7002NNL 7003NNU 7004NYL", Flags());
+        }
+
+        static string Flags()
+        {
+            return string.Join(" ", DataAccess.Query("SELECT BILLID || ISLEAVEONBOARD || ISLOCKED || DETAILSTATUS AS X FROM MANIFESTDETAIL ORDER BY BILLID")
+                .Rows.Cast<DataRow>().Select(r => r["X"]));
+        }
+
+        /// <summary>The answer XML as the pages build it (GetManifestXML).</summary>
+        static string PageXml(params QuestionAnswerManifest[] answers)
+        {
+            var serializer = new XmlSerializer(typeof(QuestionAnswerHeaderManifest));
+            var ns = new XmlSerializerNamespaces();
+            ns.Add("", "");
+            var settings = new XmlWriterSettings { Encoding = new UnicodeEncoding(false, false), Indent = false, OmitXmlDeclaration = true };
+            using (var text = new StringWriter())
+            {
+                using (XmlWriter writer = XmlWriter.Create(text, settings))
+                    serializer.Serialize(writer, new QuestionAnswerHeaderManifest { Items = answers }, ns);
+                return "<?xml version='1.0' ?>" + text;
+            }
         }
 
         static string Answer(int bill, string lob, string locked, string na, string clr)

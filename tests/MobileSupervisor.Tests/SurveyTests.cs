@@ -46,6 +46,12 @@ VALUES (@p0, '955' || printf('%07d', @p0), 20, @p1, 10, @p2, @p2)", billId, dest
 VALUES (@p0, @p1, @p2, 100, @p3, @p4, @p5)", manifestId, billId, detailStatus, leaveOnBoard, locked, Ts);
         }
 
+        /// <summary>The bill's freight is on a forklift: its last move is a pick (the Active tab lists it).</summary>
+        static void Picked(long billId)
+        {
+            DataAccess.Execute("INSERT INTO MOVE (FACILITYID, LOCATIONID, BILLID, TRANSACTIONTYPE, WORKER, MOVETIMESTAMP) VALUES (10, 0, @p0, 'PICK', 'FORK7', @p1)", billId, Ts);
+        }
+
         static string Value(string sql, params object[] args)
         {
             return Convert.ToString(DataAccess.Scalar(sql, args));
@@ -146,6 +152,7 @@ INSERT INTO SURVEYCONTROL VALUES ('MS-OPN-LOD-TLR', 'BOLYN', 'CKITM', 'YES', 'NO
 
         [Theory]
         [InlineData("pending", "N", "FMA0141")]
+        [InlineData("moving", "N", "FMA0141")]
         [InlineData("city", "N", "FMA0119")]
         [InlineData("locked", "Y", "FMA0183")]
         [InlineData("mixed", "Y", "FMA0126")]
@@ -156,6 +163,8 @@ INSERT INTO SURVEYCONTROL VALUES ('MS-OPN-LOD-TLR', 'BOLYN', 'CKITM', 'YES', 'NO
             Door(1008, "STRIP", "O", "530902", 902, fault == "city" ? "CITY" : "ROAD");
             Bill(902, 9507, fault == "pending" ? "P" : "L", fault == "trap" || fault == "mixed" ? 10 : 30, "Y", fault == "locked" ? "Y" : "N");
             Bill(902, 9508, "L", fault == "destinations" ? 20 : fault == "trap" ? 10 : 30, fault == "city" ? "N" : "Y");
+            if (fault == "moving")
+                Picked(9508);
             string status = "";
             Assert.Equal(code, Code(Change(ref status, "MS-CLS-UNL-TLR", 1008, 902, flip, flip, p16: flip)));
             Assert.Equal("Y", status);
@@ -177,7 +186,7 @@ INSERT INTO SURVEYCONTROL VALUES ('MS-OPN-LOD-TLR', 'BOLYN', 'CKITM', 'YES', 'NO
             Assert.Equal("N", status);
             Assert.Equal(newManifest.ToString("D6"), number);
             Assert.Equal("LOAD|O|" + newManifest, Value("SELECT LOCATIONACTIVITYCODE || '|' || ACTIVITYSTATUSCODE || '|' || MANIFESTID FROM LOCATION WHERE ID = 1008"));
-            Assert.Equal("9507", Value("SELECT GROUP_CONCAT(BILLID) FROM MANIFESTDETAIL WHERE MANIFESTID = @p0", newManifest));
+            Assert.Equal("9507Y", Value("SELECT GROUP_CONCAT(BILLID || ISLEAVEONBOARD) FROM MANIFESTDETAIL WHERE MANIFESTID = @p0", newManifest));
             Assert.Equal("C", Value("SELECT MANIFESTSTATUSCODE FROM MANIFEST WHERE ID = 902"));
             Assert.Equal("LOAD|901|09:05", Value("SELECT DEFINITIONACTION || '|' || TEMPLATEHEADERID || '|' || CUTTIME FROM PROFILEDEFINITION WHERE ID = 1008"));
 
@@ -249,6 +258,7 @@ INSERT INTO SURVEYCONTROL VALUES ('MS-OPN-LOD-TLR', 'BOLYN', 'CKITM', 'YES', 'NO
         [InlineData("none", "")]
         [InlineData("nomanifest", "FMA0004")]
         [InlineData("pending", "FMA0108")]
+        [InlineData("moving", "FMA0108")]
         [InlineData("elsewhere", "FMA0027")]
         [InlineData("uncubed", "FMA0102")]
         [InlineData("stale", "FMA0133")]
@@ -259,6 +269,8 @@ INSERT INTO SURVEYCONTROL VALUES ('MS-OPN-LOD-TLR', 'BOLYN', 'CKITM', 'YES', 'NO
             Door(1010, "LOAD", "O", "530904", fault == "nomanifest" ? 0 : 903);
             if (fault != "empty" && fault != "nomanifest")
                 Bill(903, 9509, fault == "pending" ? "P" : "L", 20);
+            if (fault == "moving")
+                Picked(9509);
             if (fault == "elsewhere")
                 DataAccess.Execute("UPDATE EQUIPMENT SET LOCATIONID = 0");
             if (fault != "none")

@@ -176,7 +176,7 @@ ORDER BY D.ID", manifestId);
 
         /// <summary>
         /// Saves the page's answers (QuestionAnswerHeaderManifest XML) to the manifest's bills: LOB leaves the
-        /// bill on board, Lock locks it, NA (or nothing) clears both, CLR takes it off the trailer. The save
+        /// bill on board, Lock locks it, NA clears both (no flag at all leaves the bill), CLR takes it off the trailer. The save
         /// and its answers are kept; transactionId = the save's id.
         /// </summary>
         public static DataTable UpdateManifestDetailsFromXml(LoginType login, out string status, string actionCode, string manifestXml,
@@ -213,6 +213,9 @@ ORDER BY D.ID", manifestId);
                 foreach (string[] a in answers)
                 {
                     DataAccess.Execute("INSERT OR REPLACE INTO MANIFESTANSWER VALUES (@p0, @p1, @p2, @p3, @p4, @p5)", id, long.Parse(a[0]), a[1], a[2], a[3], a[4]);
+                    // No flag at all (an untouched row of the Clear tab) leaves the bill as it is.
+                    if (a.Skip(1).All(f => f == "N"))
+                        continue;
                     DataAccess.Execute(@"UPDATE MANIFESTDETAIL SET ISLEAVEONBOARD = @p2, ISLOCKED = @p3,
   DETAILSTATUS = CASE WHEN @p4 = 'Y' THEN 'U' ELSE DETAILSTATUS END, UPDATETIMESTAMP = @p5 WHERE MANIFESTID = @p0 AND BILLID = @p1",
                         manifestId, long.Parse(a[0]), a[1], a[2], a[4], now);

@@ -171,7 +171,7 @@ FROM SURVEYCONTROL WHERE ACTIONCODE = @p0 ORDER BY CATEGORYCODE, TYPECODE", acti
         /// <summary>Refusals common to closing and flipping an unload: active bills, a city trailer not stripped.</summary>
         static Outcome UnloadRefusal(Door door, DataTable bills)
         {
-            long pending = Count("SELECT COUNT(*) FROM MANIFESTDETAIL WHERE MANIFESTID = @p0 AND DETAILSTATUS = 'P'", door.ManifestId);
+            long pending = Active(door.ManifestId);
             if (pending > 0)
                 return Failure("FMA0141", "There are (" + pending + ") active bills on the manifest.", (int)pending);
             string manifestClass = Convert.ToString(DataAccess.Scalar("SELECT MANIFESTCLASS FROM MANIFEST WHERE ID = @p0", door.ManifestId));
@@ -247,7 +247,7 @@ CUTDATE = @p8, ISAUTOCOPY = @p9, UPDATETIMESTAMP = @p10 WHERE ID = @p0",
                 r.CutDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), r.AutoCopy == "Y" ? "Y" : "N", now);
 
             long manifestId = NewManifest(door, definitionId, (string)t["CLASS"], (long)t["LOADTYPEID"], destination, cutTime);
-            DataAccess.Execute("UPDATE MANIFESTDETAIL SET MANIFESTID = @p1, ISLEAVEONBOARD = 'N', UPDATETIMESTAMP = @p2 WHERE MANIFESTID = @p0 AND DETAILSTATUS = 'L'", oldManifestId, manifestId, now);
+            DataAccess.Execute("UPDATE MANIFESTDETAIL SET MANIFESTID = @p1, UPDATETIMESTAMP = @p2 WHERE MANIFESTID = @p0 AND DETAILSTATUS = 'L'", oldManifestId, manifestId, now);
             DataAccess.Execute("UPDATE MANIFEST SET MANIFESTSTATUSCODE = 'C', ISACTIVE = 'N', LOCATIONID = 0, ATDOORDEFINITIONID = 0, UPDATETIMESTAMP = @p1 WHERE ID = @p0", oldManifestId, now);
             DataAccess.Execute(@"UPDATE LOCATION SET LOCATIONACTIVITYCODE = 'LOAD', ACTIVITYSTATUSCODE = @p1, MANIFESTID = @p2,
 ATDOORDEFINITIONID = @p3, UPDATETIMESTAMP = @p4 WHERE ID = @p0", door.Id, r.AutoCopy == "Y" ? "O" : "P", manifestId, definitionId, now);
@@ -315,7 +315,7 @@ FROM PROFILEDEFINITION D LEFT JOIN LOADTYPE LT ON LT.ID = D.LOADTYPEID WHERE D.I
                 return Failure("FMA0004", "No Row Found for the Manifest Header.");
             bool isVoid = r.P9 == "Y", final = r.P10 == "Y";
             long loaded = Count("SELECT COUNT(*) FROM MANIFESTDETAIL WHERE MANIFESTID = @p0 AND DETAILSTATUS = 'L'", door.ManifestId);
-            long pending = Count("SELECT COUNT(*) FROM MANIFESTDETAIL WHERE MANIFESTID = @p0 AND DETAILSTATUS = 'P'", door.ManifestId);
+            long pending = Active(door.ManifestId);
             if (isVoid && loaded > 0)
                 return Failure("FMA0027", "Manifest has (" + loaded + ") loaded bills and cannot be voided.");
             if (!isVoid && loaded == 0)
@@ -373,7 +373,7 @@ FROM LOCATION L JOIN MANIFEST M ON M.ID = L.MANIFESTID LEFT JOIN EQUIPMENT E ON 
                 return DataAccess.Error(out status, "FMA0004", "No Row Found for the Manifest Header.");
             DataRow row = rows.Rows[0];
             long manifestId = (long)row["ID"];
-            if (Count("SELECT COUNT(*) FROM MANIFESTDETAIL WHERE MANIFESTID = @p0 AND DETAILSTATUS = 'P'", manifestId) > 0)
+            if (Active(manifestId) > 0)
                 return DataAccess.Error(out status, "FMA0108", "Cannot Close Trailer with Active Bill Movement.");
             if (row["TRAILERLOCATIONID"] == DBNull.Value || (long)row["TRAILERLOCATIONID"] != locationId)
                 return DataAccess.Error(out status, "FMA0027", "Transport Door is Different from the Trailer Status.");
@@ -578,6 +578,16 @@ MANIFESTTRANSACTIONID, RESPONSEXML, PROFILEID, CREATETIMESTAMP) VALUES (@p0, @p1
             if (parts.Length == 2 && int.TryParse(parts[0], out hours) && int.TryParse(parts[1], out minutes))
                 return hours.ToString("D2", CultureInfo.InvariantCulture) + ":" + minutes.ToString("D2", CultureInfo.InvariantCulture);
             return "00:00";
+        }
+
+        /// <summary>
+        /// Bills of the manifest in active movement: still pending, or whose last move is a pick (the
+        /// Active tab's list, ManifestService.GetActiveBillsForManifest).
+        /// </summary>
+        static long Active(long manifestId)
+        {
+            return Count(@"SELECT COUNT(*) FROM MANIFESTDETAIL D WHERE D.MANIFESTID = @p0 AND (D.DETAILSTATUS = 'P'
+  OR (SELECT TRANSACTIONTYPE FROM MOVE WHERE BILLID = D.BILLID ORDER BY MOVETIMESTAMP DESC, ID DESC LIMIT 1) = 'PICK')", manifestId);
         }
 
         static long Count(string sql, params object[] args)
