@@ -130,6 +130,7 @@ INSERT INTO SURVEYCONTROL VALUES ('MS-OPN-LOD-TLR', 'BOLYN', 'CKITM', 'YES', 'NO
             Assert.Equal("FMA0113", Code(result));
             Assert.Equal(2, remaining);
 
+            Assert.Null(Change(ref status, "MS-CLS-UNL-TLR", 1008, 902, "Y", "Y", p16: "Y")); // "Flip to Load": checks only, then the template
             Assert.Null(Change(ref status, "MS-CLS-UNL-TLR", 1008, 902, "Y", "N", p16: "Y"));
             Assert.Equal("O", Value("SELECT ACTIVITYSTATUSCODE FROM LOCATION WHERE ID = 1008"));
             Assert.Null(Change(ref status, "MS-CLS-UNL-TLR", 1008, 902, "Y", "N", p16: "N"));
@@ -168,6 +169,8 @@ INSERT INTO SURVEYCONTROL VALUES ('MS-OPN-LOD-TLR', 'BOLYN', 'CKITM', 'YES', 'NO
             string status = "";
             Assert.Equal(code, Code(Change(ref status, "MS-CLS-UNL-TLR", 1008, 902, flip, flip, p16: flip)));
             Assert.Equal("Y", status);
+            if (fault == "city") // CU4: the page retries once; a second 0119 tells it the trailer must be stripped first
+                Assert.Equal("FMA0119", Code(Change(ref status, "MS-CLS-UNL-TLR", 1008, 902, "N", "Y", p16: "Y")));
         }
 
         [Fact]
