@@ -1,6 +1,6 @@
 -- Sample content of the stand-in data server: a small terminal to try the program with.
 -- Load it into a new database (see README): the program applies the schema first.
--- Operators: SUP1 (two roles) and CLERK1 (one role); both passwords are 'dock' (stored as SHA-512).
+-- Operators: SUP1 (three roles, one with region and facility picked at role selection) and CLERK1 (one role); both passwords are 'dock' (stored as SHA-512).
 
 -- ===== Organisation, profiles and reference lists =====
 
@@ -18,7 +18,8 @@ INSERT INTO PROFILE VALUES
 INSERT INTO PROFILEROLE VALUES
   (500, 100, 1, 10, 1, 1, 'Y', 'Y'),
   (501, 100, 1, 30, 2, 2, 'N', 'Y'),
-  (502, 101, 2, 10, 1, 1, 'Y', 'Y');
+  (502, 101, 2, 10, 1, 1, 'Y', 'Y'),
+  (503, 100, 2, NULL, NULL, 1, 'N', 'Y');  -- region and facility picked at role selection
 INSERT INTO LOCATIONACTIVITY VALUES ('LOAD', 'Load', 'Load', 1), ('STRIP', 'Unload', 'Unload', 2), ('STAGE', 'Stage', 'Stage', 3);
 INSERT INTO ACTIVITYSTATUS VALUES ('O', 'Open'), ('S', 'Soft Closed'), ('C', 'Closed'), ('P', 'Pending');
 INSERT INTO LOADTYPE VALUES (1, 'ROAD', 'Road', 'Road Load', 1), (2, 'CITY', 'City', 'City Load', 2), (3, 'TRAP', 'Trap', 'Trap Load', 3);

@@ -40,6 +40,12 @@ namespace MobileSupervisor.Tests
             Assert.Equal("N", err);
             Assert.Equal("Y", roleFlag);
             Assert.NotEqual(row["ID"].ToString(), hashed.Rows[0]["ID"].ToString());
+
+            // A sole role whose region and facility are picked at role selection opens the session at none and sends the operator there.
+            DataAccess.Execute("DELETE FROM PROFILEROLE WHERE ID = 501; UPDATE PROFILEROLE SET FACILITYID = NULL, REGIONID = NULL");
+            DataTable picked = Login("SUP1", "secret", out err, out roleFlag);
+            Assert.Equal(("N", "Y", 0L, 0L), (err, roleFlag, System.Convert.ToInt64(picked.Rows[0]["FacilityID"]),
+                System.Convert.ToInt64(picked.Rows[0]["RegionID"])));
         }
 
         [Theory]

@@ -80,6 +80,35 @@ INSERT INTO PROFILEROLE VALUES (600, 101, 2, 20, 1, 1, 'Y', 'Y'), (601, 100, 3, 
             Assert.Equal(500L, DataAccess.Scalar("SELECT PROFILEROLEID FROM SESSION WHERE ID = 'S1'"));
         }
 
+        [Fact]
+        public void WizardRolePicksRegionThenFacilityOfThatRegion()
+        {
+            DataAccess.Execute(@"INSERT INTO REGION VALUES (2, 1, 'WEST', 'West Region');
+INSERT INTO FACILITY VALUES (30, '0013', 'Capital City', 'CAP', 'N', 'Y');
+INSERT INTO FACILITYREGION VALUES (30, 2);
+INSERT INTO PROFILEROLE VALUES (503, 100, 2, NULL, NULL, 1, 'N', 'Y');");
+            string status = "";
+            int total = 0;
+            DataRow role = Presenter.GetProfileRoles(ref status, 1, 1000, "ID", "ASC", ref total, "Y", 100).Rows[1];
+            Assert.Equal((503, 0L, 0L, 0L), (Convert.ToInt32(role["PROFILEROLESID"]), Convert.ToInt64(role["REGIONTYPEID"]),
+                Convert.ToInt64(role["REGIONID"]), Convert.ToInt64(role["FACILITYID"])));
+            DataTable regions = Presenter.GetRegions(ref status, 1, 1000, "ID", "ASC", ref total, "*", 0);
+            Assert.Equal(new[] { 1L, 2L }, regions.AsEnumerable().Select(r => Convert.ToInt64(r["ID"])).ToArray());
+            DataTable facilities = Presenter.getFacilityRegions(ref status, 1, 1000, "ID", "ASC", ref total, "*", 2, 0);
+            Assert.Equal(new[] { 30L }, facilities.AsEnumerable().Select(r => Convert.ToInt64(r["FACILITYID"])).ToArray());
+
+            View.objLoginType.RoleID = 2;
+            View.objLoginType.ProfileRoleID = 503;
+            View.objLoginType.RegionID = 2;
+            View.objLoginType.FacilityID = 20;
+            Assert.Equal("FMA0071", Presenter.ChangeActiveSessionRole(2, ref status).Rows[0]["CODE"]);
+            View.objLoginType.FacilityID = 30;
+            DataRow session = Presenter.ChangeActiveSessionRole(2, ref status).Rows[0];
+            Assert.Equal("N", status);
+            Assert.Equal((503, 30L, 2L, "0013"), (Convert.ToInt32(session["ProfileRoleID"]), Convert.ToInt64(session["FacilityID"]),
+                Convert.ToInt64(session["RegionID"]), (string)session["FACILITYNUMBER"]));
+        }
+
         void AddActions()
         {
             DataAccess.Execute(@"INSERT INTO ACTION VALUES (1, 'MS-ACT-SEARCH', 'Activity Search', 'MOBSP', 1),

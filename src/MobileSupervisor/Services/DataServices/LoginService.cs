@@ -48,7 +48,7 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
             }
 
             DataTable roles = DataAccess.Query(@"
-SELECT PR.ID, PR.ROLEID, PR.FACILITYID, PR.REGIONID, PR.SHIFTID, PR.ISDEFAULT
+SELECT PR.ID, PR.ROLEID, COALESCE(PR.FACILITYID, 0) AS FACILITYID, COALESCE(PR.REGIONID, 0) AS REGIONID, PR.SHIFTID, PR.ISDEFAULT
 FROM PROFILEROLE PR JOIN ROLE R ON R.ID = PR.ROLEID
 WHERE PR.PROFILEID = @p0 AND PR.ISACTIVE = 'Y' AND R.ISACTIVE = 'Y'
 ORDER BY PR.ID", profileId);
@@ -68,7 +68,8 @@ ORDER BY PR.ID", profileId);
                     sessionId, profileId, role["ID"], role["ROLEID"], role["FACILITYID"], role["REGIONID"], role["SHIFTID"], DataAccess.Timestamp());
             });
             failedAttempts = 0;
-            roleFlag = roles.Rows.Count > 1 ? "Y" : "N";
+            // A role whose facility or region is picked at role selection (0 until then) sends the operator there.
+            roleFlag = roles.Rows.Count > 1 || (long)role["FACILITYID"] == 0 || (long)role["REGIONID"] == 0 ? "Y" : "N";
             status = "N";
             return SessionRow(sessionId);
         }
@@ -93,7 +94,7 @@ ORDER BY PR.ID", profileId);
 SELECT S.PROFILEID AS ProfileID, S.PROFILEROLEID AS ProfileRoleID, S.ID, P.PINNUMBER AS PinNumber, S.ROLEID AS RoleID,
        S.FACILITYID AS FacilityID, S.REGIONID AS RegionID, S.SHIFTID AS ShiftID,
        F.DSPNAME AS FACILITYDSPNAME, F.FACILITYNUMBER
-FROM SESSION S JOIN PROFILE P ON P.ID = S.PROFILEID JOIN FACILITY F ON F.ID = S.FACILITYID
+FROM SESSION S JOIN PROFILE P ON P.ID = S.PROFILEID LEFT JOIN FACILITY F ON F.ID = S.FACILITYID
 WHERE S.ID = @p0", sessionId);
         }
 

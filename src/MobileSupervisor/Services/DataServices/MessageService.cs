@@ -21,7 +21,8 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
             DataTable all = DataAccess.Query(@"
 SELECT DISTINCT P.ID, P.PROFILENAME, P.DSPNAME
 FROM PROFILE P JOIN PROFILEROLE PR ON PR.PROFILEID = P.ID
-WHERE PR.FACILITYID = @p0 AND (@p1 <> 'Y' OR (P.ISACTIVE = 'Y' AND P.USERSTATUS = 'A' AND PR.ISACTIVE = 'Y'))
+WHERE (PR.FACILITYID = @p0 OR PR.FACILITYID IS NULL
+       AND EXISTS (SELECT 1 FROM FACILITYREGION FR WHERE FR.FACILITYID = @p0 AND FR.REGIONID = COALESCE(PR.REGIONID, FR.REGIONID))) AND (@p1 <> 'Y' OR (P.ISACTIVE = 'Y' AND P.USERSTATUS = 'A' AND PR.ISACTIVE = 'Y'))
 ORDER BY P.ID", facilityId, activeFlag ?? "Y");
             status = "N";
             return DataAccess.Page(all, startRow, maxRows, sortColumn, sortDirection, ref total);

@@ -17,8 +17,9 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
                 return DataAccess.SessionError(out status);
             DataTable all = DataAccess.Query(@"
 SELECT PR.ID, COALESCE(F.DSPNAME, '') AS DSPNAME, R.ROLENAME, COALESCE(SH.SHIFTCODESHORTDESC, '') AS SHIFTCODESHORTDESC,
-       PR.ROLEID, PR.ID AS PROFILEROLESID, COALESCE(RG.REGIONTYPEID, 0) AS REGIONTYPEID, PR.ISDEFAULT, PR.FACILITYID,
-       COALESCE(RG.REGIONSHORTDESCRIPTION, '') AS REGIONCODESHORTDESC, PR.REGIONID
+       PR.ROLEID, PR.ID AS PROFILEROLESID, COALESCE(RG.REGIONTYPEID, 0) AS REGIONTYPEID, PR.ISDEFAULT,
+       COALESCE(PR.FACILITYID, 0) AS FACILITYID, COALESCE(RG.REGIONSHORTDESCRIPTION, '') AS REGIONCODESHORTDESC,
+       COALESCE(PR.REGIONID, 0) AS REGIONID
 FROM PROFILEROLE PR
 JOIN ROLE R ON R.ID = PR.ROLEID
 LEFT JOIN FACILITY F ON F.ID = PR.FACILITYID
@@ -74,9 +75,11 @@ ORDER BY FR.FACILITYID", regionId, regionTypeId, filter ?? "*");
             if (!DataAccess.ValidSession(login))
                 return DataAccess.SessionError(out status);
             DataTable session = DataAccess.Query("SELECT PROFILEID, FACILITYID, REGIONID FROM SESSION WHERE ID = @p0", login.Sessionid);
+            // A profile role without a fixed facility or region takes the one chosen on the page.
             DataTable found = DataAccess.Query(@"
-SELECT PR.PROFILEID, PR.ROLEID, PR.FACILITYID, PR.REGIONID, PR.SHIFTID, PR.ISACTIVE, R.ISACTIVE AS ROLEACTIVE
-FROM PROFILEROLE PR JOIN ROLE R ON R.ID = PR.ROLEID WHERE PR.ID = @p0", login.ProfileRoleID);
+SELECT PR.PROFILEID, PR.ROLEID, COALESCE(PR.FACILITYID, @p1) AS FACILITYID, COALESCE(PR.REGIONID, @p2) AS REGIONID,
+       PR.SHIFTID, PR.ISACTIVE, R.ISACTIVE AS ROLEACTIVE
+FROM PROFILEROLE PR JOIN ROLE R ON R.ID = PR.ROLEID WHERE PR.ID = @p0", login.ProfileRoleID, login.FacilityID, login.RegionID);
             if (found.Rows.Count == 0)
                 return DataAccess.Error(out status, "FMA0004", "Profile role not found.");
             DataRow current = session.Rows[0];
