@@ -238,8 +238,8 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
             DataTable result = template.submitflipUnloadTrailerMM(ref s, "001", "1", "N", "N", DateTime.MinValue, T0, new DateTime(2026, 12, 14), "18:00");
             Assert.Equal("W", s);
             Assert.Contains("SHV ROAD", result.Rows[0]["HELPMESSAGE"].ToString());
-            Assert.Equal(("LOAD", "P", 20L), (Value("SELECT LOCATIONACTIVITYCODE FROM LOCATION WHERE ID = 1001"), Value("SELECT ACTIVITYSTATUSCODE FROM LOCATION WHERE ID = 1001"),
-                Value("SELECT DESTINATIONID FROM MANIFEST WHERE ID = 5")));
+            Assert.Equal(("LOAD", "P", "20 10 ROAD"), (Value("SELECT LOCATIONACTIVITYCODE FROM LOCATION WHERE ID = 1001"), Value("SELECT ACTIVITYSTATUSCODE FROM LOCATION WHERE ID = 1001"),
+                Value("SELECT DESTINATIONID || ' ' || ORIGINID || ' ' || MANIFESTCLASS FROM MANIFEST WHERE ID = 5")));
             string flip = "";
             DataRow summary = location.getLocationSummary(ref s, 10, "D", "001", ref flip).Rows[0];
             Assert.Equal(("Y", "G", 1L, 0L), (flip, summary["FLAGCLASSCODE3"], summary["FLAGCLASSCOUNT3"], summary["FLAGCLASSCOUNT1"]));
@@ -317,6 +317,17 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
             Assert.Contains("Shelbyville", result.Rows[0]["HELPMESSAGE"].ToString());
             Assert.Equal(("*None", 10L, 0L), (Value("SELECT UNIT FROM LOCATION WHERE ID = 2001"), Value("SELECT CURRENTFACILITYID FROM EQUIPMENT WHERE ID = 2"),
                 Value("SELECT LOCATIONID FROM EQUIPMENT WHERE ID = 2")));
+        }
+
+        [Fact]
+        public void S3_SetTheActiveManifestOfADuplicateTrailer()
+        {
+            DataAccess.Execute("INSERT INTO MANIFEST (ID, MANIFESTNUMBER, ORIGINID, DESTINATIONID, CURRENTID, UNIT, UPDATETIMESTAMP) VALUES (6, '100006', 10, 20, 10, '530102', @p0)", T0);
+            var survey = new SurveyPresenter(View);
+            string Duplicate() => survey.getTrailersByAction(ref s, 1, 8, "UNIT", "ASC", ref total, 10, "STRIP", "*", "530102", "*", " ").Rows[0]["duplicateTrailerFlag"].ToString();
+            Assert.Equal("Y", Duplicate());
+            Assert.Null(new ManifestPresenter(View).SetActiveManifestForTrailer(ref s, 5));
+            Assert.Equal(("N", "N", "N"), (s, Duplicate(), Value("SELECT ISACTIVE FROM MANIFEST WHERE ID = 6")));
         }
 
         [Theory]

@@ -381,13 +381,13 @@ INSERT INTO TRAILERSETUP VALUES ('530903', 10, 20, 'A');", Ts);
             Assert.Equal("N|A", status + "|" + response);
             presenter.ConfirmTrailerSetup(ref status, facility, "530903", 13, ref response, ref dock);
             Assert.Equal("2|77", response + "|" + dock);
-            presenter.ConfirmTrailerSetup(ref status, facility, "530904", 77, ref response, ref dock);
-            Assert.Equal("0", response);
+            Assert.Equal("FMA9995", Code(presenter.ConfirmTrailerSetup(ref status, facility, "530904", 77, ref response, ref dock)));
 
             Assert.Null(presenter.ConfirmCityTrailerFromDock(ref status, facility, "530903", ref response));
             Assert.Equal("N|1", status + "|" + response);
             presenter.ConfirmCityTrailerFromDock(ref status, facility, "530904", ref response);
             Assert.Equal("0", response);
+            Assert.Equal("FMA9995", Code(presenter.ConfirmCityTrailerFromDock(ref status, facility, "999999", ref response)));
         }
     }
 }

@@ -437,7 +437,7 @@ CREATE TABLE TRAILERSETUP (
     UNIT TEXT PRIMARY KEY,
     FACILITYID INTEGER NOT NULL REFERENCES FACILITY(ID),
     DESTINATIONFACILITYID INTEGER NOT NULL REFERENCES FACILITY(ID),
-    SETUPSTATUS TEXT NOT NULL                  -- A complete, 1 validated, E failed in dispatch
+    SETUPSTATUS TEXT NOT NULL                  -- A complete, 1 validated, 0 not set up, E failed in dispatch
 );
 
 -- ===== Bill locks, blocks and planning (bill issues) =====

@@ -383,8 +383,8 @@ WHERE CURRENTFACILITYID = @p0 AND UNIT = @p1", facilityId, (unit ?? "").Trim());
         }
 
         /// <summary>
-        /// Makes the manifest the trailer's active one (and the active manifest of the door or bay the trailer
-        /// stands at). "W" when it already is.
+        /// Makes the manifest the trailer's active one, its other open manifests inactive (the trailer picker's
+        /// duplicate flag), and the active manifest of the door or bay the trailer stands at. "W" when it already is.
         /// </summary>
         public static DataTable SetActiveManifestForTrailer(LoginType login, out string status, long manifestId)
         {
@@ -392,7 +392,8 @@ WHERE CURRENTFACILITYID = @p0 AND UNIT = @p1", facilityId, (unit ?? "").Trim());
             DataTable error = ManifestTrailer(login, out status, manifestId, out trailer);
             if (error != null)
                 return error;
-            if ((long)trailer["ACTIVEMANIFESTID"] == manifestId)
+            if ((long)trailer["ACTIVEMANIFESTID"] == manifestId && DataAccess.Scalar("SELECT ID FROM MANIFEST WHERE UNIT = @p0 AND ID <> @p1 AND ISACTIVE = 'Y'",
+                trailer["UNIT"], manifestId) == null)
                 return Warning(out status, "Manifest " + trailer["MANIFESTNUMBER"] + " is already active for trailer " + trailer["UNIT"] + ".");
             string now = DataAccess.Timestamp();
             DataAccess.InTransaction(() =>

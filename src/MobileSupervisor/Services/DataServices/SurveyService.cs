@@ -412,9 +412,10 @@ WHERE D.MANIFESTID = @p0 AND D.DETAILSTATUS = 'L' AND B.ISHAZMAT = 'Y'", manifes
         }
 
         /// <summary>
-        /// Central dispatch's answer for a road trailer set up at this facility: "0" no setup,
-        /// "2" setup for another destination (destinationDock = its facility number), else the
-        /// setup's status ("A" complete, "1" validated, "E" failed).
+        /// Central dispatch's answer for a road trailer set up at this facility (TRAILERSETUP stands in for
+        /// the remote system): FMA9995 when no setup is held (the pages retry, then refuse to open), "2"
+        /// setup for another destination (destinationDock = its facility number), else the setup's status
+        /// ("A" complete, "1" validated, "0" not set up, "E" failed).
         /// </summary>
         public static DataTable ConfirmTrailerSetup(LoginType login, ref string status, int facilityNumber, string trailer, int destinationFacility, ref string setupResponse, ref int destinationDock)
         {
@@ -423,12 +424,9 @@ WHERE D.MANIFESTID = @p0 AND D.DETAILSTATUS = 'L' AND B.ISHAZMAT = 'Y'", manifes
             DataTable setup = DataAccess.Query(@"SELECT S.SETUPSTATUS, CAST(D.FACILITYNUMBER AS INTEGER) AS DESTINATIONNUMBER
 FROM TRAILERSETUP S JOIN FACILITY F ON F.ID = S.FACILITYID JOIN FACILITY D ON D.ID = S.DESTINATIONFACILITYID
 WHERE S.UNIT = @p0 AND CAST(F.FACILITYNUMBER AS INTEGER) = @p1", (trailer ?? "").Trim(), facilityNumber);
-            status = "N";
             if (setup.Rows.Count == 0)
-            {
-                setupResponse = "0";
-                return null;
-            }
+                return DataAccess.Error(out status, "FMA9995", "Trailer " + trailer + " has no setup from central dispatch.");
+            status = "N";
             int destination = Convert.ToInt32(setup.Rows[0]["DESTINATIONNUMBER"]);
             if (destination != destinationFacility)
             {
@@ -440,17 +438,17 @@ WHERE S.UNIT = @p0 AND CAST(F.FACILITYNUMBER AS INTEGER) = @p1", (trailer ?? "")
             return null;
         }
 
-        /// <summary>A city trailer is valid ("1") when it is at this facility and not out on PUD; "0" otherwise; "E" unknown.</summary>
+        /// <summary>A city trailer is valid ("1") when it is at this facility and not out on PUD; "0" otherwise; FMA9995 unknown.</summary>
         public static DataTable ConfirmCityTrailerFromDock(LoginType login, ref string status, int facilityNumber, string trailer, ref string setupResponse)
         {
             if (!DataAccess.ValidSession(login))
                 return DataAccess.SessionError(out status);
             DataTable unit = DataAccess.Query(@"SELECT E.LOCALUNITSTATUS, CAST(F.FACILITYNUMBER AS INTEGER) AS FACILITYNUMBER
 FROM EQUIPMENT E LEFT JOIN FACILITY F ON F.ID = E.CURRENTFACILITYID WHERE E.UNIT = @p0", (trailer ?? "").Trim());
-            status = "N";
             if (unit.Rows.Count == 0)
-                setupResponse = "E";
-            else if (unit.Rows[0]["FACILITYNUMBER"] == DBNull.Value || Convert.ToInt32(unit.Rows[0]["FACILITYNUMBER"]) != facilityNumber
+                return DataAccess.Error(out status, "FMA9995", "Trailer " + trailer + " is not known to central dispatch.");
+            status = "N";
+            if (unit.Rows[0]["FACILITYNUMBER"] == DBNull.Value || Convert.ToInt32(unit.Rows[0]["FACILITYNUMBER"]) != facilityNumber
                 || (string)unit.Rows[0]["LOCALUNITSTATUS"] == "PUD")
                 setupResponse = "0";
             else

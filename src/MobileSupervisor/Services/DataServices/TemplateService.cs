@@ -24,7 +24,8 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
                 CheckTimestamp(location, locationTimestamp);
                 if (!HasTrailer(location) || location["LOCATIONACTIVITYCODE"].ToString() != "STRIP" || location["ACTIVITYSTATUSCODE"].ToString() != "O")
                     throw new Refusal("FMA0027", "There is no open unload trailer at door " + door + ".");
-                DataTable template = DataAccess.Query("SELECT SHORTDESCRIPTION, DESTINATIONFACILITYID FROM TEMPLATEHEADER WHERE ID = @p0 AND LOCATIONACTIVITYCODE = 'LOAD'", templateHeaderId);
+                DataTable template = DataAccess.Query(@"SELECT T.SHORTDESCRIPTION, T.DESTINATIONFACILITYID, T.LOADTYPEID, LT.CODE AS CLASS FROM TEMPLATEHEADER T
+                    JOIN LOADTYPE LT ON LT.ID = T.LOADTYPEID WHERE T.ID = @p0 AND T.LOCATIONACTIVITYCODE = 'LOAD'", templateHeaderId);
                 if (template.Rows.Count == 0)
                     throw new Refusal("FMA0027", "Select a load template.");
                 string now = DataAccess.Timestamp();
@@ -33,8 +34,10 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
                     LOCALMANIFESTTYPEID = T.LOCALMANIFESTTYPEID, CUTTIME = @p2, CUTDATE = @p3, UNIT = @p4, UPDATETIMESTAMP = @p5
                     FROM TEMPLATEHEADER T WHERE T.ID = @p1 AND PROFILEDEFINITION.ID = @p0",
                     location["ATDOORDEFINITIONID"], templateHeaderId, cutTime, cutDate.ToString("yyyy-MM-dd"), location["UNIT"], now);
-                DataAccess.Execute(@"UPDATE MANIFEST SET DESTINATIONID = COALESCE(@p1, DESTINATIONID), CUTTIME = @p2, UPDATETIMESTAMP = @p3 WHERE ID = @p0",
-                    location["MANIFESTID"], template.Rows[0]["DESTINATIONFACILITYID"] is long ? template.Rows[0]["DESTINATIONFACILITYID"] : null, cutTime, now);
+                // The trailer's manifest now leaves from here as the template's kind of load (the open load page reads its class).
+                DataAccess.Execute(@"UPDATE MANIFEST SET DESTINATIONID = COALESCE(@p1, DESTINATIONID), CUTTIME = @p2, UPDATETIMESTAMP = @p3, ORIGINID = @p4,
+                    LOADTYPEID = @p5, MANIFESTCLASS = @p6 WHERE ID = @p0", location["MANIFESTID"], template.Rows[0]["DESTINATIONFACILITYID"] is long
+                    ? template.Rows[0]["DESTINATIONFACILITYID"] : null, cutTime, now, location["FACILITYID"], template.Rows[0]["LOADTYPEID"], template.Rows[0]["CLASS"]);
                 SyncLocation((long)location["ID"]);
                 DataAccess.Execute("UPDATE LOCATION SET ACTIVITYSTATUSCODE = @p1 WHERE ID = @p0", location["ID"], openTrailerYN == "Y" ? "O" : "P");
                 if (openTrailerYN == "Y")
