@@ -155,6 +155,13 @@ INSERT INTO BILLBLOCK VALUES (81, 3);");
             bills.TransferBill(ref status, 1, 83, "N");
             Assert.Equal("N", status);
             Assert.Equal(83L, DataAccess.Scalar("SELECT MANIFESTID FROM MANIFESTDETAIL WHERE ID = 1"));
+
+            // The page refreshes: the bill is now on a trailer in the yard.
+            int moveId = -1, total = 0;
+            string manifest = "", trailer = "", location = "";
+            bills.GetBillCurrentManifest(ref status, 1, ref moveId, ref manifest, ref trailer, ref location);
+            Assert.Equal(("830001", "280201", ""), (manifest, trailer, location));
+            Assert.Equal("YARD", bills.getBillInventoryLocation(ref status, 1, 4, "ID", "ASC", ref total, 1).Rows[0]["LOCATIONDISPLAY"]);
         }
 
         [Fact]

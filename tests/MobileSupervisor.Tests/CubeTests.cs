@@ -91,8 +91,12 @@ INSERT INTO MANIFESTDETAIL (MANIFESTID, BILLID, DETAILSTATUS, UPDATETIMESTAMP) V
         [Fact]
         public void UpdateManifestCubing_CubeMustMatchLoadedBills()
         {
-            string status, ignored;
-            Assert.Equal("FMA0134", Update(1, NotCubed, 0, 0, out status, out ignored).Rows[0]["CODE"]);
+            string status, ignored, stored;
+            Update(1, NotCubed, 50, 50, out status, out stored);
+            Assert.Equal("FMA0134", Update(1, stored, 0, 0, out status, out stored).Rows[0]["CODE"]);
+            // The page keeps the timestamp it gets back and saves the corrected cube.
+            Update(1, stored, 40, 40, out status, out ignored);
+            Assert.Equal("N", status);
             Assert.Equal("FMA0135", Update(2, NotCubed, 50, 50, out status, out ignored).Rows[0]["CODE"]);
             Assert.Equal("Y", status);
             Update(2, NotCubed, 0, 0, out status, out ignored);

@@ -25,7 +25,7 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
         // The next terminal on the bill's lane: the first via terminal, or the destination itself.
         const string NextFacility = "COALESCE((SELECT VIAFACILITYID FROM LANE WHERE FROMFACILITYID = B.CURRENTFACILITYID AND TOFACILITYID = B.DESTINATIONFACILITYID ORDER BY SEQUENCE LIMIT 1), B.DESTINATIONFACILITYID)";
         static readonly string CurrentDetail = @"
-SELECT MD.ID, MD.MANIFESTID, MF.MANIFESTNUMBER, MF.UNIT, COALESCE(" + LocationRules.Display("L") + @", '') AS LOCATIONDISPLAY
+SELECT MD.ID, MD.MANIFESTID, MF.MANIFESTNUMBER, MF.UNIT, CASE WHEN L.ID IS NULL THEN '' ELSE " + LocationRules.Display("L") + @" END AS LOCATIONDISPLAY
 FROM MANIFESTDETAIL MD JOIN MANIFEST MF ON MF.ID = MD.MANIFESTID LEFT JOIN LOCATION L ON L.ID = MF.LOCATIONID
 WHERE MD.BILLID = @p0 AND MD.DETAILSTATUS <> 'U' AND MF.ISACTIVE = 'Y' AND MF.MANIFESTSTATUSCODE IN ('O', 'S')
 ORDER BY MD.ID DESC LIMIT 1";
@@ -127,7 +127,7 @@ WHERE B.BILLNUMBER = @p0", (billNumber ?? "").Replace("-", "").Trim());
             if (!DataAccess.ValidSession(login))
                 return DataAccess.SessionError(out status);
             DataTable rows = DataAccess.Query(@"
-SELECT MD.ID, COALESCE(" + LocationRules.Display("L") + @", 'YARD') AS LOCATIONDISPLAY, MF.UNIT AS TRAILERNUMBER, B.BILLSTATUS AS BILSTATUS, MD.HANDLINGUNITS
+SELECT MD.ID, CASE WHEN L.ID IS NULL THEN 'YARD' ELSE " + LocationRules.Display("L") + @" END AS LOCATIONDISPLAY, MF.UNIT AS TRAILERNUMBER, B.BILLSTATUS AS BILSTATUS, MD.HANDLINGUNITS
 FROM MANIFESTDETAIL MD JOIN MANIFEST MF ON MF.ID = MD.MANIFESTID JOIN BILL B ON B.ID = MD.BILLID LEFT JOIN LOCATION L ON L.ID = MF.LOCATIONID
 WHERE MD.BILLID = @p0 AND MD.DETAILSTATUS = 'L' AND MF.ISACTIVE = 'Y' ORDER BY MD.ID", billId);
             return PageOrNone(out status, rows, startRow, pageSize, sortColumn, sortDirection, ref total, "The bill is on no trailer.");
@@ -187,7 +187,7 @@ ORDER BY 2", billId);
             if (!DataAccess.ValidSession(login))
                 return DataAccess.SessionError(out status);
             DataTable rows = DataAccess.Query(@"
-SELECT MV.ID AS moveId, F.DSPNAME, COALESCE(" + LocationRules.Display("L") + @", '') AS LOCATIONDISPLAY,
+SELECT MV.ID AS moveId, F.DSPNAME, CASE WHEN L.ID IS NULL THEN '' ELSE " + LocationRules.Display("L") + @" END AS LOCATIONDISPLAY,
   CASE MV.TRANSACTIONTYPE WHEN 'DROP' THEN 'Drop' WHEN 'PICK' THEN 'Pick' WHEN 'WEIGH' THEN 'Weigh' ELSE MV.TRANSACTIONTYPE END AS TRANSACTIONTYPESHORTDESC,
   '' AS UNIT, MV.HANDLINGUNITS AS UNITQUANTITY,
   CASE WHEN B.HANDLINGUNITS > 0 THEN B.WEIGHT * MV.HANDLINGUNITS / B.HANDLINGUNITS ELSE B.WEIGHT END AS WEIGHT,

@@ -108,6 +108,8 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
         public static DataTable UpdateManifestCubing(LoginType login, ref string status, string updateTimestamp, long manifestId,
             short[] floorPct, short[] heightPct, long trailerLength, ref string newTimestamp)
         {
+            // The page keeps whatever comes back as its timestamp, also after a refusal it lets the user correct.
+            newTimestamp = updateTimestamp;
             if (!DataAccess.ValidSession(login))
                 return DataAccess.SessionError(out status);
             if (DataAccess.Scalar("SELECT ID FROM MANIFEST WHERE ID = @p0", manifestId) == null)
