@@ -132,7 +132,7 @@ INSERT INTO ALERT (ID, FACILITYID, ALERTCODE, LOCATIONID, UNIT, BILLNUMBER, ALER
             Func<string, long> matches = action => (long)DataAccess.Scalar(
                 "SELECT COUNT(*) FROM LOCATION L WHERE L.ID = 1003 AND " + LocationRules.Condition(action));
 
-            Assert.Equal("FMA0077", presenter.OpenAlertForHoldLocation(ref status, "003", "D", 4).Rows[0]["CODE"]);
+            Assert.Equal("FMA0077", presenter.OpenAlertForHoldLocation(ref status, "003-TLR", "D", 4).Rows[0]["CODE"]);
             presenter.OpenAlertForHoldLocation(ref status, "3.0", "D", 1);
             Assert.Equal("N", status);
             Assert.Equal(1L, matches("MS-RLS-HLD-LOC"));

@@ -138,15 +138,15 @@ WHERE ID = @p0 AND ISHELD = 'Y' AND NOT EXISTS
 
         /// <summary>
         /// Holds a door or bay of the session's facility: opens a HOLD-LOCN alert with an OPEN reason
-        /// and sets ISHELD. location is the number as the pages hold it ("003" or "3.0").
+        /// and sets ISHELD. location is the number as the pages hold it ("003", "3.0" or the dock view's "003-TLR").
         /// </summary>
         public static DataTable OpenAlertForHoldLocation(LoginType login, ref string status, string location, string doorOrBay, long reasonId)
         {
             if (!DataAccess.ValidSession(login))
                 return DataAccess.SessionError(out status);
             string number = (location ?? "").Trim();
-            if (number.IndexOf('.') >= 0)
-                number = number.Substring(0, number.IndexOf('.'));
+            if (number.IndexOfAny(new[] { '.', '-' }) >= 0)
+                number = number.Substring(0, number.IndexOfAny(new[] { '.', '-' }));
             int locationNumber;
             DataTable place = int.TryParse(number, out locationNumber)
                 ? DataAccess.Query("SELECT ID, UNIT, ISHELD FROM LOCATION WHERE FACILITYID = @p0 AND LOCATIONNUMBER = @p1 AND DOORORBAY = @p2",
