@@ -886,6 +886,7 @@ namespace MobileSupervisor.View
                     // Equipment is fetched only when no table is held, and a held table is reused
                     // as a success. It is cleared to null after any failure so the next bind asks
                     // the service again.
+                    dtEquip = null; // a held table may be another manifest's or page's, and its count is lost: always ask
                     if (dtEquip == null)
                     {
                         dtEquip = manifestPresenter.getManifestEquipments(ref strStatus, startIndex + 1, PageSize, "MISCEQUIPSHORTDESC", "ASC", ref totalRecords, ManifestID);
