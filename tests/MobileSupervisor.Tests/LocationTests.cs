@@ -135,7 +135,7 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
             long def = Def(1001, 0, "STRIP", "530102");
             SetDoor(1001, "STRIP", null, "*None", def);
 
-            Assert.Null(location.YardToDock(ref s, "001", T0));
+            Assert.Null(location.YardToDock(ref s, "001-TLR", T0));
             Assert.Equal("N", s);
             Assert.Equal(1001L, Value("SELECT LOCATIONID FROM EQUIPMENT WHERE ID = 2"));
             Assert.Equal(1001L, Value("SELECT LOCATIONID FROM MANIFEST WHERE ID = 5"));
@@ -146,12 +146,13 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
             DataRow trailer = location.GetEquipments(ref s, 1, 15, "ID", "ASC", ref total, 10, "530102", 0, "*", "Y").Rows[0];
             Assert.Equal((48L, "LOADED"), (trailer["TRAILERLENGTH"], trailer["LOCALUNITSTATUS"]));
 
-            // Return keeps the trailer on the definition; a closed trailer sent to the yard leaves it.
-            location.ReverseYardToDock(ref s, "001", Ts(1001));
+            // The dock view passes the door as it displays it ("001-TLR"). Return keeps the trailer on the definition; a closed
+            // trailer sent to the yard leaves it.
+            location.ReverseYardToDock(ref s, "001-TLR", Ts(1001));
             Assert.Equal(("N", "*None", "530102"), (s, Value("SELECT UNIT FROM LOCATION WHERE ID = 1001"), Value("SELECT UNIT FROM PROFILEDEFINITION WHERE ID = @p0", def)));
-            location.YardToDock(ref s, "001", Ts(1001));
+            location.YardToDock(ref s, "001-TLR", Ts(1001));
             DataAccess.Execute("UPDATE LOCATION SET ACTIVITYSTATUSCODE = 'C' WHERE ID = 1001");
-            location.DockToYard(ref s, "001", Ts(1001), "N");
+            location.DockToYard(ref s, "001-TLR", Ts(1001), "N");
             Assert.Equal(("N", "", 0L), (s, Value("SELECT UNIT FROM PROFILEDEFINITION WHERE ID = @p0", def), Value("SELECT LOCATIONID FROM EQUIPMENT WHERE ID = 2")));
         }
 

@@ -56,7 +56,7 @@ ORDER BY C.SEQUENCE", facilityId, classId);
                 return DataAccess.SessionError(out status);
             int number = 0;
             bool anyLocation = string.IsNullOrEmpty(location) || location.Trim() == "*";
-            if (!anyLocation && !int.TryParse(location.Trim(), out number))
+            if (!anyLocation && !LocationRules.Number(location, out number))
                 return DataAccess.Error(out status, "FMA0007", "No alerts for location " + location + ".");
             DataTable all = DataAccess.Query(AlertSelect + @"
 WHERE A.FACILITYID = @p0 AND (@p1 = 0 OR C.ID = @p1) AND (@p2 = '*' OR A.ALERTSTATUS = @p2)
@@ -144,11 +144,8 @@ WHERE ID = @p0 AND ISHELD = 'Y' AND NOT EXISTS
         {
             if (!DataAccess.ValidSession(login))
                 return DataAccess.SessionError(out status);
-            string number = (location ?? "").Trim();
-            if (number.IndexOfAny(new[] { '.', '-' }) >= 0)
-                number = number.Substring(0, number.IndexOfAny(new[] { '.', '-' }));
             int locationNumber;
-            DataTable place = int.TryParse(number, out locationNumber)
+            DataTable place = LocationRules.Number(location, out locationNumber)
                 ? DataAccess.Query("SELECT ID, UNIT, ISHELD FROM LOCATION WHERE FACILITYID = @p0 AND LOCATIONNUMBER = @p1 AND DOORORBAY = @p2",
                     login.FacilityID, locationNumber, doorOrBay)
                 : new DataTable();

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace ZaltatecIT.MobileSupervisor.Services.DataServices
 {
@@ -21,6 +22,17 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
             { "MS-RVS-SFC-LOD", "L.ISHELD = 'N' AND L.LOCATIONACTIVITYCODE = 'LOAD' AND L.ACTIVITYSTATUSCODE = 'S'" },
             { "MS-SET-TLR-CUB", "L.ISHELD = 'N' AND L.LOCATIONACTIVITYCODE = 'LOAD' AND L.ACTIVITYSTATUSCODE IN ('O', 'S')" },
         };
+
+        /// <summary>
+        /// The door or bay number of a location code in any form the pages send: "003", the search's "3.0" or
+        /// "3.1", or the dock view's display "003-TLR".
+        /// </summary>
+        public static bool Number(string code, out int number)
+        {
+            string text = (code ?? "").Trim();
+            int end = text.IndexOfAny(new[] { '.', '-' });
+            return int.TryParse(end >= 0 ? text.Substring(0, end) : text, NumberStyles.None, CultureInfo.InvariantCulture, out number);
+        }
 
         /// <summary>SQL for the display name of the location aliased alias, e.g. 007-TLR (a door: frmOpenUnloadTrailer opens only there) or 002-BAY; NULL for no location.</summary>
         public static string Display(string alias)

@@ -72,7 +72,7 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
         internal static DataRow Door(LoginType login, string door, string doorOrBay = "D")
         {
             int number;
-            DataTable table = int.TryParse((door ?? "").Trim(), out number)
+            DataTable table = LocationRules.Number(door, out number)
                 ? DataAccess.Query("SELECT * FROM LOCATION WHERE FACILITYID = @p0 AND LOCATIONNUMBER = @p1 AND DOORORBAY = @p2", login.FacilityID, number, doorOrBay)
                 : new DataTable();
             if (table.Rows.Count == 0)
@@ -232,7 +232,7 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
             if (Filter.Given(door))
             {
                 int number;
-                filter.Add("LOCATIONNUMBER = {0}", int.TryParse(door.Trim(), out number) ? number : -1);
+                filter.Add("LOCATIONNUMBER = {0}", LocationRules.Number(door, out number) ? number : -1);
             }
             // Activity codes of the dock view: 1 inactive, 2 load, 3 unload and load stacked, 4 unload.
             if (activity == 1)
@@ -415,7 +415,7 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
             if (!DataAccess.ValidSession(login))
                 return DataAccess.SessionError(out status);
             int number;
-            DataTable table = !int.TryParse((locationNumber ?? "").Trim(), out number) ? new DataTable() : DataAccess.Query(@"SELECT L.ID, " + Display + @" AS LOCATIONDISPLAY,
+            DataTable table = !LocationRules.Number(locationNumber, out number) ? new DataTable() : DataAccess.Query(@"SELECT L.ID, " + Display + @" AS LOCATIONDISPLAY,
                 L.UNIT, COALESCE(O.SHORTNAME, '') AS ORIGINSHORTNAME, COALESCE(DF.SHORTNAME, '') AS DESTINATIONSHORTNAME, COALESCE(P.USEDISPLAY, '') AS USEDISPLAY,
                 '' AS LOCATIONOWNERPROFILE, COALESCE(A.SHORTDESCRIPTION, '') AS LOCACTIVITYSHORTDESC, COALESCE(M.MANIFESTCLASS, LT.CODE, '') AS MANIFESTCLASS,
                 COALESCE(PF.FACILITYNUMBER, DF.FACILITYNUMBER, '') AS DESTINATIONFACILITY,

@@ -76,7 +76,7 @@ GROUP BY M.ID";
             if (type == "D" || type == "B")
             {
                 int number;
-                DataTable location = int.TryParse(code, NumberStyles.None, CultureInfo.InvariantCulture, out number)
+                DataTable location = LocationRules.Number(code, out number)
                     ? DataAccess.Query(@"SELECT L.ID, L.MANIFESTID, COALESCE(E.MANIFESTID, 0) AS UNITMANIFESTID FROM LOCATION L
 LEFT JOIN EQUIPMENT E ON E.UNIT = L.UNIT WHERE L.FACILITYID = @p0 AND L.LOCATIONNUMBER = @p1 AND L.DOORORBAY = @p2", login.FacilityID, number, type)
                     : new DataTable();

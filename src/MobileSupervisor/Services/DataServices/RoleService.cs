@@ -129,7 +129,7 @@ FROM PROFILEROLE PR JOIN ROLE R ON R.ID = PR.ROLEID WHERE PR.ID = @p0", login.Pr
             if (!DataAccess.ValidSession(login))
                 return DataAccess.SessionError(out status);
             int number;
-            object locationId = int.TryParse((locationNumber ?? "").Trim(), out number)
+            object locationId = LocationRules.Number(locationNumber, out number)
                 ? DataAccess.Scalar("SELECT ID FROM LOCATION WHERE FACILITYID = @p0 AND LOCATIONNUMBER = @p1 AND DOORORBAY = @p2 AND ISACTIVE = 'Y'",
                     facilityId, number, doorOrBay)
                 : null;
