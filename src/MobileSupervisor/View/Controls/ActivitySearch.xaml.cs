@@ -15,50 +15,13 @@ namespace MobileSupervisor.View.Controls
         public ActivitySearch()
         {
             InitializeComponent();
-            // No-op subscribers keep every event non-null, so the Invoke calls below always have a
-            // target.
-            GridRowMouseup += new MouseUpdelegate(ActivitySearch_GridRowMouseup);
-            PreviousMouseup += new Previousdelegate(ActivitySearch_PreviousMouseup);
-            NextMouseup += new Nextdelegate(ActivitySearch_NextMouseup);
-            KeyPadMouseup += new KeyPaddelegate(ActivitySearch_KeyPadMouseup);
-            DoorbuttonMouseup += new Buttondelegate(ActivitySearch_DoorbuttonMouseup);
-            BaybuttonMouseup += new Buttondelegate(ActivitySearch_BaybuttonMouseup);
         }
-        public event MouseUpdelegate GridRowMouseup;
-
-        public event Previousdelegate PreviousMouseup;
-
-        public event Nextdelegate NextMouseup;
-
-        public event KeyPaddelegate KeyPadMouseup;
-
-        public event Buttondelegate DoorbuttonMouseup;
-
-        public event Buttondelegate BaybuttonMouseup;
-
-        private void ActivitySearch_GridRowMouseup(object sender, MouseButtonEventArgs e)
-        {
-        }
-
-        private void ActivitySearch_PreviousMouseup(object sender, MouseButtonEventArgs e)
-        {
-        }
-
-        private void ActivitySearch_NextMouseup(object sender, MouseButtonEventArgs e)
-        {
-        }
-
-        private void ActivitySearch_KeyPadMouseup(object sender, MouseButtonEventArgs e)
-        {
-        }
-
-        private void ActivitySearch_DoorbuttonMouseup(object sender, EventArgs e)
-        {
-        }
-
-        private void ActivitySearch_BaybuttonMouseup(object sender, EventArgs e)
-        {
-        }
+        public event MouseButtonEventHandler GridRowMouseup;
+        public event MouseButtonEventHandler PreviousMouseup;
+        public event MouseButtonEventHandler NextMouseup;
+        public event MouseButtonEventHandler KeyPadMouseup;
+        public event EventHandler DoorbuttonMouseup;
+        public event EventHandler BaybuttonMouseup;
 
         /// <summary>
         /// The previous and next borders are shown only when the grid has rows; an empty or null
@@ -66,23 +29,15 @@ namespace MobileSupervisor.View.Controls
         /// </summary>
         private void dgActivities_Loaded(object sender, RoutedEventArgs e)
         {
-            if (dgActivities.Items.Count < 1)
-            {
-                brdPrevious.Visibility = Visibility.Hidden;
-                brdNext.Visibility = Visibility.Hidden;
-            }
-            else
-            {
-                brdPrevious.Visibility = Visibility.Visible;
-                brdNext.Visibility = Visibility.Visible;
-            }
+            ShowPager();
         }
 
-        public delegate void MouseUpdelegate(object sender, MouseButtonEventArgs e);
-        public delegate void Previousdelegate(object sender, MouseButtonEventArgs e);
-        public delegate void Nextdelegate(object sender, MouseButtonEventArgs e);
-        public delegate void KeyPaddelegate(object sender, MouseButtonEventArgs e);
-        public delegate void Buttondelegate(object sender, EventArgs e);
+        void ShowPager()
+        {
+            Visibility pager = dgActivities.Items.Count < 1 ? Visibility.Hidden : Visibility.Visible;
+            brdPrevious.Visibility = pager;
+            brdNext.Visibility = pager;
+        }
 
         public List<Activities> DataSource
         {
@@ -96,48 +51,39 @@ namespace MobileSupervisor.View.Controls
                 // reflects the new list only then.
                 _DataSource = value;
                 dgActivities.ItemsSource = _DataSource;
-                if (dgActivities.Items.Count < 1)
-                {
-                    brdPrevious.Visibility = Visibility.Hidden;
-                    brdNext.Visibility = Visibility.Hidden;
-                }
-                else
-                {
-                    brdPrevious.Visibility = Visibility.Visible;
-                    brdNext.Visibility = Visibility.Visible;
-                }
+                ShowPager();
             }
         }
 
         private void dgActivities_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             // Row mouse-up is forwarded with the DataGrid as sender; the page reads its SelectedItem.
-            GridRowMouseup.Invoke(dgActivities, e);
+            GridRowMouseup?.Invoke(dgActivities, e);
         }
 
         private void brdPrevious_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            PreviousMouseup.Invoke(sender, e);
+            PreviousMouseup?.Invoke(sender, e);
         }
 
         private void brdNext_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            NextMouseup.Invoke(sender, e);
+            NextMouseup?.Invoke(sender, e);
         }
 
         private void brdKeyPad_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            KeyPadMouseup.Invoke(sender, e);
+            KeyPadMouseup?.Invoke(sender, e);
         }
 
         private void btnDoor_Click(object sender, RoutedEventArgs e)
         {
-            DoorbuttonMouseup.Invoke(sender, e);
+            DoorbuttonMouseup?.Invoke(sender, e);
         }
 
         private void btnBay_Click(object sender, RoutedEventArgs e)
         {
-            BaybuttonMouseup.Invoke(sender, e);
+            BaybuttonMouseup?.Invoke(sender, e);
         }
     }
 
