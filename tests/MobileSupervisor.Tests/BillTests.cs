@@ -42,11 +42,6 @@ INSERT INTO MOVE VALUES (1, 10, 11, 1, 'DROP', 'FORK07', 4, '2026-12-13-05.10.00
 INSERT INTO BILLBLOCK VALUES (81, 3);");
         }
 
-        static string Code(DataTable table)
-        {
-            return table.Rows[0]["CODE"].ToString();
-        }
-
         [Fact]
         public void HeaderByProNumber_IsTypedAndAnUnknownProIsFMA0004()
         {

@@ -66,11 +66,6 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
             return (string)Value("SELECT UPDATETIMESTAMP FROM LOCATION WHERE ID = @p0", id);
         }
 
-        static string Code(DataTable table)
-        {
-            return table.Rows[0]["CODE"].ToString();
-        }
-
         [Fact]
         public void D1_DockListShowsTotalsFiltersAndPages()
         {

@@ -65,11 +65,6 @@ VALUES (@p0, @p1, @p2, 100, @p3, @p4, @p5)", manifestId, billId, detailStatus, l
             return presenter.ChangeTrailerActivity(ref status, action, door, seal, "OSC-NONE", manifestId, ts, Xml, 0, p9, p10, ref x, ref y, p13, p14, p15, p16);
         }
 
-        static string Code(DataTable table)
-        {
-            return table.Rows[0]["CODE"].ToString();
-        }
-
         [Fact]
         public void SurveyQuestionsAndControlsOfAnAction()
         {

@@ -43,6 +43,12 @@ INSERT INTO ACTIVITYSTATUS VALUES ('O', 'Open'), ('S', 'Soft Closed'), ('C', 'Cl
             View.objLoginType.FacilityNumber = "0042";
         }
 
+        /// <summary>The FMA code of an error table, as the pages read it.</summary>
+        protected static string Code(System.Data.DataTable table)
+        {
+            return table.Rows[0]["CODE"].ToString();
+        }
+
         /// <summary>The hash the program stores for a password (as CommonMethods.GetSHA512).</summary>
         protected static string Sha512(string text)
         {
