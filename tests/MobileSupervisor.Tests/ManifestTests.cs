@@ -126,12 +126,24 @@ INSERT INTO MOVE (FACILITYID, BILLID, TRANSACTIONTYPE, WORKER, HANDLINGUNITS, MO
         }
 
         [Fact]
+        public void ActiveBills_IncludeAPendingBillWithNoMove()
+        {
+            DataAccess.Execute("INSERT INTO MANIFESTDETAIL (MANIFESTID, BILLID, DETAILSTATUS, HANDLINGUNITS, WEIGHT, UPDATETIMESTAMP) VALUES (602, 7003, 'P', 1, 200, 't')");
+            string status = "";
+            int count = 0;
+            DataTable active = presenter.getActiveBillsForManifest(ref status, 602, "D", ref count);
+            Assert.Equal(("N", 1, "7770000003"), (status, count, active.Rows[0]["BILLNUMBER"]));
+        }
+
+        [Fact]
         public void UnLockManifestBills_UnlocksEveryBill()
         {
+            DataAccess.Execute("INSERT INTO BILLLOCK (BILLID, FACILITYID, LOCATIONID, LOCKTIMESTAMP) VALUES (7001, 10, 1001, 't'), (7002, 10, 1001, 't')");
             string status = "";
             presenter.UnLockManifestBills(ref status, 601);
             Assert.Equal("N", status);
             Assert.Equal(0L, DataAccess.Scalar("SELECT COUNT(*) FROM MANIFESTDETAIL WHERE ISLOCKED = 'Y'"));
+            Assert.Equal(0L, DataAccess.Scalar("SELECT COUNT(*) FROM BILLLOCK"));
         }
 
         [Fact]
@@ -151,6 +163,18 @@ INSERT INTO MOVE (FACILITYID, BILLID, TRANSACTIONTYPE, WORKER, HANDLINGUNITS, MO
 
             presenter.UpdateManifestDetailsFromXML(ref status, "MS-CLS-UNL-TLR", PageXml(new QuestionAnswerManifest("7002", "False", "False", "True", "False")), ref transaction, 601);
             Assert.Equal("7001YNL 7002NNL 7003NNU 7004NYL", Flags());
+        }
+
+        [Fact]
+        public void UpdateManifestDetailsFromXML_NATickedWithLOBOrLockIsNoSecondAnswer()
+        {
+            string status = "";
+            int transaction = 0;
+            // The load pages tick NA on every row when they bind; the user then ticks LOB or Lock.
+            string xml = PageXml(new QuestionAnswerManifest("7001", "True", "False", "True", "False"),
+                new QuestionAnswerManifest("7004", "False", "True", "True", "False"));
+            Assert.Null(presenter.UpdateManifestDetailsFromXML(ref status, "MS-SFC-LOD-TLR", xml, ref transaction, 601));
+            Assert.Equal("7001YNL 7002NYL 7003NNU 7004NYL", Flags());
         }
 
         static string Flags()

@@ -112,6 +112,17 @@ INSERT INTO SURVEYCONTROL VALUES ('MS-OPN-LOD-TLR', 'BOLYN', 'CKITM', 'YES', 'NO
         }
 
         [Fact]
+        public void TheDoorsOwnerIsTheOperatorWhoOpenedItsTrailer()
+        {
+            Door(1007, "STRIP", "P", "530901", 901);
+            var location = new LocationPresenter(View);
+            string status = "", flip = "";
+            Assert.Equal("", location.getLocationSummary(ref status, 10, "D", "007", ref flip).Rows[0]["LOCATIONOWNERPROFILE"]);
+            Assert.Null(Change(ref status, "MS-OPN-UNL-TLR", 1007, 901));
+            Assert.Equal("SUP1", location.getLocationSummary(ref status, 10, "D", "007", ref flip).Rows[0]["LOCATIONOWNERPROFILE"]);
+        }
+
+        [Fact]
         public void CloseUnloadAsksAboutBillsLeftOnBoardThenClosesToBeUnloaded()
         {
             Door(1008, "STRIP", "O", "530902", 902);

@@ -3656,13 +3656,12 @@ namespace MobileSupervisor.View
                 string currentLock = string.Empty;
                 string currentNA = string.Empty;
                 string isChanged = "False";
-                // Columns are read by position, with 0 as the bill id and 10 to 12 as LOB, Lock
-                // and NA. This matches the column order built in GetManifDataTable plus the three
-                // ticks.
+                // Columns are read by position, with 0 as the bill id and 8 to 10 as LOB, Lock
+                // and NA (ISLEAVEONBOARD, ISLOCKED, NA in GetManifDataTable).
                 currentBillID = ((DataRowView)child.DataContext).Row.ItemArray[0].ToString();
-                currentLOB = ((DataRowView)child.DataContext).Row.ItemArray[10].ToString();
-                currentLock = ((DataRowView)child.DataContext).Row.ItemArray[11].ToString();
-                currentNA = ((DataRowView)child.DataContext).Row.ItemArray[12].ToString();//NA
+                currentLOB = ((DataRowView)child.DataContext).Row.ItemArray[8].ToString();
+                currentLock = ((DataRowView)child.DataContext).Row.ItemArray[9].ToString();
+                currentNA = ((DataRowView)child.DataContext).Row.ItemArray[10].ToString();//NA
 
                 // A row with all three boxes clear is saved as NA, so every bill carries exactly
                 // one answer.

@@ -407,7 +407,8 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
 
         /// <summary>
         /// Header of a door or bay for the trailer pages: trailer, its manifest's lanes and class, the working
-        /// definition and the flag counts of the bills on board. isFlip is "Y" when a load trailer still carries
+        /// definition, its owner (the operator of the latest activity change recorded for the door and its manifest)
+        /// and the flag counts of the bills on board. isFlip is "Y" when a load trailer still carries
         /// bills left on board from its unload (a flipped trailer).
         /// </summary>
         public static DataTable GetLocationSummary(LoginType login, ref string status, int facilityId, string doorOrBay, string locationNumber, ref string isFlip)
@@ -417,7 +418,8 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
             int number;
             DataTable table = !LocationRules.Number(locationNumber, out number) ? new DataTable() : DataAccess.Query(@"SELECT L.ID, " + Display + @" AS LOCATIONDISPLAY,
                 L.UNIT, COALESCE(O.SHORTNAME, '') AS ORIGINSHORTNAME, COALESCE(DF.SHORTNAME, '') AS DESTINATIONSHORTNAME, COALESCE(P.USEDISPLAY, '') AS USEDISPLAY,
-                '' AS LOCATIONOWNERPROFILE, COALESCE(A.SHORTDESCRIPTION, '') AS LOCACTIVITYSHORTDESC, COALESCE(M.MANIFESTCLASS, LT.CODE, '') AS MANIFESTCLASS,
+                COALESCE((SELECT PR.PROFILENAME FROM SURVEYRESPONSE SR JOIN PROFILE PR ON PR.ID = SR.PROFILEID WHERE SR.LOCATIONID = L.ID
+                    AND SR.MANIFESTID = L.MANIFESTID ORDER BY SR.CREATETIMESTAMP DESC, SR.ID DESC LIMIT 1), '') AS LOCATIONOWNERPROFILE, COALESCE(A.SHORTDESCRIPTION, '') AS LOCACTIVITYSHORTDESC, COALESCE(M.MANIFESTCLASS, LT.CODE, '') AS MANIFESTCLASS,
                 COALESCE(PF.FACILITYNUMBER, DF.FACILITYNUMBER, '') AS DESTINATIONFACILITY,
                 'H' AS FLAGCLASSCODE1, COALESCE(FC.H, 0) AS FLAGCLASSCOUNT1, 'C' AS FLAGCLASSCODE2, COALESCE(FC.C, 0) AS FLAGCLASSCOUNT2,
                 'G' AS FLAGCLASSCODE3, COALESCE(FC.G, 0) AS FLAGCLASSCOUNT3, 'N' AS FLAGCLASSCODE4, COALESCE(FC.N, 0) AS FLAGCLASSCOUNT4,

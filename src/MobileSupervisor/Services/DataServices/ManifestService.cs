@@ -149,8 +149,15 @@ WHERE D.MANIFESTID = @p0
         }
 
         /// <summary>
-        /// Bills of the manifest in active movement: their last move is a pick, so the freight is on a
-        /// forklift. activeCount = their number (0 with status "N" when none).
+        /// A bill of the manifest (its detail D) in active movement: still pending, or its last move is a pick,
+        /// so the freight is on a forklift. The close checks (SurveyService) count by the same rule.
+        /// </summary>
+        internal const string ActiveBill = @"(D.DETAILSTATUS = 'P'
+  OR (SELECT TRANSACTIONTYPE FROM MOVE WHERE BILLID = D.BILLID ORDER BY MOVETIMESTAMP DESC, ID DESC LIMIT 1) = 'PICK')";
+
+        /// <summary>
+        /// Bills of the manifest in active movement (ActiveBill) with their last move and its worker, if any.
+        /// activeCount = their number (0 with status "N" when none).
         /// </summary>
         public static DataTable GetActiveBillsForManifest(LoginType login, out string status, int manifestId, ref int activeCount)
         {
@@ -165,9 +172,9 @@ SELECT D.BILLID, B.BILLNUMBER, D.MANIFESTID, M.MANIFESTNUMBER, MV.ID AS CURRENTM
 FROM MANIFESTDETAIL D
 JOIN BILL B ON B.ID = D.BILLID
 JOIN MANIFEST M ON M.ID = D.MANIFESTID
-JOIN MOVE MV ON MV.ID = (SELECT ID FROM MOVE WHERE BILLID = D.BILLID ORDER BY MOVETIMESTAMP DESC, ID DESC LIMIT 1)
+LEFT JOIN MOVE MV ON MV.ID = (SELECT ID FROM MOVE WHERE BILLID = D.BILLID ORDER BY MOVETIMESTAMP DESC, ID DESC LIMIT 1)
 LEFT JOIN PROFILE P ON P.PROFILENAME = MV.WORKER
-WHERE D.MANIFESTID = @p0 AND MV.TRANSACTIONTYPE = 'PICK'
+WHERE D.MANIFESTID = @p0 AND " + ActiveBill + @"
 ORDER BY D.ID", manifestId);
             activeCount = active.Rows.Count;
             status = "N";
@@ -176,7 +183,8 @@ ORDER BY D.ID", manifestId);
 
         /// <summary>
         /// Saves the page's answers (QuestionAnswerHeaderManifest XML) to the manifest's bills: LOB leaves the
-        /// bill on board, Lock locks it, NA clears both (no flag at all leaves the bill), CLR takes it off the trailer. The save
+        /// bill on board, Lock locks it, NA clears both (it counts only when neither LOB nor Lock is ticked: the load pages
+        /// tick it on every row when they bind), no flag at all leaves the bill, CLR takes it off the trailer. The save
         /// and its answers are kept; transactionId = the save's id.
         /// </summary>
         public static DataTable UpdateManifestDetailsFromXml(LoginType login, out string status, string actionCode, string manifestXml,
@@ -190,7 +198,10 @@ ORDER BY D.ID", manifestId);
             try
             {
                 foreach (XElement item in XDocument.Parse(manifestXml ?? "").Root.Elements("QuestionAnswerManifest"))
-                    answers.Add(new[] { (string)item.Element("BillID"), Flag(item, "LOB"), Flag(item, "Lock"), Flag(item, "NA"), Flag(item, "CLR") });
+                {
+                    string lob = Flag(item, "LOB"), locked = Flag(item, "Lock");
+                    answers.Add(new[] { (string)item.Element("BillID"), lob, locked, lob == "Y" || locked == "Y" ? "N" : Flag(item, "NA"), Flag(item, "CLR") });
+                }
             }
             catch (XmlException)
             {
@@ -339,7 +350,7 @@ WHERE D.MANIFESTID = @p0
 GROUP BY BF.FLGCDESHORTDESCRIPTION ORDER BY BF.FLGCDESHORTDESCRIPTION", manifestId, loadFilter ?? "*");
         }
 
-        /// <summary>Unlocks every bill of the manifest. FMA0007: no bills on it.</summary>
+        /// <summary>Unlocks every bill of the manifest, its locks to a door or bay (BILLLOCK) too. FMA0007: no bills on it.</summary>
         public static DataTable UnLockManifestBills(LoginType login, out string status, int manifestId)
         {
             if (!DataAccess.ValidSession(login))
@@ -348,6 +359,7 @@ GROUP BY BF.FLGCDESHORTDESCRIPTION ORDER BY BF.FLGCDESHORTDESCRIPTION", manifest
                 return DataAccess.Error(out status, "FMA0007", "No bills on the manifest.");
             DataAccess.Execute("UPDATE MANIFESTDETAIL SET ISLOCKED = 'N', UPDATETIMESTAMP = @p1 WHERE MANIFESTID = @p0 AND ISLOCKED = 'Y'",
                 manifestId, DataAccess.Timestamp());
+            DataAccess.Execute("DELETE FROM BILLLOCK WHERE BILLID IN (SELECT BILLID FROM MANIFESTDETAIL WHERE MANIFESTID = @p0)", manifestId);
             status = "N";
             return null;
         }

@@ -578,14 +578,10 @@ MANIFESTTRANSACTIONID, RESPONSEXML, PROFILEID, CREATETIMESTAMP) VALUES (@p0, @p1
             return "00:00";
         }
 
-        /// <summary>
-        /// Bills of the manifest in active movement: still pending, or whose last move is a pick (the
-        /// Active tab's list, ManifestService.GetActiveBillsForManifest).
-        /// </summary>
+        /// <summary>Bills of the manifest in active movement (ManifestService.ActiveBill, the Active tab's list).</summary>
         static long Active(long manifestId)
         {
-            return Count(@"SELECT COUNT(*) FROM MANIFESTDETAIL D WHERE D.MANIFESTID = @p0 AND (D.DETAILSTATUS = 'P'
-  OR (SELECT TRANSACTIONTYPE FROM MOVE WHERE BILLID = D.BILLID ORDER BY MOVETIMESTAMP DESC, ID DESC LIMIT 1) = 'PICK')", manifestId);
+            return Count("SELECT COUNT(*) FROM MANIFESTDETAIL D WHERE D.MANIFESTID = @p0 AND " + ManifestService.ActiveBill, manifestId);
         }
 
         static long Count(string sql, params object[] args)
