@@ -1,6 +1,6 @@
 // Stand-in for the program's auto-updater (the update server and the updater program can't be had).
 // It reads the version the update feed at the URL publishes and, when it is newer than the running
-// program's, starts the installer that the feed names. Compiled into the View project.
+// program's, starts the installer that the feed names and ends the program. Compiled into the View project.
 using System;
 using System.Diagnostics;
 using System.Net.Http;
@@ -35,6 +35,8 @@ namespace AutoUpdaterDotNET
         {
             string installer = Element(ReadFeed(url), "url");
             Process.Start(new ProcessStartInfo(installer) { UseShellExecute = true });
+            // The installer replaces the program's files: the program ends rather than run on with no window.
+            System.Windows.Application.Current.Shutdown();
         }
     }
 }

@@ -104,6 +104,22 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
             Assert.False(page.Columns.Contains("UNIT_0_VISIBLE"));
         }
 
+        [Fact]
+        public void D2_P1_AnEmptyPositionOpensInTheEditorByItsID()
+        {
+            DataRow row = location.getLocationsWithProfileDefinitions(ref s, 1, 8, "LOCATIONDISPLAY", "ASC", ref total, 10, "", "D", "*", 0, "*", "*").Rows[0];
+            Assert.Equal(("001-TLR", ""), (row["LOCATIONDISPLAY"], row["DEFINITIONACTION_1"]));
+            DataRow slot = door.GetProfileDefinitionMM(ref s, row["DEFINITIONID_1"].ToString()).Rows[0];
+            Assert.Equal(("N", 1L), (s, slot["STACKPOSITION"]));
+            Assert.NotEqual("", slot["CHARUPDATETIMESTAMP"]);
+        }
+
+        [Fact]
+        public void P1_NoTemplateChosenIsNoError()
+        {
+            Assert.Equal((0, "N"), (door.GetTemplateHeaderMM(ref s, 0).Rows.Count, s));
+        }
+
         string[] Options(long id)
         {
             string a = "", b = "", c = "", d = "", e = "", f = "", g = "", h = "", i = "";

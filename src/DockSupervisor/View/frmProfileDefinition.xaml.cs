@@ -90,7 +90,7 @@ namespace DockSupervisor.View
         /// Trap. The presenters are created before Initialize because Initialize calls them.
         /// </summary>
         public frmProfileDefinition(string option, string paramDoor, string paramDefinition, string paramActivity,
-            string paramStatus, string paramDoorStatus, string ParamTimestamp, string ParamProfileDefinitionID, string ParamTrailer, string ParamLocationID, string stackPosition = "", bool _isdefineRoute = false)
+            string paramStatus, string paramDoorStatus, string ParamTimestamp, string ParamProfileDefinitionID, string ParamTrailer, string ParamLocationID, string stackPosition = "0", bool _isdefineRoute = false)
         {
             InitializeComponent();
             _templatePresenter = new TemplatePresenter(this);

@@ -151,9 +151,9 @@ namespace MobileSupervisor.View
             // Re-raised for every network change while the page exists; the handler marshals back
             // to the UI thread itself.
             AppListItem.RoleActionListDataSource = BindList().Skip(currentRoleActionsPageIndex * 9).Take(9).ToList();
-            // Exactly nine items on the first page disables Next; fewer than nine leaves it
-            // enabled.
-            if (AppListItem.RoleActionListDataSource.Count == 9)
+            // Next is disabled on the first page only when the role has nine actions or fewer
+            // (BindList keeps the whole list in roleActionList).
+            if (roleActionList.Count <= 9)
             {
                 brdNextRoleActions.IsEnabled = false;
             }

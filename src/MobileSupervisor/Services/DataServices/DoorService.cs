@@ -51,7 +51,7 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
         }
 
         /// <summary>Gives the location its three stack slots (empty ones have no action).</summary>
-        static void EnsureSlots(object locationId)
+        internal static void EnsureSlots(object locationId)
         {
             DataAccess.Execute(@"INSERT INTO PROFILEDEFINITION (LOCATIONID, STACKPOSITION, DEFINITIONACTION, DEFINITIONSTATUS, UPDATETIMESTAMP)
                 SELECT @p0, N.POS, '', 'P', @p1 FROM (SELECT 0 AS POS UNION ALL SELECT 1 UNION ALL SELECT 2) N
@@ -229,9 +229,13 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
             });
         }
 
+        /// <summary>The template's header; template 0 (none chosen: Flip, Flip Trap, a Load definition without one) gives an empty table.</summary>
         public static DataTable GetTemplateHeaderMM(LoginType login, ref string status, long templateHeaderId)
         {
-            return TemplateHeader(login, ref status, " WHERE T.ID = @p0", templateHeaderId);
+            if (templateHeaderId != 0 || !DataAccess.ValidSession(login))
+                return TemplateHeader(login, ref status, " WHERE T.ID = @p0", templateHeaderId);
+            status = "N";
+            return new DataTable();
         }
 
         /// <summary>The template of the load definition the trailer was last defined for.</summary>

@@ -259,6 +259,9 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
                 filter.Add("DOORORBAY = {0}", doorOrBay);
             if (Filter.Given(trailer))
                 filter.Add("(UNITID || '|' || UNIT_0 || '|' || UNIT_1 || '|' || UNIT_2) LIKE '%' || {0} || '%'", trailer);
+            // Every door and bay has its three slots, so an empty position can be defined from Profile mode.
+            foreach (DataRow location in DataAccess.Query("SELECT ID FROM LOCATION WHERE FACILITYID = @p0", facilityId).Rows)
+                DoorService.EnsureSlots(location["ID"]);
             string stack = "";
             for (int n = 0; n < 3; n++)
                 stack += string.Format(@", {0}, COALESCE(P{1}.USEDISPLAY, '') AS USEDISPLAY_{1}, COALESCE(P{1}.UNIT, '') AS UNIT_{1},
@@ -266,7 +269,7 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
                     P{1}.DEFINITIONSTATUS AS DEFINITIONSTATUS_{1}, P{1}.ID AS DEFINITIONID_{1}", "P" + n + ".STACKPOSITION AS STACKPOSITION_" + n, n);
             string joins = "";
             for (int n = 0; n < 3; n++)
-                joins += string.Format(" LEFT JOIN PROFILEDEFINITION P{0} ON P{0}.LOCATIONID = L.ID AND P{0}.STACKPOSITION = {0} AND P{0}.DEFINITIONACTION <> ''", n);
+                joins += string.Format(" LEFT JOIN PROFILEDEFINITION P{0} ON P{0}.LOCATIONID = L.ID AND P{0}.STACKPOSITION = {0}", n);
             DataTable all = DataAccess.Query(@"WITH D AS (SELECT L.ID AS LOCATIONID, L.LOCATIONNUMBER, L.LOCATIONACTIVITYCODE, " + Display + @" AS LOCATIONDISPLAY,
                     COALESCE(A.SHORTDESCRIPTION, '') AS LOCACTIVITYSHORTDESC, L.ACTIVITYSTATUSCODE, COALESCE(S.SHORTDESCRIPTION, '') AS ACTSTATUSSHORTDESC,
                     CASE L.UNIT WHEN '*None' THEN '' ELSE L.UNIT END AS UNITID, " + DoorStatus + " AS DOORSTATUS, L.DOORORBAY" + stack + @"
