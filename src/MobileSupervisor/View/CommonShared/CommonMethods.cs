@@ -145,7 +145,7 @@ namespace MobileSupervisor.View.CommonShared
 			else if (conn.Contains("CDOCP1"))
 				return "https://yard.example/prweb/PRRestService/YardRESTServices/01/YardTask";
 			else
-				return "";
+				return ConfigurationManager.AppSettings["YardUrl"];
 		}
 
 		public static string GetMD5(string thisPassword)
