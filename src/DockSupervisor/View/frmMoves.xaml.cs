@@ -200,7 +200,7 @@ namespace DockSupervisor.View
         {
             try
             {
-                if (dtMoves != null)
+                if (dtMoves != null && !backgroundWorker.IsBusy)
                 {
                     PageIndex--;
                     if (StartIndex > PageSize)
@@ -242,7 +242,7 @@ namespace DockSupervisor.View
         {
             try
             {
-                if (dtMoves != null)
+                if (dtMoves != null && !backgroundWorker.IsBusy)
                 {
                     PageIndex++;
                     // Advance one page only if rows remain past the next offset. Otherwise snap to
@@ -306,18 +306,18 @@ namespace DockSupervisor.View
             }
             catch (DataLayerCustomException dataEx)
             {
-                MsgBox(dataEx.Errormessage, "MobileSupervisor", false, false);
+                Dispatcher.Invoke(new Action(() => MsgBox(dataEx.Errormessage, "MobileSupervisor", false, false)));
                 return null;
             }
             catch (ServiceLayerCustomException Serex)
             {
-                MsgBox(Serex.Errormessage, "MobileSupervisor", false, false);
+                Dispatcher.Invoke(new Action(() => MsgBox(Serex.Errormessage, "MobileSupervisor", false, false)));
                 return null;
             }
             catch (Exception objexec)
             {
                 String Errormessage = "ViewName: MobileSupervisor.View " + "ClassType:" + this.GetType().Name + " MethodName:btnPrevManifest_Click" + " " + "Errormessage: " + objexec.Message;
-                MsgBox(Errormessage, "MobileSupervisor", false, false);
+                Dispatcher.Invoke(new Action(() => MsgBox(Errormessage, "MobileSupervisor", false, false)));
                 return null;
             }
         }
@@ -363,6 +363,10 @@ namespace DockSupervisor.View
             // Marking the event handled stops the grid from sorting only the rows on screen;
             // sorting is instead done by the presenter across all pages.
             e.Handled = true;
+            if (backgroundWorker.IsBusy)
+            {
+                return;
+            }
 
             // Direction flips from the last sort whatever column is clicked, so a new column may
             // start descending.
@@ -456,6 +460,10 @@ namespace DockSupervisor.View
 
         private void BindData()
         {
+            if (backgroundWorker.IsBusy)
+            {
+                return;
+            }
             LocationId = Convert.ToInt32(lstLocation.SelectedValue);
 
             FacilityID = Convert.ToInt32(lstFacility.SelectedValue);
@@ -481,9 +489,10 @@ namespace DockSupervisor.View
 
             ProNumber = txtProNumber.Text.Trim();
             WorkerFilter = txtWorker.Text;
-            // Both date pickers must hold a date here; SelectedDate.Value throws when it is empty.
-            FromDateFilter = dtpckrFrom.SelectedDate.Value;
-            ToDateFilter = dtpckrTo.SelectedDate.Value;
+            // A cleared date picker keeps the date last searched (today at first); a pro number
+            // search ignores the dates.
+            FromDateFilter = dtpckrFrom.SelectedDate ?? FromDateFilter;
+            ToDateFilter = dtpckrTo.SelectedDate ?? ToDateFilter;
 
             // Before any header click, the first column is used. currentSortDirection then still
             // holds its default, Ascending, so the first search sorts ascending.
@@ -508,7 +517,8 @@ namespace DockSupervisor.View
 
         void backgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            // The completed handler reads dtMoves and strError from fields, not e.Result.
+            // The completed handler reads dtMoves and strError from fields, and e.Result only to
+            // tell whether this load returned a table.
             e.Result = BindMoveData();
             if (backgroundWorker.CancellationPending)
             {
@@ -524,7 +534,7 @@ namespace DockSupervisor.View
             {
                 // Only strError "N" is treated as success; any other value clears the grid and
                 // leaves the footer as it was.
-                if (dtMoves != null && strError == "N")
+                if (e.Error == null && e.Result != null && dtMoves != null && strError == "N")
                 {
                     // Trim every string cell in place before binding, so the grid shows no
                     // padding.
@@ -563,7 +573,7 @@ namespace DockSupervisor.View
             try
             {
                 // An empty entry or "0" does nothing.
-                if (txtToPage.Text.Trim() != "0" && txtToPage.Text.Trim() != "")
+                if (txtToPage.Text.Trim() != "0" && txtToPage.Text.Trim() != "" && !backgroundWorker.IsBusy)
                 {
                     // Page count is rounded up: 20 records at 8 per page gives 3 pages.
                     int pageCount = (TotalRecords % PageSize == 0) ? (TotalRecords / PageSize) : (TotalRecords / PageSize) + 1;
