@@ -606,6 +606,8 @@ namespace DockSupervisor.View
                 {
                     // Submit is greyed before the prompt. On YES it stays disabled until a
                     // template is applied through btnApply_Click.
+                    bool submitWasEnabled = btnProfileSubmit.IsEnabled;
+                    Style submitStyle = btnProfileSubmit.Style;
                     btnProfileSubmit.IsEnabled = false;
                     Style btnCanelProfile = FindResource("GrayButton") as Style;
                     btnProfileSubmit.Style = btnCanelProfile;
@@ -624,6 +626,8 @@ namespace DockSupervisor.View
                         // Re-checking Unload fires rbtnUnload_Checked, which prompts only from
                         // LoadForm, so the NO answer does not loop.
                         rbtnUnload.IsChecked = true;
+                        btnProfileSubmit.IsEnabled = submitWasEnabled;
+                        btnProfileSubmit.Style = submitStyle;
                     }
                 }
             }
@@ -733,10 +737,10 @@ namespace DockSupervisor.View
             dtStackDefinition.Columns.Add("TEMPLATEHEADERID");
             TotalRecords = defineRecCount;
             int count;
-            // This is the number of rows shown on this page. With 5 records, page 1 gives 1 + 3 <
+            // This is the number of rows shown on this page. With 5 records, page 1 gives 1 * 3 <
             // 5, so 3 rows. Page 2 gives 5 - (2 - 1) * 3 = 2 rows. The 3 here, PageSize and the
             // fetch size in BindDefineGrid all describe the same page length.
-            if (DefinePageIndex + 3 < TotalRecords)
+            if (DefinePageIndex * 3 < TotalRecords)
             {
                 count = 3;
             }
@@ -782,7 +786,10 @@ namespace DockSupervisor.View
                 {
                     dt.Rows[i]["ISUPVISIBLE"] = "Hidden";
                     dt.Rows[i]["ISDOWNVISIBLE"] = "Hidden";
-                    dt.Rows[i + 1]["ISUPVISIBLE"] = "Hidden";
+                    if (i + 1 < count)
+                    {
+                        dt.Rows[i + 1]["ISUPVISIBLE"] = "Hidden";
+                    }
                 }
                 // The grid shows the words, and StatusChange compares the button text with ACTIVE,
                 // so the codes A and P are replaced before the row is imported.
@@ -926,15 +933,15 @@ namespace DockSupervisor.View
             {
                 string s = string.Empty;
                 int totalRecords = 0;
-                DataTable dt = doorPresenter.getProfileDefinitionByDoor(ref s, 0, 3, "stackposition", "ASC", ref totalRecords, _Door, "D", "*", "*");
+                DataTable dt = doorPresenter.getProfileDefinitionByDoor(ref s, DefineStartIndex + 1, 3, "stackposition", "ASC", ref totalRecords, _Door, "D", "*", "*");
                 if (dt != null && s == "N")
                 {
                     // The IDs of the first three rows in server order are kept as the reference
                     // order. CheckState compares against them to tell whether anything has been
-                    // moved. This assumes at least three rows come back.
+                    // moved. A short last page leaves the missing positions at 0.
                     pos1 = Convert.ToInt32(dt.Rows[0][0].ToString());
-                    pos2 = Convert.ToInt32(dt.Rows[1][0].ToString());
-                    pos3 = Convert.ToInt32(dt.Rows[2][0].ToString());
+                    pos2 = (dt.Rows.Count > 1) ? Convert.ToInt32(dt.Rows[1][0].ToString()) : 0;
+                    pos3 = (dt.Rows.Count > 2) ? Convert.ToInt32(dt.Rows[2][0].ToString()) : 0;
                     StackDataTable = dt;
                     defineRecCount = totalRecords;
                     dgLocation.ItemsSource = GetStackDefinitionaDataTable(dt).DefaultView;
@@ -1038,8 +1045,8 @@ namespace DockSupervisor.View
         }
         private void btnProfileSubmitClick()
         {
-            // A wait window is shown while the submit calls run, and it is hidden at the end of
-            // the try block.
+            // A wait window is shown while the submit calls run, and it is closed when the
+            // method ends.
             Window1 win = new Window1();
             // show window
             win.Show();
@@ -1277,6 +1284,10 @@ namespace DockSupervisor.View
             {
                 string errorlog = "ViewName: " + "MobileSupervisor.View" + " ClassType:" + this.GetType().Name + " MethodName:" + "btnProfileSubmitClick" + " Errormessage: " + ex.Message;
                 MsgBox(errorlog, appName, DisplayCancelButton: false, OkButton: false);
+            }
+            finally
+            {
+                win.Close();
             }
         }
         private string getStrManifestClass(DataTable dtLocation)
@@ -1710,7 +1721,10 @@ namespace DockSupervisor.View
                 {
                     StackDataTable.Rows[i]["ISUPVISIBLE"] = "Hidden";
                     StackDataTable.Rows[i]["ISDOWNVISIBLE"] = "Hidden";
-                    StackDataTable.Rows[i + 1]["ISUPVISIBLE"] = "Hidden";
+                    if (i + 1 < StackDataTable.Rows.Count)
+                    {
+                        StackDataTable.Rows[i + 1]["ISUPVISIBLE"] = "Hidden";
+                    }
                 }
             }
             if (CheckState(StackDataTable))
@@ -1734,8 +1748,8 @@ namespace DockSupervisor.View
             // example, moving a row down and then up again returns to this state and disables
             // Submit again.
             if (Convert.ToInt32(StackDataTable.Rows[0][0].ToString()) == pos1
-                    && Convert.ToInt32(StackDataTable.Rows[1][0].ToString()) == pos2
-                    && Convert.ToInt32(StackDataTable.Rows[2][0].ToString()) == pos3)
+                    && (StackDataTable.Rows.Count < 2 || Convert.ToInt32(StackDataTable.Rows[1][0].ToString()) == pos2)
+                    && (StackDataTable.Rows.Count < 3 || Convert.ToInt32(StackDataTable.Rows[2][0].ToString()) == pos3))
             {
                 status = true;
             }
@@ -1842,7 +1856,6 @@ namespace DockSupervisor.View
                             }
                             txtDisplay.Text = dtTemplateHeaderMM.Rows[0]["SHORTDESCRIPTION"].ToString().Trim();
                             chkboxAutoCopyTemplate.IsChecked = ((DtProfileDefinition.Rows[0]["ISAUTOCOPY"].ToString() == "Y") ? true : false);
-                            chkboxAutoCopyTemplate.IsChecked = true;
                             txtActivity1.Text = dtTemplateHeaderMM.Rows[0]["locationActivityShortDesc"].ToString().Trim();
                             txtLoadType.Text = dtTemplateHeaderMM.Rows[0]["loadTypeShortDesc"].ToString().Trim();
                             txtDestination.Text = dtTemplateHeaderMM.Rows[0]["destinationDspName"].ToString().Trim();
@@ -2026,6 +2039,10 @@ namespace DockSupervisor.View
                     ((Button)sender).Style = (Style)FindResource("GrayButton");
                     ((Button)sender).Content = "PENDING";
                 }
+                else
+                {
+                    return;
+                }
             }
             else
             {
@@ -2033,6 +2050,10 @@ namespace DockSupervisor.View
                 {
                     ((Button)sender).Style = (Style)FindResource("YellowButton");
                     ((Button)sender).Content = "ACTIVE";
+                }
+                else
+                {
+                    return;
                 }
             }
             string s = string.Empty;
