@@ -177,12 +177,12 @@ namespace MobileSupervisor.View.Controls
             // A checked button shows the Uncheck image and an unchecked one shows Check.
             if (tglchecked.IsChecked == true)
             {
-                (tglchecked.Content as Image).Source = BindImage("pack://application:,,/Images/Uncheck.png");
+                (tglchecked.Content as Image).Source = BindImage("pack://application:,,,/Images/Uncheck.png");
                 return;
             }               
             else
             {
-                (tglchecked.Content as Image).Source = BindImage("pack://application:,,/Images/Check.png");
+                (tglchecked.Content as Image).Source = BindImage("pack://application:,,,/Images/Check.png");
 
             }
         }
@@ -204,8 +204,10 @@ namespace MobileSupervisor.View.Controls
                 // ContainerFromIndex returns a container only for items that have already been
                 // generated.
                 ListBoxItem contentPresenter = lstItem.ItemContainerGenerator.ContainerFromIndex(j) as ListBoxItem;
+                if (contentPresenter == null)
+                    continue;
                 var toggleButton = FindFirstElementInVisualTree<ToggleButton>(contentPresenter);
-                if (toggleButton.IsChecked == true)
+                if (toggleButton != null && toggleButton.IsChecked == true)
                 {
                     contentPresenter.IsSelected = toggleButton.IsChecked.Value;
                 }
@@ -263,12 +265,12 @@ namespace MobileSupervisor.View.Controls
             }
             if (tglchecked.IsChecked == true)
             {
-                (tglchecked.Content as Image).Source = BindImage("pack://application:,,/Images/Uncheck.png");
+                (tglchecked.Content as Image).Source = BindImage("pack://application:,,,/Images/Uncheck.png");
                 return;
             }
             else
             {
-                (tglchecked.Content as Image).Source = BindImage("pack://application:,,/Images/Check.png");
+                (tglchecked.Content as Image).Source = BindImage("pack://application:,,,/Images/Check.png");
 
             }
         }
