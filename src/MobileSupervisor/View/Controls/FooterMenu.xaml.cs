@@ -123,9 +123,9 @@ namespace MobileSupervisor.View.Controls
                  
                 string strHostName = Dns.GetHostName();
 
-                // With more than two host addresses, the third is shown; otherwise the second. The
-                // host entry is looked up again for each access.
-                string Ip = Dns.GetHostEntry(strHostName).AddressList.Length > 2 ? Dns.GetHostEntry(strHostName).AddressList[2].ToString() : Dns.GetHostEntry(strHostName).AddressList[1].ToString();
+                // With more than two host addresses, the third is shown; with two, the second;
+                // otherwise the first. The host entry is looked up again for each access.
+                string Ip = Dns.GetHostEntry(strHostName).AddressList.Length > 2 ? Dns.GetHostEntry(strHostName).AddressList[2].ToString() : Dns.GetHostEntry(strHostName).AddressList.Length > 1 ? Dns.GetHostEntry(strHostName).AddressList[1].ToString() : Dns.GetHostEntry(strHostName).AddressList[0].ToString();
 
 
                 userName = userName + "\n" + version + "\n" + environment + "\n" + CompName + "\nIP: \t\t" + Ip;
