@@ -300,6 +300,10 @@ namespace MobileSupervisor.View
         {
             // Every tab has its own record count, so paging starts again at page one whenever the
             // tab changes.
+            if (e.OriginalSource != sender)
+            {
+                return;
+            }
             PageIndex = 1;
             TotalRecords = 0;
             startIndex = 0;
