@@ -648,7 +648,7 @@ namespace MobileSupervisor.View
         public IEnumerable<DataGridRow> GetDataGridRows(DataGrid grid)
         {
             var itemsSource = grid.ItemsSource as IEnumerable;
-            if (itemsSource == null) yield return null;
+            if (itemsSource == null) yield break;
             foreach (var item in itemsSource)
             {
                 var row = grid.ItemContainerGenerator.ContainerFromItem(item) as DataGridRow;
