@@ -154,8 +154,9 @@ namespace MobileSupervisor.View
                 BindFlagsData();
                 GetBillCurrentManifest();
             }
-            // This subscribes on every Loaded. If navigating back reloads the page, the handler is
-            // added again.
+            // This subscribes on every Loaded, so any earlier subscription is removed first and
+            // navigating back does not add the handler again.
+            headerFreightBillPnl.OnButtonClick -= new Controls.WindowHeaderPanel.ClickOnButton(headerFreightBillPnl_OnButtonClick);
             headerFreightBillPnl.OnButtonClick += new Controls.WindowHeaderPanel.ClickOnButton(headerFreightBillPnl_OnButtonClick);
         }
 
@@ -207,6 +208,9 @@ namespace MobileSupervisor.View
         /// </param>
         private void tcBill_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            // Selection changes bubbled up from controls inside a tab are not tab changes.
+            if (e.OriginalSource != sender)
+                return;
             // A new tab starts again at page 1. Each tab has its own record count, and the shared
             // paging state from the previous tab would point past its data.
             PageIndex = 1;
@@ -1208,8 +1212,9 @@ namespace MobileSupervisor.View
                         }
                         else if (dt.Rows[0]["CODE"].ToString() == "FMA0004")
                         {
-                            // An unknown number returns early and keeps the previous BillID, so
-                            // the callers' BillID checks can still see the last bill.
+                            // An unknown number clears BillID and returns early, so the callers'
+                            // BillID checks do not act on the last bill.
+                            BillID = 0;
                             lblErrorMsg.Content = "Bill Number Not Found.";
                             return;
                         }
