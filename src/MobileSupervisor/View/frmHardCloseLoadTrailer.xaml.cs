@@ -623,6 +623,14 @@ namespace MobileSupervisor.View
                         else if (FinalCheckAnswerList.ContainsKey(((child as UCToogleButton).Tag as SurveyActionQuestions).QuestionId))
                             FinalCheckAnswerList.Remove(((child as UCToogleButton).Tag as SurveyActionQuestions).QuestionId);
                     }
+                    else if (typename == "RateList")
+                    {
+                        // RB05 and RB03 check questions are shown as RateList in the check panel.
+                        SurveyActionQuestions question = (child as RateList).Tag as SurveyActionQuestions;
+                        FinalCheckAnswerList.Remove(question.QuestionId);
+                        if (!String.IsNullOrEmpty(question.AnswerValue))
+                            FinalCheckAnswerList.Add(question.QuestionId, question);
+                    }
 
             }
             foreach (object child in stkpnlRate.Children)
@@ -641,6 +649,14 @@ namespace MobileSupervisor.View
                             FinalRateAnswerList.Remove(((child as RateList).Tag as SurveyActionQuestions).QuestionId);
                         }
                     }
+                    else if (typename == "UCToogleButton")
+                    {
+                        // BOLYN rate questions are shown as UCToogleButton in the rate panel.
+                        SurveyActionQuestions question = (child as UCToogleButton).Tag as SurveyActionQuestions;
+                        FinalRateAnswerList.Remove(question.QuestionId);
+                        if (!String.IsNullOrEmpty(question.AnswerValue))
+                            FinalRateAnswerList.Add(question.QuestionId, question);
+                    }
                 
 
             }
@@ -657,6 +673,14 @@ namespace MobileSupervisor.View
                         }
                         else if (FinalAnswerList.ContainsKey(((child as UCToogleButton).Tag as SurveyActionQuestions).QuestionId))
                             FinalAnswerList.Remove(((child as UCToogleButton).Tag as SurveyActionQuestions).QuestionId);
+                    }
+                    else if (typename == "RateList")
+                    {
+                        // RB05 and RB03 final questions are shown as RateList in the final panel.
+                        SurveyActionQuestions question = (child as RateList).Tag as SurveyActionQuestions;
+                        FinalAnswerList.Remove(question.QuestionId);
+                        if (!String.IsNullOrEmpty(question.AnswerValue))
+                            FinalAnswerList.Add(question.QuestionId, question);
                     }
                 
 
@@ -808,9 +832,9 @@ namespace MobileSupervisor.View
                             };
                             RateListCtrl.OptionChanged += thisRateControl_OptionChanged;
                             RateListCtrl.SetSelectedRadioButton(question.AnswerValue);
-                            // Rating questions in the final category are placed in the check
-                            // panel, not the final panel.
-                            stkpnlCheck.Children.Add(RateListCtrl);
+                            // Rating questions in the final category are placed in the final
+                            // panel.
+                            stkpnlFinal.Children.Add(RateListCtrl);
                             break;
                         case "RB03":
                             RateList RateList03Ctrl = new RateList
@@ -821,7 +845,7 @@ namespace MobileSupervisor.View
                             };
                             RateList03Ctrl.OptionChanged += thisRateControl_OptionChanged;
                             RateList03Ctrl.SetSelectedRadioButton(question.AnswerValue);
-                            stkpnlCheck.Children.Add(RateList03Ctrl);
+                            stkpnlFinal.Children.Add(RateList03Ctrl);
                             break;
                     }
                 }
@@ -985,9 +1009,8 @@ namespace MobileSupervisor.View
                     // The check pages start the bar at 50 and add up to 25 more in proportion to
                     // how far through the check questions the user has paged. With 9 check
                     // questions, 3 per page, on page index 2 this gives (2 * 3 * 25) / 9 + 50 = 16
-                    // + 50 = 66 by integer division. This branch divides by the check question
-                    // count, so it is only reached while the check page is visible.
-                    percentage = percentage + ((checkPageIndex * maxShowRecord * 25) / _checkQuestions.Count) + 50;
+                    // + 50 = 66 by integer division. With no check questions it stays at 50.
+                    percentage = percentage + (_checkQuestions.Count == 0 ? 0 : (checkPageIndex * maxShowRecord * 25) / _checkQuestions.Count) + 50;
                 }
                 else if (stkpnlSealPage.Visibility == System.Windows.Visibility.Visible)
                 {
@@ -1070,10 +1093,11 @@ namespace MobileSupervisor.View
         void thisToggleButton_OptionChanged(UCToogleButton sender, RadioButton radioButton, bool? checkedState)
         {
             (sender.Tag as SurveyActionQuestions).AnswerValue = radioButton.Content.ToString();
-            // Any required answered item clears the red prompt. The loop casts every child to
-            // UCToogleButton.
+            // Any required answered item clears the red prompt. Only UCToogleButton children
+            // are looked at.
             foreach (object child in stkpnlCheck.Children)
             {
+                if (!(child is UCToogleButton)) continue;
                 if (!String.IsNullOrEmpty(((child as UCToogleButton).Tag as SurveyActionQuestions).AnswerValue) && ((child as UCToogleButton).Tag as SurveyActionQuestions).IsRequired == "Y")
                 {
                     (child as UCToogleButton).txtDisplaytext.Foreground = new SolidColorBrush(Colors.Black);
@@ -1084,6 +1108,7 @@ namespace MobileSupervisor.View
             }
             foreach (object child in stkpnlFinal.Children)
             {
+                if (!(child is UCToogleButton)) continue;
                 if (!String.IsNullOrEmpty(((child as UCToogleButton).Tag as SurveyActionQuestions).AnswerValue) && ((child as UCToogleButton).Tag as SurveyActionQuestions).IsRequired == "Y")
                 {
 
@@ -1104,6 +1129,7 @@ namespace MobileSupervisor.View
             (sender.Tag as SurveyActionQuestions).AnswerValue = radioButton.Content.ToString();
             foreach (object child in stkpnlRate.Children)
             {
+                if (!(child is RateList)) continue;
                 if (!String.IsNullOrEmpty(((child as RateList).Tag as SurveyActionQuestions).AnswerValue) && ((child as RateList).Tag as SurveyActionQuestions).IsRequired == "Y")
                 {
 
@@ -1126,11 +1152,11 @@ namespace MobileSupervisor.View
             if (stkpnlOpenPage.Visibility == System.Windows.Visibility.Visible)
             {
                 stkpnlOpenPage.Visibility = System.Windows.Visibility.Collapsed;
-                // The last check page index is Count / maxShowRecord in integer arithmetic before
-                // Math.Ceiling sees it. With 7 questions this is 7 / 3 = 2, and Ceiling then has
-                // nothing to round. Stepping back from the close page therefore lands on the last
-                // page that holds questions.
-                checkPageIndex = Convert.ToInt32(Math.Ceiling((double)Convert.ToDouble(_checkQuestions.Count / maxShowRecord)));
+                // The last check page index is (Count - 1) / maxShowRecord in integer arithmetic
+                // before Math.Ceiling sees it. With 7 questions this is 6 / 3 = 2, with 6 it is 1.
+                // Stepping back from the close page therefore lands on the last page that holds
+                // questions.
+                checkPageIndex = Convert.ToInt32(Math.Ceiling((double)Convert.ToDouble((_checkQuestions.Count - 1) / maxShowRecord)));
                 if (_FinalQuestions.Count == 0)
                 {
                     stkPnlFinalPage.Visibility = System.Windows.Visibility.Collapsed;
@@ -1229,10 +1255,10 @@ namespace MobileSupervisor.View
                     return;
                 }
                 stkpnlSealPage.Visibility = System.Windows.Visibility.Collapsed;
-                // This is the same integer-division page count as for the check questions. For
-                // example, 5 rate questions give 5 / 3 = 1, so Back from the seal page lands on
+                // This is the same integer-division last page as for the check questions. For
+                // example, 5 rate questions give 4 / 3 = 1, so Back from the seal page lands on
                 // rate page index 1.
-                ratePageIndex = Convert.ToInt32(Math.Ceiling((double)Convert.ToDouble((_rateQuestions.Count / maxShowRecord))));
+                ratePageIndex = Convert.ToInt32(Math.Ceiling((double)Convert.ToDouble(((_rateQuestions.Count - 1) / maxShowRecord))));
 
                 stkpnlRate.Visibility = System.Windows.Visibility.Visible;
                 LoadRateItemQuestions();
@@ -1288,16 +1314,16 @@ namespace MobileSupervisor.View
             if (stkPnlRatePage.Visibility == System.Windows.Visibility.Visible)
             {
                 // The Next button validates required answers only on the last rate page. Earlier
-                // pages just advance the index. With 3 questions, 3 / 3 = 1, so pages 0 and 1 are
-                // stepped through, and page 1 is empty.
-                if (ratePageIndex == Convert.ToInt32(Math.Ceiling((double)Convert.ToDouble((_rateQuestions.Count / maxShowRecord)))))
+                // pages just advance the index. With 3 questions, (3 - 1) / 3 = 0, so page 0 is
+                // the last page.
+                if (ratePageIndex == Convert.ToInt32(Math.Ceiling((double)Convert.ToDouble(((_rateQuestions.Count - 1) / maxShowRecord)))))
                 {
 
                     foreach (object child in stkpnlRate.Children)
                     {
-                        // Every child of stkpnlRate is cast to RateList. The loader adds RateList
-                        // and UCToogleButton controls to this panel, so a BOLYN question here
-                        // yields a null cast.
+                        // Only RateList children of stkpnlRate are checked. The loader also adds
+                        // UCToogleButton controls for BOLYN questions, and those are skipped.
+                        if (!(child is RateList)) continue;
                         if (String.IsNullOrEmpty(((child as RateList).Tag as SurveyActionQuestions).AnswerValue) && ((child as RateList).Tag as SurveyActionQuestions).IsRequired == "Y")
                         {
                             tblRate.Text = "You have not provided a response for the row(s) highlighted below";
@@ -1427,14 +1453,15 @@ namespace MobileSupervisor.View
             {
                 // Required check answers are enforced only when the user is on the computed last
                 // check page. Any answers left blank on earlier pages are not re-checked here.
-                if (checkPageIndex == Convert.ToInt32(Math.Ceiling((double)Convert.ToDouble(_checkQuestions.Count / maxShowRecord))))
+                if (checkPageIndex >= Convert.ToInt32(Math.Ceiling((double)_checkQuestions.Count / maxShowRecord)) - 1)
                 {
 
                     foreach (object child in stkpnlCheck.Children)
                     {
-                        // Children of stkpnlCheck are cast to UCToogleButton.
+                        // Only UCToogleButton children of stkpnlCheck are checked.
                         // LoadCheckItemQuestions can also add RateList controls for RB05 or RB03,
-                        // and those cast to null.
+                        // and those are skipped.
+                        if (!(child is UCToogleButton)) continue;
                         if (String.IsNullOrEmpty(((child as UCToogleButton).Tag as SurveyActionQuestions).AnswerValue) && ((child as UCToogleButton).Tag as SurveyActionQuestions).IsRequired == "Y")
                         {
                             this.tblCheck.Text = "You have not provided a response for the row(s) highlighted below";
@@ -1477,11 +1504,12 @@ namespace MobileSupervisor.View
             {
                 // This is the same last-page rule for the final questions. Only the controls
                 // currently in stkpnlFinal are inspected for blank required answers.
-                if (FinalPageIndex == Convert.ToInt32(Math.Ceiling((double)Convert.ToDouble(_FinalQuestions.Count / maxShowRecord))))
+                if (FinalPageIndex == Convert.ToInt32(Math.Ceiling((double)Convert.ToDouble((_FinalQuestions.Count - 1) / maxShowRecord))))
                 {
 
                     foreach (object child in stkpnlFinal.Children)
                     {
+                        if (!(child is UCToogleButton)) continue;
                         if (String.IsNullOrEmpty(((child as UCToogleButton).Tag as SurveyActionQuestions).AnswerValue) && ((child as UCToogleButton).Tag as SurveyActionQuestions).IsRequired == "Y")
                         {
                             tblFinal.Text = "You have not provided a response for the row(s) highlighted below";
@@ -2553,10 +2581,10 @@ namespace MobileSupervisor.View
              {
                  trlID= this.txtTlrID.Text.ToString();
                   dtReasons = surveryPresenter.validHardClose(ref outflag, _locationid, ref strIsMultiTrlAllowed,ref strIshazmat,ref strcanAddFreight);
-                 // Any non-null table counts as success here, and outflag is not checked. The
+                 // A table with outflag "N" counts as success here. The
                  // three out strings are copied into the prompt, hazmat and add-freight settings
                  // used by the final questions.
-                 if (dtReasons != null)
+                 if (dtReasons != null && outflag == "N")
                  {
                      PromptFinalClose = strIsMultiTrlAllowed;
                      ishazmat = strIshazmat;
@@ -2566,6 +2594,11 @@ namespace MobileSupervisor.View
                  else
                  {
                      PromptFinalClose = strIsMultiTrlAllowed;
+                     if (dtReasons == null)
+                     {
+                         MsgBox("Unable to Validate the Hard Close", "MobileSupervisor", false, false);
+                         return false;
+                     }
                      if (dtReasons.Rows[0]["CODE"].ToString() == "FMA0004")//code FMA0004
                      {
                          MsgBox("No Row Found for the Manifest Header.", "MobileSupervisor", false, false);
@@ -2695,6 +2728,7 @@ namespace MobileSupervisor.View
                      else
                      {
                          MsgBox("Unknown Error. Please contact Help Desk if error continues. " + dtReasons.Rows[0]["HELPMESSAGE"].ToString(), "MobileSupervisor", false, false);
+                         return false;
                      }
 
                  }
@@ -3751,9 +3785,8 @@ namespace MobileSupervisor.View
         public IEnumerable<System.Windows.Controls.DataGridRow> GetDataGridRows(DataGrid grid)
         {
             var itemsSource = grid.ItemsSource as IEnumerable;
-            // A grid with no ItemsSource yields a single null. The foreach then still runs over
-            // null and throws.
-            if (null == itemsSource) yield return null;
+            // A grid with no ItemsSource yields no rows.
+            if (null == itemsSource) yield break;
             foreach (var item in itemsSource)
             {
                 // Only realized containers are returned. Rows that the grid's virtualization has
@@ -4165,6 +4198,10 @@ namespace MobileSupervisor.View
         }
         private void tcBill_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (e.OriginalSource != sender)
+            {
+                return;
+            }
             // Paging is shown on any tab except Summary. When no manifest id is known, the other
             // tab logic below is skipped.
             if (tcBill.SelectedIndex != 0)
