@@ -169,26 +169,34 @@ namespace MobileSupervisor.View
                         Width = this.Width,
                         WindowState = System.Windows.WindowState.Maximized
                     };
-                    // The navigation window is shown and this window hidden before the role check,
-                    // so a role flag other than "Y" or "N" leaves an empty maximized window.
-                    owindow.Show();
-                    this.Hide();
+                    // The navigation window is shown and this window hidden only when a page is
+                    // navigated to.
                     // The hash replaces the typed password on the shared session object before
                     // SetPassword runs, so SetPassword works from the hashed value.
                     objLoginType.Password = View.CommonShared.CommonMethods.GetSHA512(txtPassword.Password);
                     // Navigation depends on the second err value: if SetPassword does not return
-                    // "N", the new window stays shown with no page and this window stays hidden.
+                    // "N", the new window is not shown and this window stays open.
                     this.presenter.SetPassword(out err);
                     if (err == "N")
                     {
                         if (_roleflag == "Y")
                         {
+                            owindow.Show();
+                            this.Hide();
                             owindow.Navigate(new frmRole());
                         }
                         else if (_roleflag == "N")
                         {
+                            owindow.Show();
+                            this.Hide();
                             owindow.Navigate(new Uri("frmFrame.xaml", UriKind.Relative));
                         }
+                    }
+                    // A navigation window that was never shown is closed, so it does not keep the
+                    // application running after this window is closed.
+                    if (!owindow.IsVisible)
+                    {
+                        owindow.Close();
                     }
                 }
                 else
