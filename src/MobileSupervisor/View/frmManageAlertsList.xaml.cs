@@ -92,6 +92,8 @@ namespace MobileSupervisor.View
 
         private string AlertStatus { get; set; }
 
+        private string _location = "*";
+
         public void GetHeldAlertsforLocation(string strLocation)
         {            
 
@@ -104,6 +106,7 @@ namespace MobileSupervisor.View
                 // All matches, up to MaxPageSize rows, are fetched in one request from row 1,
                 // sorted by ID descending. The Prev and Next buttons then slice this cached table
                 // without calling the service again.
+                _location = strLocation;
                 dtAlerts = alertPresenter.GetAlerts("*",ref status ,1, MaxPageSize, "ID", "DESC", ref totalRecords, objLoginType.FacilityID, ClassID, AlertStatus, "*", strLocation);
                 // The status "N" together with a table marks a normal result. On any other status,
                 // the first row's CODE column carries the service error code.
@@ -263,8 +266,8 @@ namespace MobileSupervisor.View
 
         /// <summary>
         /// Each filter button highlights itself and resets paging to the first page. It clears
-        /// ClassID to 0 before reloading, which drops the class filter set by the location
-        /// constructor.
+        /// ClassID to 0 and the location to "*" before reloading, which drops the class and
+        /// location filters set by the location constructor.
         /// </summary>
         private void btnAllAlertClass_Click(object sender, RoutedEventArgs e)
         {
@@ -275,6 +278,7 @@ namespace MobileSupervisor.View
             TotalRecords = 0;
             startIndex = 0;
             ClassID = 0;
+            _location = "*";
             AlertStatus = "*";
             GetAlerts();
         }
@@ -288,6 +292,7 @@ namespace MobileSupervisor.View
             TotalRecords = 0;
             startIndex = 0;
             ClassID = 0;
+            _location = "*";
             AlertStatus = "C";
             GetAlerts();
         }
@@ -301,6 +306,7 @@ namespace MobileSupervisor.View
             TotalRecords = 0;
             startIndex = 0;
             ClassID = 0;
+            _location = "*";
             AlertStatus = "O";
             GetAlerts();
         }
@@ -318,7 +324,7 @@ namespace MobileSupervisor.View
                 string status = string.Empty;
                 int totalRecords = 0;
                 alertPresenter = new AlertPresenter(this);
-                dtAlerts = alertPresenter.GetAlerts("*",ref status,1, MaxPageSize, "ID", "DESC", ref totalRecords, objLoginType.FacilityID, ClassID, AlertStatus, "*", "*");
+                dtAlerts = alertPresenter.GetAlerts("*",ref status,1, MaxPageSize, "ID", "DESC", ref totalRecords, objLoginType.FacilityID, ClassID, AlertStatus, "*", _location);
                 if (dtAlerts != null && status == "N")
                 {
                     dgvManageAlerts.ItemsSource = GetAlertsDataTable().DefaultView;
