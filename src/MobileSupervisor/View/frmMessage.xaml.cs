@@ -234,12 +234,21 @@ namespace MobileSupervisor.View
             textBox4.Focus();
         }
 
+        /// <summary>
+        /// The subject text last copied into the message body.
+        /// </summary>
+        private string copiedSubject = string.Empty;
+
         private void textBox4_LostFocus(object sender, RoutedEventArgs e)
         {
             textBox3.Focus();
-            // Copies the subject into the message body on every focus loss, replacing anything
-            // already typed there.
-            textBox3.Text = textBox4.Text.ToString();
+            // Copies the subject into the message body while the body is empty or still holds the
+            // last copied subject, so a body the user typed is kept.
+            if (textBox3.Text == string.Empty || textBox3.Text == copiedSubject)
+            {
+                textBox3.Text = textBox4.Text.ToString();
+                copiedSubject = textBox3.Text;
+            }
         }
 
         private void textBox3_LostFocus(object sender, RoutedEventArgs e)
