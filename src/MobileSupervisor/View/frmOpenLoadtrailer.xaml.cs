@@ -533,6 +533,13 @@ namespace MobileSupervisor.View
                             FinalCheckAnswerList.Remove(((ctrl as MobileSupervisor.View.Controls.UCToogleButton).Tag as MobileSupervisor.View.Utility.SurveyActionQuestions).QuestionId);
                     }
                 }
+                else if (strType == "RateList")
+                {
+                    MobileSupervisor.View.Utility.SurveyActionQuestions rateQuestion = (ctrl as MobileSupervisor.View.Controls.RateList).Tag as MobileSupervisor.View.Utility.SurveyActionQuestions;
+                    FinalCheckAnswerList.Remove(rateQuestion.QuestionId);
+                    if (!string.IsNullOrEmpty(rateQuestion.AnswerValue))
+                        FinalCheckAnswerList.Add(rateQuestion.QuestionId, rateQuestion);
+                }
             }
             foreach (var ctrl in stkpnlRate.Children)
             {
@@ -552,6 +559,13 @@ namespace MobileSupervisor.View
                         if (FinalRateAnswerList.ContainsKey(((ctrl as MobileSupervisor.View.Controls.RateList).Tag as MobileSupervisor.View.Utility.SurveyActionQuestions).QuestionId))
                             FinalRateAnswerList.Remove(((ctrl as MobileSupervisor.View.Controls.RateList).Tag as MobileSupervisor.View.Utility.SurveyActionQuestions).QuestionId);
                     }
+                }
+                else if (strType == "UCToogleButton")
+                {
+                    MobileSupervisor.View.Utility.SurveyActionQuestions toggleQuestion = (ctrl as MobileSupervisor.View.Controls.UCToogleButton).Tag as MobileSupervisor.View.Utility.SurveyActionQuestions;
+                    FinalRateAnswerList.Remove(toggleQuestion.QuestionId);
+                    if (!string.IsNullOrEmpty(toggleQuestion.AnswerValue))
+                        FinalRateAnswerList.Add(toggleQuestion.QuestionId, toggleQuestion);
                 }
             }
         }
@@ -651,7 +665,7 @@ namespace MobileSupervisor.View
                                                                       , ref strProcessingKey
                                                                       , ref tlrSetup
                                                                       );
-                                                    if (dt.Rows[0]["CODE"].ToString() == "FMA9995")
+                                                    if (dt != null && dt.Rows[0]["CODE"].ToString() == "FMA9995")
                                                     {
                                                         dt = surveryPresenter.ConfirmTrailerSetup(
                                                                        ref strMessage
@@ -661,7 +675,7 @@ namespace MobileSupervisor.View
                                                                       , ref strProcessingKey
                                                                       , ref tlrSetup
                                                                       );
-                                                        if (dt.Rows[0]["CODE"].ToString() == "FMA9995")
+                                                        if (dt != null && dt.Rows[0]["CODE"].ToString() == "FMA9995")
                                                         {
                                                             dt = surveryPresenter.ConfirmTrailerSetup(
                                                                        ref strMessage
@@ -672,7 +686,7 @@ namespace MobileSupervisor.View
                                                                       , ref tlrSetup
                                                                       );
 
-                                                            if (dt.Rows[0]["CODE"].ToString() == "FMA9995")
+                                                            if (dt != null && dt.Rows[0]["CODE"].ToString() == "FMA9995")
                                                             {
                                                                 MsgBox(ErrorCodes.GetErrorDescription("FMA9995").ToString(),
                                                                                              "MobileSupervisor", false, false);
@@ -689,7 +703,7 @@ namespace MobileSupervisor.View
                                                                         , ref strProcessingKey
                                                                         );
 
-                                                    if (dt.Rows[0]["CODE"].ToString() == "FMA9995")
+                                                    if (dt != null && dt.Rows[0]["CODE"].ToString() == "FMA9995")
                                                     {
                                                         dt = surveryPresenter.ConfirmCityTrailerFromDock(
                                                                           ref strMessage
@@ -697,7 +711,7 @@ namespace MobileSupervisor.View
                                                                         , _TrailerNumber.Trim()
                                                                         , ref strProcessingKey
                                                                         );
-                                                        if (dt.Rows[0]["CODE"].ToString() == "FMA9995")
+                                                        if (dt != null && dt.Rows[0]["CODE"].ToString() == "FMA9995")
                                                         {
                                                             dt = surveryPresenter.ConfirmCityTrailerFromDock(
                                                                           ref strMessage
@@ -705,7 +719,7 @@ namespace MobileSupervisor.View
                                                                         , _TrailerNumber.Trim()
                                                                         , ref strProcessingKey
                                                                         );
-                                                            if (dt.Rows[0]["CODE"].ToString() == "FMA9995")
+                                                            if (dt != null && dt.Rows[0]["CODE"].ToString() == "FMA9995")
                                                             {
                                                                 MsgBox(ErrorCodes.GetErrorDescription("FMA9995").ToString(),
                                                                                              "MobileSupervisor", false, false);
@@ -1098,7 +1112,7 @@ namespace MobileSupervisor.View
                 {
                     // The rate stage starts at 50 and adds up to 25 more by rate page. With 4 rate
                     // questions and ratePageIndex 1, the value is 1 * 2 * 25 / 4 + 50 = 62.
-                    percentageIncr += ratePageIndex * maxShowRecord * 25 / _rateQuestions.Count + 50;
+                    percentageIncr += (_rateQuestions.Count > 0 ? ratePageIndex * maxShowRecord * 25 / _rateQuestions.Count : 0) + 50;
                 }
 
                 tblPercentage.Text = percentageIncr + " % ";
@@ -1158,6 +1172,8 @@ namespace MobileSupervisor.View
             (sender.Tag as MobileSupervisor.View.Utility.SurveyActionQuestions).AnswerValue = radioButton.Content.ToString();
             foreach (var ctrl in stkpnlCheck.Children)
             {
+                if (!(ctrl is MobileSupervisor.View.Controls.UCToogleButton))
+                    continue;
                 if (!string.IsNullOrEmpty(((ctrl as MobileSupervisor.View.Controls.UCToogleButton).Tag as MobileSupervisor.View.Utility.SurveyActionQuestions).AnswerValue))
                 {
                     if (((ctrl as MobileSupervisor.View.Controls.UCToogleButton).Tag as MobileSupervisor.View.Utility.SurveyActionQuestions).IsRequired == "Y")
@@ -1188,6 +1204,8 @@ namespace MobileSupervisor.View
             (sender.Tag as MobileSupervisor.View.Utility.SurveyActionQuestions).AnswerValue = radioButton.Content.ToString();
             foreach (var ctrl in stkpnlRate.Children)
             {
+                if (!(ctrl is MobileSupervisor.View.Controls.RateList))
+                    continue;
                 if (!string.IsNullOrEmpty(((ctrl as MobileSupervisor.View.Controls.RateList).Tag as MobileSupervisor.View.Utility.SurveyActionQuestions).AnswerValue))
                 {
                     if (((ctrl as MobileSupervisor.View.Controls.RateList).Tag as MobileSupervisor.View.Utility.SurveyActionQuestions).IsRequired == "Y")
@@ -1234,7 +1252,7 @@ namespace MobileSupervisor.View
                 {
                     stkpnlOpenPage.Visibility = Visibility.Collapsed;
 
-                    ratePageIndex = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(_rateQuestions.Count / maxShowRecord)));
+                    ratePageIndex = Convert.ToInt32(Math.Ceiling(Convert.ToDouble((_rateQuestions.Count - 1) / maxShowRecord)));
 
                     stkPnlRatePage.Visibility = Visibility.Visible;
                     LoadRateItemQuestions();
@@ -1286,7 +1304,7 @@ namespace MobileSupervisor.View
                 {
                     stkpnlSealPage.Visibility = Visibility.Collapsed;
 
-                    checkPageIndex = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(_checkQuestions.Count / maxShowRecord - 1)));
+                    checkPageIndex = Convert.ToInt32(Math.Ceiling(Convert.ToDouble((_checkQuestions.Count - 1) / maxShowRecord)));
 
                     stkPnlSurveyPage.Visibility = Visibility.Visible;
                     LoadCheckItemQuestions();
@@ -1321,6 +1339,8 @@ namespace MobileSupervisor.View
             {
                 foreach (var ctrl in stkpnlCheck.Children)
                 {
+                    if (!(ctrl is MobileSupervisor.View.Controls.UCToogleButton))
+                        continue;
                     if (((ctrl as MobileSupervisor.View.Controls.UCToogleButton).Tag as MobileSupervisor.View.Utility.SurveyActionQuestions).QuestionCode.TrimEnd() == "TLR-STS-ROAD"
                         || ((ctrl as MobileSupervisor.View.Controls.UCToogleButton).Tag as MobileSupervisor.View.Utility.SurveyActionQuestions).QuestionCode.TrimEnd() == "TLR-STS-CITY")
                     {
@@ -1390,10 +1410,12 @@ namespace MobileSupervisor.View
             {
                 // On the last rate page, required rate questions must be answered before Open is
                 // shown. The rows left empty are highlighted red.
-                if (ratePageIndex == Convert.ToInt32(Math.Ceiling(Convert.ToDouble(_rateQuestions.Count / maxShowRecord))))
+                if (ratePageIndex == Convert.ToInt32(Math.Ceiling(Convert.ToDouble((_rateQuestions.Count - 1) / maxShowRecord))))
                 {
                     foreach (var ctrl in stkpnlRate.Children)
                     {
+                        if (!(ctrl is MobileSupervisor.View.Controls.RateList))
+                            continue;
                         if (string.IsNullOrEmpty(((ctrl as MobileSupervisor.View.Controls.RateList).Tag as MobileSupervisor.View.Utility.SurveyActionQuestions).AnswerValue))
                         {
                             if (((ctrl as MobileSupervisor.View.Controls.RateList).Tag as MobileSupervisor.View.Utility.SurveyActionQuestions).IsRequired == "Y")
@@ -1441,10 +1463,12 @@ namespace MobileSupervisor.View
 
                 // The last check page is where required-answer validation runs. With a required
                 // survey, the flow moves to the Rate page instead of paging further.
-                if (checkPageIndex == Convert.ToInt32(Math.Ceiling(Convert.ToDouble(_checkQuestions.Count / maxShowRecord - 1))))
+                if (checkPageIndex == Convert.ToInt32(Math.Ceiling(Convert.ToDouble((_checkQuestions.Count - 1) / maxShowRecord))))
                 {
                     foreach (var ctrl in stkpnlCheck.Children)
                     {
+                        if (!(ctrl is MobileSupervisor.View.Controls.UCToogleButton))
+                            continue;
                         if (string.IsNullOrEmpty(((ctrl as MobileSupervisor.View.Controls.UCToogleButton).Tag as MobileSupervisor.View.Utility.SurveyActionQuestions).AnswerValue))
                         {
                             if (((ctrl as MobileSupervisor.View.Controls.UCToogleButton).Tag as MobileSupervisor.View.Utility.SurveyActionQuestions).IsRequired == "Y")
@@ -1494,6 +1518,8 @@ namespace MobileSupervisor.View
                 {
                     foreach (var ctrl in stkpnlCheck.Children)
                     {
+                        if (!(ctrl is MobileSupervisor.View.Controls.UCToogleButton))
+                            continue;
                         if (!string.IsNullOrEmpty(((ctrl as MobileSupervisor.View.Controls.UCToogleButton).Tag as MobileSupervisor.View.Utility.SurveyActionQuestions).AnswerValue))
                         {
                             if (((ctrl as MobileSupervisor.View.Controls.UCToogleButton).Tag as MobileSupervisor.View.Utility.SurveyActionQuestions).QuestionCode.TrimEnd() == "TLR-STS-ROAD"
@@ -2642,7 +2668,7 @@ namespace MobileSupervisor.View
                     string strIsFlip = string.Empty;
                     int index = objholdActive.LocationNumber.Trim().IndexOf(".");
                     // Same location trimming as the manifest header, so both panels query with
-                    // "010" for "010.TLR".
+                    // "010" for "010.0".
                     string locationNo = index == -1 ? objholdActive.LocationNumber : objholdActive.LocationNumber.Trim().Remove(index, 2);
 
                     DataTable dt = locationPresenter.getLocationSummary(ref strMessageIndicator
@@ -3145,7 +3171,7 @@ namespace MobileSupervisor.View
                 {
                     string strMessage = string.Empty;
 
-                    // A location such as "010.TLR" is cut to "010" by removing the dot and the
+                    // A location such as "010.0" is cut to "010" by removing the dot and the
                     // next character. Only a two-character suffix is fully removed.
                     int index = SearchCode.Trim().IndexOf(".");
                     string locationNo = index == -1 ? SearchCode : SearchCode.Trim().Remove(index, 2);
