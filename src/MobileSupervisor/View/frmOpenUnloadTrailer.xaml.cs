@@ -433,8 +433,7 @@ namespace MobileSupervisor.View
         /// </summary>
         public void GetAnswers()
         {
-            // Only controls whose runtime type name is exactly UCToogleButton are read here, and
-            // only RateList below. Any other child is ignored.
+            // Toggles and rate lists are read from both panels, by their runtime type name.
             foreach (var item in stkpnlCheck.Children)
             {
                 if (item.GetType().Name == "UCToogleButton")
@@ -452,6 +451,13 @@ namespace MobileSupervisor.View
                         FinalCheckAnswerList.Remove(question.QuestionId);
                     }
                 }
+                else if (item.GetType().Name == "RateList")
+                {
+                    SurveyActionQuestions question = (item as RateList).Tag as SurveyActionQuestions;
+                    FinalCheckAnswerList.Remove(question.QuestionId);
+                    if (!string.IsNullOrEmpty(question.AnswerValue))
+                        FinalCheckAnswerList.Add(question.QuestionId, question);
+                }
             }
             foreach (var item in stkpnlRate.Children)
             {
@@ -467,6 +473,13 @@ namespace MobileSupervisor.View
                     {
                         FinalRateAnswerList.Remove(question.QuestionId);
                     }
+                }
+                else if (item.GetType().Name == "UCToogleButton")
+                {
+                    SurveyActionQuestions question = (item as UCToogleButton).Tag as SurveyActionQuestions;
+                    FinalRateAnswerList.Remove(question.QuestionId);
+                    if (!string.IsNullOrEmpty(question.AnswerValue))
+                        FinalRateAnswerList.Add(question.QuestionId, question);
                 }
             }
         }
@@ -720,7 +733,7 @@ namespace MobileSupervisor.View
                 {
                     // The rate step starts at 50 percent. With 6 rate questions on page 1: (1 * 3)
                     // * 25 / 6 + 50 = 62.
-                    percent += (ratePageIndex * maxShowRecord) * 25 / _rateQuestions.Count + 50;
+                    percent += (_rateQuestions.Count > 0 ? (ratePageIndex * maxShowRecord) * 25 / _rateQuestions.Count : 0) + 50;
                 }
                 this.tblPercentage.Text = percent + " % ";
                 // With 0 percent the bar keeps its previous width.
@@ -822,7 +835,7 @@ namespace MobileSupervisor.View
                     stkpnlOpenPage.Visibility = Visibility.Collapsed;
                     // Going back from Open lands on the last rate page. In integer division, 7
                     // rate questions give index 2.
-                    ratePageIndex = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(_rateQuestions.Count / maxShowRecord)));
+                    ratePageIndex = Convert.ToInt32(Math.Ceiling(Convert.ToDouble((_rateQuestions.Count - 1) / maxShowRecord)));
                     stkPnlRatePage.Visibility = Visibility.Visible;
                     LoadRateItemQuestions();
                     CheckedRadioButton();
@@ -844,7 +857,7 @@ namespace MobileSupervisor.View
                 if (surveyRequiredAtFacility == "N")
                 {
                 }
-                else if (checkPageIndex == 0 && Convert.ToInt32(Math.Ceiling(Convert.ToDouble(_checkQuestions.Count / maxShowRecord))) == 1)
+                else if (checkPageIndex == 0 && Convert.ToInt32(Math.Ceiling(Convert.ToDouble((_checkQuestions.Count - 1) / maxShowRecord))) == 0)
                 {
                     stkpnlSealPage.Visibility = Visibility.Collapsed;
                     stkPnlSurveyPage.Visibility = Visibility.Visible;
@@ -855,7 +868,7 @@ namespace MobileSupervisor.View
                 {
                     stkpnlSealPage.Visibility = Visibility.Collapsed;
                     stkPnlSurveyPage.Visibility = Visibility.Visible;
-                    checkPageIndex = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(_checkQuestions.Count / maxShowRecord)));
+                    checkPageIndex = Convert.ToInt32(Math.Ceiling(Convert.ToDouble((_checkQuestions.Count - 1) / maxShowRecord)));
                     LoadCheckItemQuestions();
                     CheckedRadioButton();
                 }
@@ -899,15 +912,18 @@ namespace MobileSupervisor.View
             }
             else if (stkPnlRatePage.Visibility == Visibility.Visible)
             {
-                // The last rate page is reached when the index equals Count / maxShowRecord in
+                // The last rate page is reached when the index equals (Count - 1) / maxShowRecord in
                 // integer division. For example, 7 questions give pages 0, 1 and 2.
-                if (ratePageIndex == Convert.ToInt32(Math.Ceiling(Convert.ToDouble(_rateQuestions.Count / maxShowRecord))))
+                if (ratePageIndex == Convert.ToInt32(Math.Ceiling(Convert.ToDouble((_rateQuestions.Count - 1) / maxShowRecord))))
                 {
                     foreach (var item in stkpnlRate.Children)
                     {
-                        // Each child of stkpnlRate is cast to RateList. A required question left
-                        // unanswered turns its text red and blocks moving on. Every unanswered one
-                        // on the page is marked, not only the first.
+                        // Only RateList children of stkpnlRate are checked; a BOLYN toggle is
+                        // skipped. A required question left unanswered turns its text red and
+                        // blocks moving on. Every unanswered one on the page is marked, not only
+                        // the first.
+                        if (!(item is RateList))
+                            continue;
                         if (string.IsNullOrEmpty(((item as RateList).Tag as SurveyActionQuestions).AnswerValue) && ((item as RateList).Tag as SurveyActionQuestions).IsRequired == "Y")
                         {
                             tblCheck.Text = "Please provide a response to highlighted (red) Question(s)";
@@ -948,12 +964,14 @@ namespace MobileSupervisor.View
             else
             {
                 // This branch handles a check list that fits in one page.
-                if (checkPageIndex == 0 && Convert.ToInt32(Math.Ceiling(Convert.ToDouble(_checkQuestions.Count / maxShowRecord))) == 1)
+                if (checkPageIndex == 0 && Convert.ToInt32(Math.Ceiling(Convert.ToDouble((_checkQuestions.Count - 1) / maxShowRecord))) == 0)
                 {
                     foreach (var item in stkpnlCheck.Children)
                     {
-                        // The same required-answer rule applies to toggles. Each child of
-                        // stkpnlCheck is cast to UCToogleButton.
+                        // The same required-answer rule applies to toggles. Only UCToogleButton
+                        // children of stkpnlCheck are checked; an RB03/RB05 rate list is skipped.
+                        if (!(item is UCToogleButton))
+                            continue;
                         if (string.IsNullOrEmpty(((item as UCToogleButton).Tag as SurveyActionQuestions).AnswerValue) && ((item as UCToogleButton).Tag as SurveyActionQuestions).IsRequired == "Y")
                         {
                             tblCheck.Text = "Please provide a response to highlighted (red) Question(s)";
@@ -971,10 +989,12 @@ namespace MobileSupervisor.View
                     CaluculatePercentage();
                     ischecked = false;
                 }
-                else if (checkPageIndex == Convert.ToInt32(Math.Ceiling(Convert.ToDouble(_checkQuestions.Count / maxShowRecord))))
+                else if (checkPageIndex == Convert.ToInt32(Math.Ceiling(Convert.ToDouble((_checkQuestions.Count - 1) / maxShowRecord))))
                 {
                     foreach (var item in stkpnlCheck.Children)
                     {
+                        if (!(item is UCToogleButton))
+                            continue;
                         if (string.IsNullOrEmpty(((item as UCToogleButton).Tag as SurveyActionQuestions).AnswerValue) && ((item as UCToogleButton).Tag as SurveyActionQuestions).IsRequired == "Y")
                         {
                             tblCheck.Text = "Please provide a response to highlighted (red) Question(s)";
@@ -1015,7 +1035,7 @@ namespace MobileSupervisor.View
             // Opening is allowed only when the location display returned by DisplayManifestHeader
             // contains "-TLR", compared in upper case. Anything else stops here with a message,
             // before the confirmation dialog and before any service call.
-            if (!strLocationDisplay.ToUpper().Contains("-TLR"))
+            if (strLocationDisplay == null || !strLocationDisplay.ToUpper().Contains("-TLR"))
             {
                 MsgBox("Return Trailer To Yard And Bring Back For Reopen", "MobileSupervisor", false, false);
                 return;
@@ -1776,9 +1796,8 @@ namespace MobileSupervisor.View
             IEnumerable itemsSource = grid.ItemsSource;
             if (itemsSource == null)
             {
-                // With no ItemsSource, a single null is yielded and the loop below then runs on a
-                // null source. Callers check dg.HasItems first.
-                yield return null;
+                // With no ItemsSource there are no rows. Callers check dg.HasItems first.
+                yield break;
             }
             foreach (var item in itemsSource)
             {
@@ -2808,6 +2827,10 @@ namespace MobileSupervisor.View
 
         private void tcBill_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (e.OriginalSource != sender)
+            {
+                return;
+            }
             // Paging is shown on every tab except Summary. With a manifest present, the branch
             // below hides it again on Summary.
             if (tcBill.SelectedIndex != 0)
