@@ -387,6 +387,8 @@ namespace MobileSupervisor.View
                 // marks that the region grid has been opened, which btnBack_Click uses.
                 if (RegionTypeID == 0 && dgvRegions.Visibility == Visibility.Hidden && NextCount == 2)
                 {
+                    startIndex = 0;
+                    PageIndex = 1;
                     BindRegionsData();
                     dgvFacilities.Visibility = Visibility.Hidden;
                     dgvRoles.Visibility = Visibility.Hidden;
@@ -415,6 +417,8 @@ namespace MobileSupervisor.View
                     // pick one.
                     if (RegionID != 0)
                     {
+                        startIndex = 0;
+                        PageIndex = 1;
                         BindFacilitiesData();
                         dgvFacilities.Visibility = Visibility.Visible;
                         dgvRoles.Visibility = Visibility.Hidden;
@@ -443,13 +447,30 @@ namespace MobileSupervisor.View
                         if (RoleID != objLoginType.RoleID || FacilityID != objLoginType.FacilityID || RegionID != objLoginType.RegionID)
                         {
                             // objLoginType is updated before the call. If the server rejects the
-                            // switch, these new IDs stay in the object, but they are written back
-                            // to Application.Current.Properties only on success.
+                            // switch, the previous IDs are put back in the object, and it is
+                            // written back to Application.Current.Properties only on success.
+                            var prevRoleID = objLoginType.RoleID;
+                            var prevRegionID = objLoginType.RegionID;
+                            var prevFacilityID = objLoginType.FacilityID;
+                            var prevProfileRoleID = objLoginType.ProfileRoleID;
                             objLoginType.RoleID = RoleID;
                             objLoginType.RegionID = RegionID;
                             objLoginType.FacilityID = FacilityID;
                             objLoginType.ProfileRoleID = ProfileRoleID;
-                            dt = rolePresenter.ChangeActiveSessionRole(RoleID, ref code);
+                            try
+                            {
+                                dt = rolePresenter.ChangeActiveSessionRole(RoleID, ref code);
+                            }
+                            finally
+                            {
+                                if (code != "N")
+                                {
+                                    objLoginType.RoleID = prevRoleID;
+                                    objLoginType.RegionID = prevRegionID;
+                                    objLoginType.FacilityID = prevFacilityID;
+                                    objLoginType.ProfileRoleID = prevProfileRoleID;
+                                }
+                            }
 
                             // "N" means success. The first row then holds the new session, and
                             // every field is replaced from it, with -1 where a column is null.
@@ -837,6 +858,11 @@ namespace MobileSupervisor.View
                     // kept.
                     strRegionName = "";
                 }
+                // The paging state belongs to the grid just left, so the grid shown again is
+                // rebound from its first page.
+                startIndex = 0;
+                PageIndex = 1;
+                UpdateStatusAndBind();
 
             }
         }
