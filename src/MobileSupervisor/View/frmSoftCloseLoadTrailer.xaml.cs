@@ -436,6 +436,14 @@ namespace MobileSupervisor.View
                         FinalCheckAnswerList.Remove(((itm as UCToogleButton).Tag as SurveyActionQuestions).QuestionId);
                     }
                 }
+                else if (objType.Name == nameof(RateList))
+                {
+                    // RB03 and RB05 check questions are shown as RateList in the check panel.
+                    SurveyActionQuestions question = (itm as RateList).Tag as SurveyActionQuestions;
+                    FinalCheckAnswerList.Remove(question.QuestionId);
+                    if (!string.IsNullOrEmpty(question.AnswerValue))
+                        FinalCheckAnswerList.Add(question.QuestionId, question);
+                }
             }
             foreach (object itm in stkpnlRate.Children)
             {
@@ -451,6 +459,14 @@ namespace MobileSupervisor.View
                     {
                         FinalRateAnswerList.Remove(((itm as RateList).Tag as SurveyActionQuestions).QuestionId);
                     }
+                }
+                else if (objType.Name == nameof(UCToogleButton))
+                {
+                    // BOLYN rate questions are shown as UCToogleButton in the rate panel.
+                    SurveyActionQuestions question = (itm as UCToogleButton).Tag as SurveyActionQuestions;
+                    FinalRateAnswerList.Remove(question.QuestionId);
+                    if (!string.IsNullOrEmpty(question.AnswerValue))
+                        FinalRateAnswerList.Add(question.QuestionId, question);
                 }
             }
         }
@@ -671,9 +687,8 @@ namespace MobileSupervisor.View
                 {
                     // On the check pages progress runs from 50% upward in steps of the page size,
                     // scaled to 25 points. With 9 check questions, page 2 gives (2*3*25)/9 + 50 =
-                    // 66%. This divides by _checkQuestions.Count, so an empty list throws
-                    // DivideByZeroException.
-                    _perc = _perc + ((checkPageIndex  * maxShowRecord ) * 25) / _checkQuestions.Count + 50;
+                    // 66%. This divides by _checkQuestions.Count, so an empty list stays at 50%.
+                    _perc = _perc + (_checkQuestions.Count == 0 ? 0 : ((checkPageIndex  * maxShowRecord ) * 25) / _checkQuestions.Count) + 50;
                 }
                 else if (stkpnlSealPage.Visibility == Visibility.Visible)
                 {
@@ -759,7 +774,7 @@ namespace MobileSupervisor.View
                 stkpnlOpenPage.Visibility = Visibility.Collapsed;
                 // Going back from the Open page lands on the last check page, worked out the same
                 // way as in btnWzNext_Click.
-                checkPageIndex = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(_checkQuestions.Count / maxShowRecord)));
+                checkPageIndex = Convert.ToInt32(Math.Ceiling(Convert.ToDouble((_checkQuestions.Count - 1) / maxShowRecord)));
                 stkPnlSurveyPage.Visibility = Visibility.Visible;
                 LoadCheckItemQuestions();
                 CheckedRadioButton();
@@ -781,7 +796,7 @@ namespace MobileSupervisor.View
             else if (stkpnlSealPage.Visibility == Visibility.Visible)
             {
                 stkpnlSealPage.Visibility = Visibility.Collapsed;
-                ratePageIndex = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(_rateQuestions.Count / maxShowRecord)));
+                ratePageIndex = Convert.ToInt32(Math.Ceiling(Convert.ToDouble((_rateQuestions.Count - 1) / maxShowRecord)));
                 stkpnlRate.Visibility = Visibility.Visible;
                 LoadRateItemQuestions();
                 CheckedRadioButton();
@@ -809,13 +824,14 @@ namespace MobileSupervisor.View
             }
             else if (stkPnlRatePage.Visibility == Visibility.Visible)
             {
-                if (ratePageIndex == Convert.ToInt32(Math.Ceiling(Convert.ToDouble(_rateQuestions.Count / maxShowRecord))))
+                if (ratePageIndex == Convert.ToInt32(Math.Ceiling(Convert.ToDouble((_rateQuestions.Count - 1) / maxShowRecord))))
                 {
                     foreach (var ctrl in stkpnlRate.Children)
                     {
-                        // Every child of stkpnlRate is cast to RateList. A BOLYN question on a
-                        // rate page is added as a UCToogleButton, which makes this cast return
-                        // null and the access throw.
+                        // Only RateList children of stkpnlRate are checked here. A BOLYN question
+                        // on a rate page is added as a UCToogleButton and is skipped.
+                        if (!(ctrl is RateList))
+                            continue;
                         if (string.IsNullOrEmpty(((ctrl as RateList).Tag as SurveyActionQuestions).AnswerValue))
                         {
                             if (((ctrl as RateList).Tag as SurveyActionQuestions).IsRequired == "Y")
@@ -862,12 +878,14 @@ namespace MobileSupervisor.View
             {
                 // This uses the same integer-division last page as the rate step. Required answers
                 // are checked only on this final check page, not on earlier pages.
-                if (checkPageIndex == Convert.ToInt32(Math.Ceiling(Convert.ToDouble(_checkQuestions.Count / maxShowRecord))))
+                if (checkPageIndex == Convert.ToInt32(Math.Ceiling(Convert.ToDouble((_checkQuestions.Count - 1) / maxShowRecord))))
                 {
                     foreach (var ctrl in stkpnlCheck.Children)
                     {
-                        // Only UCToogleButton children are expected here. RB03 and RB05 questions
-                        // added as RateList would make this cast null.
+                        // Only UCToogleButton children are checked here. RB03 and RB05 questions
+                        // added as RateList are skipped.
+                        if (!(ctrl is UCToogleButton))
+                            continue;
                         if (string.IsNullOrEmpty(((ctrl as UCToogleButton).Tag as SurveyActionQuestions).AnswerValue))
                         {
                             if (((ctrl as UCToogleButton).Tag as SurveyActionQuestions).IsRequired == "Y")
@@ -1725,9 +1743,9 @@ namespace MobileSupervisor.View
         public IEnumerable<DataGridRow> GetDataGridRows(DataGrid grid)
         {
             var itemsSource = grid.ItemsSource as IEnumerable;
-            // When the grid has no ItemsSource, a null row is yielded first and the foreach below
-            // then runs on null. Callers only reach here after checking HasItems or after a bind.
-            if (null == itemsSource) yield return null;
+            // When the grid has no ItemsSource, no rows are yielded. Callers only reach here after
+            // checking HasItems or after a bind.
+            if (null == itemsSource) yield break;
             foreach (var item in itemsSource)
             {
                 // ContainerFromItem returns a row only for items that have been generated. Rows
@@ -1790,6 +1808,8 @@ namespace MobileSupervisor.View
                 // TotalRecords minus the rows on the earlier pages, counted from PageIndex.
                 bal = TotalRecords - (PageIndex - 1) * PageSize;
             }
+            pieces = 0;
+            weights = 0;
             for (int index = 0; index < bal; index++)
             {
                 // The Lock check box column binds to ISLOCKED, so the service flag "Y" is
@@ -1804,12 +1824,10 @@ namespace MobileSupervisor.View
                     dtAttract.Rows[index]["ISLOCKED"] = "False";
                 }
                 dtAttract.Rows[index]["BILLNUMBER"] = dtAttract.Rows[index]["BILLNUMBER"] != null ? (dtAttract.Rows[index]["BILLNUMBER"].ToString().Trim().Substring(0, 3) + "-" + dtAttract.Rows[index]["BILLNUMBER"].ToString().Trim().Substring(3)) : string.Empty;
-                // pieces and weights are fields that are never reset. Each call adds this page's
-                // units and weight to the totals from earlier binds, so the Attracted summary
-                // keeps growing on every refresh or page change. Convert.ToInt16 throws for values
-                // above 32767.
-                pieces = pieces + Convert.ToInt16(dtAttract.Rows[index]["UNITQUANTITY"]);
-                weights = weights + Convert.ToInt16(dtAttract.Rows[index]["WEIGHT"]);
+                // pieces and weights are reset before this loop. Each call adds this page's
+                // units and weight to the totals for the current bind.
+                pieces = pieces + Convert.ToInt32(dtAttract.Rows[index]["UNITQUANTITY"]);
+                weights = weights + Convert.ToInt32(dtAttract.Rows[index]["WEIGHT"]);
 
                 dt.ImportRow(dtAttract.Rows[index]);
 
@@ -2177,6 +2195,10 @@ namespace MobileSupervisor.View
 
         private void tcBill_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (e.OriginalSource != sender)
+            {
+                return;
+            }
             // Paging is shown for the Attracted and Manifest tabs. The Summary branch below hides
             // it again only when ManifestID is set.
             if (tcBill.SelectedIndex != 0)
