@@ -134,6 +134,10 @@ namespace MobileSupervisor.View
         /// </summary>
         private void tcSurvey_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (e.OriginalSource != sender)
+            {
+                return;
+            }
             PageIndex = 1;
             TotalRecords = 0;
             startIndex = 0;
@@ -696,23 +700,23 @@ namespace MobileSupervisor.View
                         {
                             // Ratings are stored as the strings "1" to "5", from Very Poor up to
                             // Excellent.
-                            QueAns.Add(new QuestionAnswer("RATE", QueID, "1")); //Very Poor
+                            SetAnswer("RATE", QueID, "1"); //Very Poor
                         }
                         else if (rbName == "rbPoor")
                         {
-                            QueAns.Add(new QuestionAnswer("RATE", QueID, "2")); //Poor
+                            SetAnswer("RATE", QueID, "2"); //Poor
                         }
                         else if (rbName == "rbGood")
                         {
-                            QueAns.Add(new QuestionAnswer("RATE", QueID, "3")); //Good
+                            SetAnswer("RATE", QueID, "3"); //Good
                         }
                         else if (rbName == "rbVeryGood")
                         {
-                            QueAns.Add(new QuestionAnswer("RATE", QueID, "4")); //Very Good
+                            SetAnswer("RATE", QueID, "4"); //Very Good
                         }
                         else if (rbName == "rbExcellent")
                         {
-                            QueAns.Add(new QuestionAnswer("RATE", QueID, "5")); //Excellent
+                            SetAnswer("RATE", QueID, "5"); //Excellent
                         }
                     }
                 }
@@ -755,11 +759,27 @@ namespace MobileSupervisor.View
                         // IsChecked.Value requires a non-null state. A ticked box is stored as "1"
                         // and an unticked one as "0".
                         int chk = ((CheckBox)cellchk.Content).IsChecked.Value ? 1 : 0;
-                        QueAns.Add(new QuestionAnswer("CHECK", QueID, chk.ToString()));
+                        SetAnswer("CHECK", QueID, chk.ToString());
                     }
                 }
             }
         }
+        /// <summary>
+        /// Keeps one answer per category and question in QueAns, replacing any earlier one.
+        /// </summary>
+        private void SetAnswer(string catgry, string que, string ans)
+        {
+            for (int i = QueAns.Count - 1; i >= 0; i--)
+            {
+                QuestionAnswer qa = (QuestionAnswer)QueAns[i];
+                if (qa.Catagory == catgry && qa.Question == que)
+                {
+                    QueAns.RemoveAt(i);
+                }
+            }
+            QueAns.Add(new QuestionAnswer(catgry, que, ans));
+        }
+
         /// <summary>
         /// The XmlElement attribute on QuestionAnswerHeader.Items writes each answer as a
         /// QuestionAnswer element directly under the root, with no wrapper element. The output is
@@ -796,7 +816,7 @@ namespace MobileSupervisor.View
         public IEnumerable<System.Windows.Controls.DataGridRow> GetDataGridRows(System.Windows.Controls.DataGrid grid)
         {
             var itemsSource = grid.ItemsSource as System.Collections.IEnumerable;
-            if (itemsSource == null) yield return null;
+            if (itemsSource == null) yield break;
             foreach (var item in itemsSource)
             {
                 var row = grid.ItemContainerGenerator.ContainerFromItem(item) as System.Windows.Controls.DataGridRow;
