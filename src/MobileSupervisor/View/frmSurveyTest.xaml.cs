@@ -55,6 +55,7 @@ namespace MobileSupervisor.View
         private DataTable dtManifest { get; set; }
         private string strXML { get; set; }
         ArrayList QueAns = new ArrayList();
+        private Dictionary<string, int> QueAnsIndex = new Dictionary<string, int>();
         ArrayList ChkQueAns = new ArrayList();
         ArrayList ManifestQueAns = new ArrayList();
         /// <summary>
@@ -122,14 +123,16 @@ namespace MobileSupervisor.View
 
         /// <summary>
         /// Every tab switch restarts paging at the first page. The newly selected grid is rebound
-        /// only when BillID is non-zero.
+        /// once the page has loaded; selection events raised by the grids inside are ignored.
         /// </summary>
         private void tcSurvey_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (e.OriginalSource != sender)
+                return;
             PageIndex = 1;
             TotalRecords = 0;
             startIndex = 0;
-            if (BillID != 0)
+            if (IsLoaded)
             {
                 UpdateStatusAndBind(((TabControl)sender).SelectedIndex);
             }
@@ -785,15 +788,15 @@ namespace MobileSupervisor.View
                         string QueNo = ((RadioButton)childVisual).Name;
                         // The template's radio button names map to scores 1 to 5.
                         if (QueNo == "rbVeryPoor")
-                            QueAns.Add(new QuestionAnswer("RATE", QueID, "1"));
+                            SetQueAns("RATE", QueID, "1");
                         else if (QueNo == "rbPoor")
-                            QueAns.Add(new QuestionAnswer("RATE", QueID, "2"));
+                            SetQueAns("RATE", QueID, "2");
                         else if (QueNo == "rbGood")
-                            QueAns.Add(new QuestionAnswer("RATE", QueID, "3"));
+                            SetQueAns("RATE", QueID, "3");
                         else if (QueNo == "rbVeryGood")
-                            QueAns.Add(new QuestionAnswer("RATE", QueID, "4"));
+                            SetQueAns("RATE", QueID, "4");
                         else if (QueNo == "rbExcellent")
-                            QueAns.Add(new QuestionAnswer("RATE", QueID, "5"));
+                            SetQueAns("RATE", QueID, "5");
                     }
                 }
                 // Recurses into every child, radio buttons included, because the buttons sit
@@ -803,8 +806,23 @@ namespace MobileSupervisor.View
         }
 
         /// <summary>
-        /// Appends one RATE answer and one CHECK answer per visible row to QueAns. Each call
-        /// appends, so entries for the same question from earlier calls stay in the list.
+        /// Stores one answer per type and question in QueAns, replacing an earlier entry for the
+        /// same type and question in place.
+        /// </summary>
+        private void SetQueAns(string type, string queID, string value)
+        {
+            string key = type + "|" + queID;
+            QuestionAnswer qa = new QuestionAnswer(type, queID, value);
+            int index;
+            if (QueAnsIndex.TryGetValue(key, out index))
+                QueAns[index] = qa;
+            else
+                QueAnsIndex[key] = QueAns.Add(qa);
+        }
+
+        /// <summary>
+        /// Records one RATE answer and one CHECK answer per visible row in QueAns. A later answer
+        /// for the same question replaces the entry from an earlier call.
         /// </summary>
         public void GetAnswers(DataGrid dg)
         {
@@ -827,7 +845,7 @@ namespace MobileSupervisor.View
                     // An unchecked box is recorded as "0", so every visible row produces a CHECK
                     // answer.
                     int i = ((CheckBox)cls2.Content).IsChecked.Value ? 1 : 0;
-                    QueAns.Add(new QuestionAnswer("CHECK", QueID, i.ToString()));
+                    SetQueAns("CHECK", QueID, i.ToString());
                 }
             }
         }
