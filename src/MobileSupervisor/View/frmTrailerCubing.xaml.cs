@@ -141,7 +141,7 @@ namespace MobileSupervisor.View
                 {
                     cmbTrailerLength.SelectedIndex = -1;
                 }
-                else
+                else if (index == -1)
                 {
                     Int32.TryParse(cubicLenght, out cubenumber);
                     index = cmbTrailerLength.Items.IndexOf(cubenumber);
@@ -237,6 +237,15 @@ namespace MobileSupervisor.View
             else if (section == "D") { txtCubicPercentageD.Text = dblpercent.ToString(); }
 
         }
+        /// <summary>
+        /// A height field left empty (cleared with the C key) counts as 0.
+        /// </summary>
+        private short HeightPct(TextBox txtHeight)
+        {
+            short height;
+            Int16.TryParse(txtHeight.Text, out height);
+            return height;
+        }
         private void calcManifestCubing()
         {
             string databaseError = string.Empty;
@@ -254,20 +263,22 @@ namespace MobileSupervisor.View
             CalculateAllSections("C");
             CalculateAllSections("D");
 
-            // The service is called only when all four floor fields hold text. The height fields
-            // are converted without that check, so each one must hold a number that fits in Int16.
+            // The service is called only when all four floor fields hold text. A height field left
+            // empty (cleared with the C key) counts as 0.
             if (!string.IsNullOrEmpty(txtFloorA.Text) && !string.IsNullOrEmpty(txtFloorB.Text) && !string.IsNullOrEmpty(txtFloorC.Text) && !string.IsNullOrEmpty(txtFloorD.Text))
             {
                 // The calculated cube values come back through the ref parameters, and the
                 // returned table is read only when an error is reported. The trailer length goes
                 // in as the combo's selected int.
-                dtOutPut = cubePresenter.calcManifestCubing(ref databaseError, ref Count, Convert.ToInt16(txtFloorA.Text), Convert.ToInt16(txtHeightA.Text), ref trailerUnLoadCube, Convert.ToInt16(txtFloorB.Text), Convert.ToInt16(txtHeightB.Text), ref trailerLoadedCube, Convert.ToInt16(txtFloorC.Text), Convert.ToInt16(txtHeightC.Text), ref trailerLoadThisLeg, Convert.ToInt16(txtFloorD.Text), Convert.ToInt16(txtHeightD.Text), ref trailerTotCube, ref trailerCubeThisLeg, Convert.ToInt32(cmbTrailerLength.SelectedValue));
+                dtOutPut = cubePresenter.calcManifestCubing(ref databaseError, ref Count, Convert.ToInt16(txtFloorA.Text), HeightPct(txtHeightA), ref trailerUnLoadCube, Convert.ToInt16(txtFloorB.Text), HeightPct(txtHeightB), ref trailerLoadedCube, Convert.ToInt16(txtFloorC.Text), HeightPct(txtHeightC), ref trailerLoadThisLeg, Convert.ToInt16(txtFloorD.Text), HeightPct(txtHeightD), ref trailerTotCube, ref trailerCubeThisLeg, Convert.ToInt32(cmbTrailerLength.SelectedValue));
 
-                // "N" means success, and only the leg cube is shown. Any value other than "N" or
-                // "Y" stores the totals in the fields used by the update.
+                // "N" means success, and the leg cube is shown. Any value other than "Y" stores
+                // the totals in the fields used by the update.
                 if (databaseError == "N")
                 {
                     TotCube.Text = trailerCubeThisLeg.ToString();
+                    gbl_TrlTotcube = trailerTotCube;
+                    gbl_Trlcubeleg = trailerCubeThisLeg;
                 }
                 else if (databaseError == "Y")
                 {
@@ -286,9 +297,8 @@ namespace MobileSupervisor.View
                 }
                 else
                 {
-                    // These two values are what UpdateManifestCubing sends. They change only on
-                    // this branch, so a plain successful calculation leaves the previous totals in
-                    // place.
+                    // These two values are what UpdateManifestCubing sends. They are also stored
+                    // by a successful calculation.
                     gbl_TrlTotcube = trailerTotCube;
                     gbl_Trlcubeleg = trailerCubeThisLeg;
                 }
@@ -326,11 +336,13 @@ namespace MobileSupervisor.View
 
                 if (!string.IsNullOrEmpty(txtFloorA.Text) && !string.IsNullOrEmpty(txtFloorB.Text) && !string.IsNullOrEmpty(txtFloorC.Text) && !string.IsNullOrEmpty(txtFloorD.Text))
                 {
-                    dtOutPut = cubePresenter.calcManifestCubing(ref databaseError, ref Count, Convert.ToInt16(txtFloorA.Text), Convert.ToInt16(txtHeightA.Text), ref trailerUnLoadCube, Convert.ToInt16(txtFloorB.Text), Convert.ToInt16(txtHeightB.Text), ref trailerLoadedCube, Convert.ToInt16(txtFloorC.Text), Convert.ToInt16(txtHeightC.Text), ref trailerLoadThisLeg, Convert.ToInt16(txtFloorD.Text), Convert.ToInt16(txtHeightD.Text), ref trailerTotCube, ref trailerCubeThisLeg, Convert.ToInt32(cmbTrailerLength.SelectedValue));
+                    dtOutPut = cubePresenter.calcManifestCubing(ref databaseError, ref Count, Convert.ToInt16(txtFloorA.Text), HeightPct(txtHeightA), ref trailerUnLoadCube, Convert.ToInt16(txtFloorB.Text), HeightPct(txtHeightB), ref trailerLoadedCube, Convert.ToInt16(txtFloorC.Text), HeightPct(txtHeightC), ref trailerLoadThisLeg, Convert.ToInt16(txtFloorD.Text), HeightPct(txtHeightD), ref trailerTotCube, ref trailerCubeThisLeg, Convert.ToInt32(cmbTrailerLength.SelectedValue));
 
                     if (databaseError == "N")
                     {
                         TotCube.Text = trailerCubeThisLeg.ToString();
+                        gbl_TrlTotcube = trailerTotCube;
+                        gbl_Trlcubeleg = trailerCubeThisLeg;
                     }
                     else if (databaseError == "Y")
                     {
@@ -385,9 +397,9 @@ namespace MobileSupervisor.View
             {
                 using (new Utility.WaitCursor())
                 {
-                    // All eight text fields must parse as Int16 here. The leg cube is narrowed to
-                    // Int16, so a value above 32767 throws.
-                    dtOutPut = cubePresenter.updateManifestCubing(ref databaseError, UpdateTimestamp, ManifestID, Convert.ToInt16(txtFloorA.Text), Convert.ToInt16(txtHeightA.Text), Convert.ToInt16(txtFloorB.Text), Convert.ToInt16(txtHeightB.Text), Convert.ToInt16(txtFloorC.Text), Convert.ToInt16(txtHeightC.Text), Convert.ToInt16(txtFloorD.Text), Convert.ToInt16(txtHeightD.Text), Convert.ToInt32(gbl_TrlTotcube), Convert.ToInt64(cmbTrailerLength.SelectedValue), Convert.ToInt16(gbl_Trlcubeleg), ref dataLayerError);
+                    // The four floor fields must parse as Int16 here; an empty height counts as 0.
+                    // The leg cube is narrowed to Int16, so a value above 32767 throws.
+                    dtOutPut = cubePresenter.updateManifestCubing(ref databaseError, UpdateTimestamp, ManifestID, Convert.ToInt16(txtFloorA.Text), HeightPct(txtHeightA), Convert.ToInt16(txtFloorB.Text), HeightPct(txtHeightB), Convert.ToInt16(txtFloorC.Text), HeightPct(txtHeightC), Convert.ToInt16(txtFloorD.Text), HeightPct(txtHeightD), Convert.ToInt32(gbl_TrlTotcube), Convert.ToInt64(cmbTrailerLength.SelectedValue), Convert.ToInt16(gbl_Trlcubeleg), ref dataLayerError);
                 }
                 //Store Update TimeStamp
                 UpdateTimestamp = dataLayerError;
@@ -418,7 +430,7 @@ namespace MobileSupervisor.View
                     MsgBox("Unknown Error. Please contact Help Desk if error continues. " + dtOutPut.Rows[0]["HELPMESSAGE"].ToString(), appName);
                 }
             }
-            else if (!prevPage)
+            else if (!prevPage && retconfirm)
             {
                 if (NavigationService.CanGoBack)
                 {
