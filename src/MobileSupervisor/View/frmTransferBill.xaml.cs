@@ -54,8 +54,8 @@ namespace MobileSupervisor.View
         private string strRegionName { get; set; }
         private int BillID { get; set; }
         /// <summary>
-        /// Target manifest for the transfer; it is set only by a successful search and keeps its
-        /// last value after ResetAll or a failed search.
+        /// Target manifest for the transfer; it is set only by a successful search and is cleared
+        /// to 0 by ResetAll, so a failed search leaves no target.
         /// </summary>
         private int toManifestid { get; set; }
         private string SearchType { get; set; }
@@ -526,6 +526,7 @@ namespace MobileSupervisor.View
             this.dgManifestBills.ItemsSource = null;
             manifest_Number.Content = string.Empty;
             unit_Number.Content = string.Empty;
+            toManifestid = 0;
         }
 
 
@@ -683,8 +684,8 @@ namespace MobileSupervisor.View
 
         private void button2_Click(object sender, RoutedEventArgs e)
         {
-            // Only checks that the box has text; if no search has succeeded, toManifestid is still
-            // 0 or the last manifest found.
+            // Only checks that the box has text; if no search has succeeded, toManifestid is 0
+            // and the service refuses the transfer (FMA0027).
             if (!string.IsNullOrEmpty(this.txtManifestNo.Text))
             {
                 string strErrorHelper = string.Empty;
