@@ -142,8 +142,9 @@ namespace MobileSupervisor.View
                     }
                 }
 
-                // strManifestclass is filled only by BindLocationData, which has not run yet at
-                // this point.
+                // strManifestclass is filled only by BindLocationData, so it runs before this
+                // check.
+                BindLocationData(_objholdActive);
                 Clear.Visibility = (strManifestclass == "ROAD") ? Visibility.Collapsed : Visibility.Visible;
                 brdPaging.Visibility = Visibility.Hidden;
 
@@ -370,6 +371,16 @@ namespace MobileSupervisor.View
                         FinalCheckAnswerList.Remove((((UCToogleButton)cntrl).Tag as SurveyActionQuestions).QuestionId);
                     }
                 }
+                else if (strTypeName == "RateList")
+                {
+                    // RB05 and RB03 check questions are shown as RateList in the check panel.
+                    var question = ((RateList)cntrl).Tag as SurveyActionQuestions;
+                    FinalCheckAnswerList.Remove(question.QuestionId);
+                    if (!string.IsNullOrEmpty(question.AnswerValue))
+                    {
+                        FinalCheckAnswerList.Add(question.QuestionId, question);
+                    }
+                }
             }
 
             foreach (var cntrl in stkpnlRate.Children)
@@ -385,6 +396,16 @@ namespace MobileSupervisor.View
                     else if (FinalRateAnswerList.ContainsKey((((RateList)cntrl).Tag as SurveyActionQuestions).QuestionId))
                     {
                         FinalRateAnswerList.Remove((((RateList)cntrl).Tag as SurveyActionQuestions).QuestionId);
+                    }
+                }
+                else if (strTypeName == "UCToogleButton")
+                {
+                    // BOLYN rate questions are shown as UCToogleButton in the rate panel.
+                    var question = ((UCToogleButton)cntrl).Tag as SurveyActionQuestions;
+                    FinalRateAnswerList.Remove(question.QuestionId);
+                    if (!string.IsNullOrEmpty(question.AnswerValue))
+                    {
+                        FinalRateAnswerList.Add(question.QuestionId, question);
                     }
                 }
             }
@@ -571,8 +592,8 @@ namespace MobileSupervisor.View
                 {
                     // Progress on the Check pages starts at 50% and adds 25% spread across the
                     // pages. For 9 questions on page 1 this is 50 + 1*25*3/9 = 58, with integer
-                    // arithmetic. An empty question list divides by zero.
-                    percantage += 50 + checkPageIndex * 25 * maxShowRecord / _checkQuestions.Count;
+                    // arithmetic. An empty question list adds nothing past 50%.
+                    percantage += 50 + (_checkQuestions.Count == 0 ? 0 : checkPageIndex * 25 * maxShowRecord / _checkQuestions.Count);
                 }
                 else if (stkpnlSealPage.Visibility == Visibility.Visible)
                 {
@@ -692,9 +713,9 @@ namespace MobileSupervisor.View
                     stkpnlOpenPage.Visibility = Visibility.Collapsed;
 
                     // Integer division happens before Math.Ceiling, so the index of the last Check
-                    // page is Count/3 - 1. For example, 7 questions give 1, so the third page
-                    // holding the seventh question is not reached this way.
-                    checkPageIndex = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(_checkQuestions.Count / maxShowRecord - 1)));
+                    // page is (Count - 1)/3. For example, 7 questions give 2, the third page
+                    // holding the seventh question.
+                    checkPageIndex = Convert.ToInt32(Math.Ceiling(Convert.ToDouble((_checkQuestions.Count - 1) / maxShowRecord)));
                     stkPnlSurveyPage.Visibility = Visibility.Visible;
                     LoadCheckItemQuestions();
                     CheckedRadioButton();
@@ -737,7 +758,7 @@ namespace MobileSupervisor.View
                     stkpnlSealPage.Visibility = Visibility.Collapsed;
                     // Back from Seal returns to the final Rate page, using the same index rule
                     // that Next uses as its exit test.
-                    ratePageIndex = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(_rateQuestions.Count / maxShowRecord)));
+                    ratePageIndex = Convert.ToInt32(Math.Ceiling(Convert.ToDouble((_rateQuestions.Count - 1) / maxShowRecord)));
                     stkpnlRate.Visibility = Visibility.Visible;
 
                     LoadRateItemQuestions();
@@ -791,13 +812,18 @@ namespace MobileSupervisor.View
             {
                 #region Rate
                 #region ErrorChecknot skiped any question
-                // On Rate the last index is Count/3, which is one page later than the Check rule.
-                // With 6 questions, index 2 is an empty page with nothing to validate.
-                if (ratePageIndex == Convert.ToInt32(Math.Ceiling(Convert.ToDouble(_rateQuestions.Count / maxShowRecord))))
+                // On Rate the last index is (Count - 1)/3, the same last page as the Check rule.
+                // With 6 questions, index 1 is the last page.
+                if (ratePageIndex == Convert.ToInt32(Math.Ceiling(Convert.ToDouble((_rateQuestions.Count - 1) / maxShowRecord))))
                 {
                     #region Error
                     foreach (var rateItemControl in stkpnlRate.Children)
                     {
+                        // BOLYN rate questions are UCToogleButton controls and are skipped.
+                        if (!(rateItemControl is RateList))
+                        {
+                            continue;
+                        }
                         if (string.IsNullOrEmpty((((RateList)rateItemControl).Tag as SurveyActionQuestions).AnswerValue))
                         {
                             if ((((RateList)rateItemControl).Tag as SurveyActionQuestions).IsRequired == "Y")
@@ -859,13 +885,18 @@ namespace MobileSupervisor.View
             #region check
 
                 #region ErrorChecknot skiped any question
-                // This is the same last-page index as in btnWzBack_Click. Only on this page does
+                // This is the index of the last Check page. Only on this page does
                 // Next validate the answers and move on to the Close page.
-                if (checkPageIndex == Convert.ToInt32(Math.Ceiling(Convert.ToDouble(_checkQuestions.Count / maxShowRecord - 1))))
+                if (checkPageIndex >= Convert.ToInt32(Math.Ceiling(Convert.ToDouble(_checkQuestions.Count) / maxShowRecord) - 1))
                 {
                     #region Error
                     foreach (var checkItemControl in stkpnlCheck.Children)
                     {
+                        // RB05 and RB03 check questions are RateList controls and are skipped.
+                        if (!(checkItemControl is UCToogleButton))
+                        {
+                            continue;
+                        }
                         if (string.IsNullOrEmpty((((UCToogleButton)checkItemControl).Tag as SurveyActionQuestions).AnswerValue))
                         {
                             if ((((UCToogleButton)checkItemControl).Tag as SurveyActionQuestions).IsRequired == "Y")
@@ -905,11 +936,16 @@ namespace MobileSupervisor.View
                 }
                 #endregion
 
-                else if (checkPageIndex == 0)
+                else
                 {
                     #region ErrorChecknot skiped any question
                     foreach (var checkItemControl in stkpnlCheck.Children)
                     {
+                        // RB05 and RB03 check questions are RateList controls and are skipped.
+                        if (!(checkItemControl is UCToogleButton))
+                        {
+                            continue;
+                        }
                         if (string.IsNullOrEmpty((((UCToogleButton)checkItemControl).Tag as SurveyActionQuestions).AnswerValue))
                         {
                             if ((((UCToogleButton)checkItemControl).Tag as SurveyActionQuestions).IsRequired == "Y")
@@ -1674,9 +1710,12 @@ namespace MobileSupervisor.View
                     btnWzNext.Visibility = Visibility.Hidden;
                 }
                 stkPnlsurveyMain.Visibility = Visibility.Visible;
-                // Questions and controls are fetched again from the server each time the Survey
-                // tab opens, and the check and rate lists are rebuilt from the result.
-                GetQuestions();
+                // Questions are fetched once and keep their answers. Controls are fetched again
+                // each time the Survey tab opens, and the check and rate lists are rebuilt.
+                if (_SurveyQuestions == null)
+                {
+                    GetQuestions();
+                }
                 GetSurveyActionControls();
                 if (_SurveyQuestions != null)
                 {
@@ -3086,6 +3125,10 @@ namespace MobileSupervisor.View
 
         private void tcBill_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (e.OriginalSource != sender)
+            {
+                return;
+            }
             if (tcBill.SelectedIndex != 0)
             {
                 brdPaging.Visibility = Visibility.Visible;
@@ -3111,6 +3154,7 @@ namespace MobileSupervisor.View
                     
                     ResetpageIndex();
                     BindManifestData();
+                    btnSaveManifest.Visibility = Visibility.Visible;
                     button1.Visibility = Visibility.Visible;
                     button2.Visibility = Visibility.Visible;
                     button3.Visibility = Visibility.Visible;
@@ -3120,6 +3164,7 @@ namespace MobileSupervisor.View
                 {
                     ResetpageIndex();
                     BindClearManifestData();
+                    btnSaveManifest.Visibility = Visibility.Visible;
                     button1.Visibility = Visibility.Hidden;
                     button2.Visibility = Visibility.Hidden;
                     button3.Visibility = Visibility.Hidden;
@@ -3139,8 +3184,8 @@ namespace MobileSupervisor.View
                     button3.Visibility = Visibility.Hidden;
                     ResetpageIndex();
                     BindActiveManifestData();
-                    // The Save button is hidden on the Active tab, and no tab in this handler
-                    // shows it again.
+                    // The Save button is hidden on the Active tab, and the Manifest and Clear
+                    // tabs show it again.
                     btnSaveManifest.Visibility = Visibility.Hidden;
                 }
             }
