@@ -225,6 +225,10 @@ namespace MobileSupervisor.View
         /// </summary>
         private void tcBill_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (e.OriginalSource != sender)
+            {
+                return;
+            }
             PageIndex = 1;
             TotalRecords = 0;
             startIndex = 0;
