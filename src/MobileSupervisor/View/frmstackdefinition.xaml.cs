@@ -32,6 +32,7 @@ namespace MobileSupervisor.View
         private DataTable dtUnLockDrops { get; set; }
         private bool boolActiveLockStatus { get; set; }
         private bool boolActivedataflag { get; set; }
+        private bool boolUnlockDone { get; set; }
         int MaxPageSize = 1000;
         private LoginType _logintype;
         private HoldActive _holdActive;
@@ -162,6 +163,7 @@ namespace MobileSupervisor.View
             objLoginType = (LoginType)Application.Current.Properties["objLoginType"];
             FacilityID = objLoginType.FacilityID;
             billPresenter = new BillPresenter(this);
+            keyPad = new NumericKeyPad();
             txtBillNo.Text = strBillNumber;
 
             //this will active Search btn  Click event
@@ -417,12 +419,14 @@ namespace MobileSupervisor.View
             string strLogPath;
             try
             {
+                this.boolUnlockDone = false;
                 string sErrorReturn = string.Empty;
                 this.dtUnLockDrops = billPresenter.UnLockBillDropLocation(ref sErrorReturn, System.Convert.ToInt32(this.objLoginType.FacilityID), this.BillID);
                 if (this.dtUnLockDrops == null && sErrorReturn == "N")
                 {
                     this.lblErrorMsg.Content = "Unlocked!";
                     tcBill.SelectedIndex = 0;
+                    this.boolUnlockDone = true;
                 }
                 else if (this.dtUnLockDrops.Rows[0]["CODE"].ToString() == "FMA0003")
                 {
@@ -758,6 +762,7 @@ namespace MobileSupervisor.View
                     }
                     else
                     {
+                        ClearBillHeaderInfo();
                         MsgBox("Bill is not in current facility", "MobileSupervisor", false, false);
 
                     }
@@ -1063,6 +1068,7 @@ namespace MobileSupervisor.View
             string strLogPath;
             try
             {
+                this.ResetpageIndex();
                 DisplayFilterActiveLoadDefinition(textBox2.Text.ToString().Trim());
             }
             catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException DataExp)
@@ -1212,8 +1218,8 @@ namespace MobileSupervisor.View
         /// <summary>
         /// Unlock path from the Locked toggle. The selected drop row must be locked ("True" in
         /// dtDrops). The toggle binding is OneWay, so the grid is reloaded on both OK and cancel to
-        /// restore the toggle state from data. On OK the unlock runs first, and then the bill is
-        /// re-coded.
+        /// restore the toggle state from data. On OK the unlock runs first, and the bill is
+        /// re-coded only when the unlock succeeded.
         /// </summary>
         private void ToggleButton_Click(object sender, RoutedEventArgs e)
         {
@@ -1231,7 +1237,10 @@ namespace MobileSupervisor.View
                         if (MsgBox("PRESS OK to UnLock Bill " + this.txtBillNo.Text + " to definition " + UseDisplay, "MobileSupervisor", true, false))
                         {
                             UnLockBillDropLocation();
-                            CodeBill();
+                            if (this.boolUnlockDone)
+                            {
+                                CodeBill();
+                            }
                             ResetpageIndex();
                             BindDropAssignData();
                         }
