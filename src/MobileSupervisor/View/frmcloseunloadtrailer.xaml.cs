@@ -2342,30 +2342,29 @@ namespace MobileSupervisor.View
         {
             foreach (DataGridRow row in GetDataGridRows(dg))
             {
-                // All Clear grid rows are recorded with every flag "False", whatever the checkbox
-                // shows.
-                string CLRValue = "False";
-                string E1 = "False";
-                string E2 = "False";
+                // All Clear grid rows are recorded with LOB, Lock and N/A "False"; only CLR is read
+                // from the row.
+                string LOBValue = "False";
+                string LockValue = "False";
+                string NAValue = "False";
                 string billId = ((System.Data.DataRowView)(row.DataContext)).Row.ItemArray[0].ToString();
                 // Column 11 is the CLR column in the clear table's schema. Adding or reordering
                 // columns breaks this positional read.
-                string DP = ((System.Data.DataRowView)(row.DataContext)).Row.ItemArray[11].ToString();
+                string CLRValue = ((System.Data.DataRowView)(row.DataContext)).Row.ItemArray[11].ToString();
 
                 if (IsBillIDExist(billId) == false)
                 {
-                    ManifestQueAns.Add(new QuestionAnswerManifest(billId, CLRValue, E1, E2, DP));
+                    ManifestQueAns.Add(new QuestionAnswerManifest(billId, LOBValue, LockValue, NAValue, CLRValue));
                 }
                 else
                 {
-                    new QuestionAnswerManifest(billId, CLRValue, E1, E2, DP);
                     // The entry is replaced only when some flag has changed. The replaced entry
                     // moves to the end of the list.
-                    if (IsArrayObjectSame(billId, CLRValue, E1, E2, DP) == false)
+                    if (IsArrayObjectSame(billId, LOBValue, LockValue, NAValue, CLRValue) == false)
                     {
                         int index = GetIndexWithBillID(billId);
                         ManifestQueAns.RemoveAt(index);
-                        ManifestQueAns.Add(new QuestionAnswerManifest(billId, CLRValue, E1, E2, DP));
+                        ManifestQueAns.Add(new QuestionAnswerManifest(billId, LOBValue, LockValue, NAValue, CLRValue));
                     }
                 }
             }
@@ -2374,7 +2373,7 @@ namespace MobileSupervisor.View
         {
             foreach (DataGridRow row in GetDataGridRows(dg))
             {
-                string DPValue = "False";
+                string CLRValue = "False";
                 string billId = ((System.Data.DataRowView)(row.DataContext)).Row.ItemArray[0].ToString();
                 // Columns 11 to 13 are ISLEAVEONBOARD, ISLOCKED and NA in the page schema, and
                 // column 0 is BILLID.
@@ -2389,20 +2388,19 @@ namespace MobileSupervisor.View
                     LOBValue = "False";
                     LockValue = "False";
                     NAValue = "True";
-                    DPValue = "False";
+                    CLRValue = "False";
                 }
                 if (IsBillIDExist(billId) == false)
                 {
-                    ManifestQueAns.Add(new QuestionAnswerManifest(billId, LOBValue, LockValue, NAValue, DPValue));
+                    ManifestQueAns.Add(new QuestionAnswerManifest(billId, LOBValue, LockValue, NAValue, CLRValue));
                 }
                 else
                 {
-                    new QuestionAnswerManifest(billId, LOBValue, LockValue, NAValue, DPValue);
-                    if (IsArrayObjectSame(billId, LOBValue, LockValue, NAValue, DPValue) == false)
+                    if (IsArrayObjectSame(billId, LOBValue, LockValue, NAValue, CLRValue) == false)
                     {
                         int index = GetIndexWithBillID(billId);
                         ManifestQueAns.RemoveAt(index);
-                        ManifestQueAns.Add(new QuestionAnswerManifest(billId, LOBValue, LockValue, NAValue, DPValue));
+                        ManifestQueAns.Add(new QuestionAnswerManifest(billId, LOBValue, LockValue, NAValue, CLRValue));
                     }
                 }
             }
@@ -3058,20 +3056,19 @@ namespace MobileSupervisor.View
                     string LOBValue = "True";
                     string LockValue = "False";
                     string NAValue = "False";
-                    string DPValue = "False";
+                    string CLRValue = "False";
 
                     if (IsBillIDExist(billId) == false)
                     {
-                        ManifestQueAns.Add(new QuestionAnswerManifest(billId, LOBValue, LockValue, NAValue, DPValue));
+                        ManifestQueAns.Add(new QuestionAnswerManifest(billId, LOBValue, LockValue, NAValue, CLRValue));
                     }
                     else
                     {
-                        new QuestionAnswerManifest(billId, LOBValue, LockValue, NAValue, DPValue);
-                        if (IsArrayObjectSame(billId, LOBValue, LockValue, NAValue, DPValue) == false)
+                        if (IsArrayObjectSame(billId, LOBValue, LockValue, NAValue, CLRValue) == false)
                         {
                             int index = GetIndexWithBillID(billId);
                             ManifestQueAns.RemoveAt(index);
-                            ManifestQueAns.Add(new QuestionAnswerManifest(billId, LOBValue, LockValue, NAValue, DPValue));
+                            ManifestQueAns.Add(new QuestionAnswerManifest(billId, LOBValue, LockValue, NAValue, CLRValue));
                         }
                     }
                 }
