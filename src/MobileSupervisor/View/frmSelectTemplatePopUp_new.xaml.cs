@@ -515,18 +515,18 @@ namespace MobileSupervisor.View
             {
                 if (DtLocation.Rows[i]["FACILITY"] != null)
                 {
-                    string aa = DtLocation.Rows[i]["FACILITY"].ToString();
+                    string facility = DtLocation.Rows[i]["FACILITY"].ToString();
                     // Keeps only the last three characters of FACILITY, so "abcdef" becomes "def".
                     // The value must have at least 3 characters or Substring throws.
-                    string bb = aa.Substring(aa.Length - 3);
-                    DtLocation.Rows[i]["FACILITY"] = bb;
+                    string shortFacility = facility.Substring(facility.Length - 3);
+                    DtLocation.Rows[i]["FACILITY"] = shortFacility;
 
 
-                    string cc = DtLocation.Rows[i]["DESTINATIONFACILITY"].ToString();
+                    string destination = DtLocation.Rows[i]["DESTINATIONFACILITY"].ToString();
                     // Drops the first two characters of DESTINATIONFACILITY, so "abcdef" becomes
                     // "cdef". The value needs at least 2 characters.
-                    string dd = cc.Substring(2);
-                    DtLocation.Rows[i]["DESTINATIONFACILITY"] = dd;
+                    string shortDestination = destination.Substring(2);
+                    DtLocation.Rows[i]["DESTINATIONFACILITY"] = shortDestination;
 
                 }
                 table1.ImportRow(DtLocation.Rows[i]);
