@@ -39,8 +39,8 @@ internal static class Program
             {
                 body = reader.ReadToEnd();
             }
-            // v holds the six values in the order of Fields.
-            string[] v = new string[Fields.Length];
+            // The six values, in the order of Fields.
+            string[] values = new string[Fields.Length];
             try
             {
                 using (JsonDocument doc = JsonDocument.Parse(body))
@@ -57,7 +57,7 @@ internal static class Program
                         {
                             throw new FormatException("missing field " + Fields[i] + " (a string or number is needed)");
                         }
-                        v[i] = value.ValueKind == JsonValueKind.String ? value.GetString() : value.GetRawText();
+                        values[i] = value.ValueKind == JsonValueKind.String ? value.GetString() : value.GetRawText();
                     }
                 }
             }
@@ -67,11 +67,11 @@ internal static class Program
                 continue;
             }
             taskId++;
-            string line = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ") + " door=" + v[0] + " trailer=" + v[3]
-                + " length=" + v[1] + " type=" + v[2] + " status=" + v[4] + " terminal=" + v[5];
+            string line = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ") + " door=" + values[0] + " trailer=" + values[3]
+                + " length=" + values[1] + " type=" + values[2] + " status=" + values[4] + " terminal=" + values[5];
             Console.WriteLine(line);
             File.AppendAllText(logPath, line + Environment.NewLine);
-            Answer(context, 200, new { Status = "Accepted", TaskID = taskId, TrailerNumber = v[3], DoorNumber = v[0] });
+            Answer(context, 200, new { Status = "Accepted", TaskID = taskId, TrailerNumber = values[3], DoorNumber = values[0] });
         }
     }
 

@@ -122,8 +122,10 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
 
         string[] Options(long id)
         {
-            string a = "", b = "", c = "", d = "", e = "", f = "", g = "", h = "", i = "";
-            DataTable table = door.GetDoorOptions(ref s, id.ToString(), ref a, ref b, ref c, ref d, ref e, ref f, ref g, ref h, ref i);
+            string definitionsActive = "", trailerOnDoor = "", definitionHeld = "", definitionInLoadStatus = "", alertAttached = "",
+                weightEntered = "", trailerLoaded = "", canBeReversed = "", returnStatus = "";
+            DataTable table = door.GetDoorOptions(ref s, id.ToString(), ref definitionsActive, ref trailerOnDoor, ref definitionHeld,
+                ref definitionInLoadStatus, ref alertAttached, ref weightEntered, ref trailerLoaded, ref canBeReversed, ref returnStatus);
             Assert.Equal("N", s);
             return table.Rows.Cast<DataRow>().Select(r => (string)r[0]).ToArray();
         }

@@ -248,11 +248,11 @@ INSERT INTO MOVE (FACILITYID, BILLID, TRANSACTIONTYPE, WORKER, HANDLINGUNITS, MO
         {
             View.objLoginType.Sessionid = "gone";
             string status = "", dummy;
-            int total = 0, a, b;
+            int total = 0, bills, coded;
             Assert.Equal("FMA0003", presenter.searchManifest(ref status, "001", "D").Rows[0]["CODE"]);
             Assert.Equal("FMA0003", presenter.GetManifestDetails(ref status, 1, 6, "ID", "ASC", ref total, 601, "*").Rows[0]["CODE"]);
             Assert.Equal("FMA0003", presenter.UpdateManifestDetailsFromXML(ref status, "MS-OPN-UNL-TLR", "<x/>", ref total, 601).Rows[0]["CODE"]);
-            Assert.Equal("FMA0003", presenter.CodeManifestBills(out dummy, 10, 601, out a, out b).Rows[0]["CODE"]);
+            Assert.Equal("FMA0003", presenter.CodeManifestBills(out dummy, 10, 601, out bills, out coded).Rows[0]["CODE"]);
             Assert.Equal("FMA0003", presenter.ForceManifestTrailerStatus(ref status, 601).Rows[0]["CODE"]);
             Assert.Null(presenter.getManifestFlagsDrop(601, "*"));
             Assert.Equal("Y", status);

@@ -60,9 +60,9 @@ VALUES (@p0, @p1, @p2, 100, @p3, @p4, @p5)", manifestId, billId, detailStatus, l
         /// <summary>The 17-argument call as the trailer pages make it.</summary>
         DataTable Change(ref string status, string action, long door, int manifestId, string p9 = "N", string p10 = "N", string p13 = "N", string p14 = "N", string p15 = "N", string p16 = "N", string seal = "NONE", string ts = Ts)
         {
-            int x = 0;
-            string y = string.Empty;
-            return presenter.ChangeTrailerActivity(ref status, action, door, seal, "OSC-NONE", manifestId, ts, Xml, 0, p9, p10, ref x, ref y, p13, p14, p15, p16);
+            int count = 0;
+            string message = string.Empty;
+            return presenter.ChangeTrailerActivity(ref status, action, door, seal, "OSC-NONE", manifestId, ts, Xml, 0, p9, p10, ref count, ref message, p13, p14, p15, p16);
         }
 
         [Fact]

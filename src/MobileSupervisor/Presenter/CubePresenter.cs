@@ -41,12 +41,12 @@ namespace ZaltatecIT.MobileSupervisor.Presenters
         }
 
         /// <summary>totalCube and cubeThisLeg are recomputed from the section figures by the service.</summary>
-        public DataTable updateManifestCubing(ref string status, string updateTimestamp, long manifestId, short fA, short hA,
-            short fB, short hB, short fC, short hC, short fD, short hD, int totalCube, long trailerLength, short cubeThisLeg,
+        public DataTable updateManifestCubing(ref string status, string updateTimestamp, long manifestId, short floorA, short heightA,
+            short floorB, short heightB, short floorC, short heightC, short floorD, short heightD, int totalCube, long trailerLength, short cubeThisLeg,
             ref string newTimestamp)
         {
             return CubeService.UpdateManifestCubing(view.objLoginType, ref status, updateTimestamp, manifestId,
-                new[] { fA, fB, fC, fD }, new[] { hA, hB, hC, hD }, trailerLength, ref newTimestamp);
+                new[] { floorA, floorB, floorC, floorD }, new[] { heightA, heightB, heightC, heightD }, trailerLength, ref newTimestamp);
         }
     }
 }

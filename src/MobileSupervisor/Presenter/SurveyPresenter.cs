@@ -29,7 +29,7 @@ namespace ZaltatecIT.MobileSupervisor.Presenters
             return SurveyService.GetSurveyActionControls(view.objLoginType, ref status, ref total, actionCode);
         }
 
-        public DataTable ChangeTrailerActivity(ref string status, string actionCode, long locationId, string seal, string sealReasonCode, int manifestId, string locationUpdatedTimestamp, string responseXml, int manifestTransactionId, string p9, string p10, ref int x, ref string y, string p13, string p14, string p15, string p16)
+        public DataTable ChangeTrailerActivity(ref string status, string actionCode, long locationId, string seal, string sealReasonCode, int manifestId, string locationUpdatedTimestamp, string responseXml, int manifestTransactionId, string p9, string p10, ref int count, ref string message, string p13, string p14, string p15, string p16)
         {
             var request = new SurveyService.ActivityRequest
             {
@@ -37,7 +37,7 @@ namespace ZaltatecIT.MobileSupervisor.Presenters
                 LocationTimestamp = locationUpdatedTimestamp, ResponseXml = responseXml, ManifestTransactionId = manifestTransactionId,
                 P9 = p9, P10 = p10, P13 = p13, P14 = p14, P15 = p15, P16 = p16
             };
-            return SurveyService.ChangeTrailerActivity(view.objLoginType, ref status, request, ref x, ref y);
+            return SurveyService.ChangeTrailerActivity(view.objLoginType, ref status, request, ref count, ref message);
         }
 
         public DataTable ChangeTrailerActivity(ref string status, string actionCode, long locationId, string seal, string sealReasonCode, int manifestId, string locationUpdatedTimestamp, string responseXml, int manifestTransactionId, string newActivity, string useBillDate, ref int newRecordId, ref string whereId, string newMultipleDestinations, string multipleDestinations, string changeDrop, DateTime cutDate, string cutTime, string templateHeaderId, string autoCopy, string p20)
@@ -62,9 +62,9 @@ namespace ZaltatecIT.MobileSupervisor.Presenters
             return SurveyService.ConfirmCityTrailerFromDock(view.objLoginType, ref status, facilityNumber, trailer, ref setupResponse);
         }
 
-        public void GetRuleCode(LoginType login, ref string flag, string ruleCode, ref string p3, ref string p4)
+        public void GetRuleCode(LoginType login, ref string flag, string ruleCode, ref string value, ref string sameValue)
         {
-            SurveyService.GetRuleCode(login, ref flag, ruleCode, ref p3, ref p4);
+            SurveyService.GetRuleCode(login, ref flag, ruleCode, ref value, ref sameValue);
         }
 
         public DataTable GetRuleCodeValuesBySet(LoginType login, ref string err, string ruleSet)
