@@ -67,7 +67,7 @@ INSERT INTO EQUIPMENT (ID, UNIT, EQUIPMENTCATEGORY, TRAILERTYPEID, TRAILERLENGTH
   (4, '530103', 'TRL', 1, 53, 10, 20, 'LOADED', '2026-12-13-06.00.00.000000'),
   (5, '530104', 'TRL', 1, 53, 20, 20, 'ARRIVED', '2026-12-13-06.00.00.000000');
 
--- ===== Alerts and held locations (alert issue) =====
+-- ===== Alerts and held locations =====
 
 INSERT INTO ALERTCLASS VALUES (1, 'Misload', 1), (2, 'Exception', 2), (3, 'Close', 3), (4, 'Cut', 4),
   (5, 'Hot', 5), (6, 'Held', 6), (7, 'Scale', 7), (9, 'Conflict', 8);
@@ -94,12 +94,12 @@ INSERT INTO ALERT (ID, FACILITYID, ALERTCODE, LOCATIONID, UNIT, BILLNUMBER, ALER
   (6, 10, 'DOOR-CONF', 1005, '', '', 'O', 0, 0, '2026-12-13-06.40.00.000000', 0, 0, NULL);
 UPDATE LOCATION SET ISHELD = 'Y' WHERE ID = 1006;
 
--- ===== Messages (message issue) =====
+-- ===== Messages =====
 
 INSERT INTO MESSAGE (FROMPROFILEID, TOPROFILEID, FACILITYID, SUBJECT, BODY, CREATETIMESTAMP) VALUES
   (100, 101, 10, 'Door 3', 'Please strip the trailer at door 3 first.', '2026-12-13-07.30.00.000000');
 
--- ===== Moves (moves issue) =====
+-- ===== Moves =====
 
 -- Bills 9001-9003 are the moves' own (other sections use other IDs)
 INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRENTFACILITYID, SHIPPERLINE, CONSIGNEELINE, HANDLINGUNITS, WEIGHT, BILLSTATUS, DUEDATETIME, UPDATETIMESTAMP) VALUES
@@ -113,7 +113,7 @@ INSERT INTO MOVE (FACILITYID, LOCATIONID, BILLID, TRANSACTIONTYPE, WORKER, HANDL
   (10, 1002, 9002, 'DROP', 'FORK12', 2, '2026-12-13-06.50.00.000000'),
   (10, 1002, 9003, 'WEIGH', 'FORK07', 6, '2026-12-13-07.10.00.000000');
 
--- ===== Cubing (cubing issue) =====
+-- ===== Cubing =====
 
 -- Four sections per trailer, 8 ft high and wide inside; SECTIONCUBE = SECTIONFEET x 8 x 8
 INSERT INTO TRAILERSPEC VALUES
@@ -124,7 +124,7 @@ INSERT INTO TRAILERSPEC VALUES
   (48, 4, 12, 8, 8, 768, 3072),
   (53, 4, 13.25, 8, 8, 848, 3392);
 
--- ===== Surveys (trailer-activity issues) =====
+-- ===== Surveys =====
 
 INSERT INTO SURVEYQUESTION VALUES
   (1, 'TLR-CLN', 'Trailer Clean', 'BOLYN', 'CKITM'),
@@ -192,7 +192,7 @@ INSERT INTO MOVE (FACILITYID, LOCATIONID, BILLID, TRANSACTIONTYPE, WORKER, HANDL
   (10, 1005, 7002, 'PICK', 'CLERK1', 2, '2026-12-13-07.30.00.000000'),
   (10, 1101, 7002, 'DROP', 'CLERK1', 2, '2026-12-13-07.35.00.000000');
 
--- Bills (bill issue): a load definition at door 4 going to Shelbyville, its open manifest on trailer 530101,
+-- Bills: a load definition at door 4 going to Shelbyville, its open manifest on trailer 530101,
 -- a yard manifest on 280201 to transfer to, and bills 8001-8010 (pros 8880000001-8880000010).
 INSERT INTO PROFILEDEFINITION (ID, LOCATIONID, STACKPOSITION, DEFINITIONACTION, DEFINITIONSTATUS, LOADTYPEID, USEDISPLAY, UNIT, DESTINATIONFACILITYID, CUTTIME, UPDATETIMESTAMP) VALUES
   (8101, 1004, 0, 'LOAD', 'A', 1, 'Shelbyville Road', '530101', 20, '18:30', '2026-12-13-06.00.00.000000');
@@ -233,7 +233,7 @@ INSERT INTO BILLLOCK (ID, BILLID, FACILITYID, LOCATIONID, PROFILEDEFINITIONID, Z
   (8501, 8002, 10, 1004, 8101, 'A', 1, '2026-12-13-06.00.00.000000');
 INSERT INTO BILLBLOCK (PROFILEDEFINITIONID, BILLID) VALUES (8101, 8003);
 
--- Trailer pages (survey helper): door 7 STRIP pending (open unload), door 8 STRIP open with bills left
+-- Trailer pages: door 7 STRIP pending (open unload), door 8 STRIP open with bills left
 -- on board (close unload, flip), door 9 LOAD pending with an empty trailer (open load), door 10 LOAD open
 -- (soft close, hard close). Manifests 901-903, bills 9501-9512, template 901.
 INSERT INTO LOCATION (ID, FACILITYID, LOCATIONNUMBER, DOORORBAY, SUBLOCSHORTDESC, LOCATIONACTIVITYCODE, ACTIVITYSTATUSCODE, UNIT, ATDOORDEFINITIONID, MANIFESTID, UPDATETIMESTAMP) VALUES
@@ -296,7 +296,7 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
 INSERT INTO MANIFESTDETAIL (ID, MANIFESTID, BILLID, DETAILSTATUS, HANDLINGUNITS, WEIGHT, ISLEAVEONBOARD, UPDATETIMESTAMP) VALUES
   (9513, 904, 9513, 'L', 3, 1200, 'N', '2026-12-13-06.00.00.000000');
 
--- ===== Door definitions and templates (location issue) =====
+-- ===== Door definitions and templates =====
 -- Door 001 loads for Shelbyville (trailer 531001 at the door, to be loaded; an unload stacked behind),
 -- 002 loads for Capital City (trailer 531002 still in the yard: "Bring Trailer To Dock"),
 -- 003 unloads 531003 (at the door, to be unloaded).
@@ -351,7 +351,7 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
   (9601, '9660000001', 20, 10, 10, 'Acme Tools', 'Springfield Hardware', 2, 500, 'I', '2026-12-14-17.00.00.000000', '2026-12-13-06.00.00.000000');
 INSERT INTO MANIFESTDETAIL (MANIFESTID, BILLID, DETAILSTATUS, HANDLINGUNITS, WEIGHT, UPDATETIMESTAMP) VALUES (1020, 9601, 'L', 2, 500, '2026-12-13-06.00.00.000000');
 
--- ===== Doors to try the remaining jobs =====
+-- ===== More doors to try =====
 -- Door 003's trailer 531003 arrived from Shelbyville on closed manifest 42060501 (three bills): open unload.
 INSERT INTO MANIFEST (ID, MANIFESTNUMBER, MANIFESTCLASS, LOADTYPEID, ORIGINID, DESTINATIONID, CURRENTID, UNIT, LOCATIONID, ATDOORDEFINITIONID, MANIFESTSTATUSCODE, SEAL, UPDATETIMESTAMP) VALUES
   (605, '42060501', 'ROAD', 1, 20, 10, 10, '531003', 1003, 105, 'C', '7105', '2026-12-13-05.00.00.000000');

@@ -7,7 +7,7 @@ using ZaltatecIT.MobileSupervisor.Services.DataServices;
 
 namespace MobileSupervisor.Tests
 {
-    /// <summary>The dock view (D), the definition editor (P), trailer force (S3), flip (FT) and the login's reference lists.</summary>
+    /// <summary>The dock view, the definition editor, trailer force, flip and the login's reference lists.</summary>
     public class LocationTests : TestDatabase
     {
         const string T0 = "2026-12-13-06.00.00.000000";
@@ -67,7 +67,7 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
         }
 
         [Fact]
-        public void D1_DockListShowsTotalsFiltersAndPages()
+        public void DockListShowsTotalsFiltersAndPages()
         {
             long def = Def(1001, 0, "LOAD", "530101");
             SetDoor(1001, "LOAD", "P", "530101", def, 5);
@@ -91,7 +91,7 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
         }
 
         [Fact]
-        public void D2_ProfileListShowsStackedDefinitions()
+        public void ProfileListShowsStackedDefinitions()
         {
             long def = Def(1001, 0, "LOAD", "");
             Def(1001, 1, "STRIP", "530102");
@@ -105,7 +105,7 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
         }
 
         [Fact]
-        public void D2_P1_AnEmptyPositionOpensInTheEditorByItsID()
+        public void AnEmptyPositionOpensInTheEditorByItsID()
         {
             DataRow row = location.getLocationsWithProfileDefinitions(ref s, 1, 8, "LOCATIONDISPLAY", "ASC", ref total, 10, "", "D", "*", 0, "*", "*").Rows[0];
             Assert.Equal(("001-TLR", ""), (row["LOCATIONDISPLAY"], row["DEFINITIONACTION_1"]));
@@ -115,7 +115,7 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
         }
 
         [Fact]
-        public void P1_NoTemplateChosenIsNoError()
+        public void NoTemplateChosenIsNoError()
         {
             Assert.Equal((0, "N"), (door.GetTemplateHeaderMM(ref s, 0).Rows.Count, s));
         }
@@ -131,7 +131,7 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
         }
 
         [Fact]
-        public void D3_DoorOptionsFollowTheDoorState()
+        public void DoorOptionsFollowTheDoorState()
         {
             SetDoor(1001, "LOAD", "P", "530101", Def(1001, 0, "LOAD", "530101"));
             SetDoor(1002, "STRIP", null, "*None", Def(1002, 0, "STRIP", "530102"));
@@ -143,7 +143,7 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
         }
 
         [Fact]
-        public void D4_D6_TrailerMovesBetweenYardAndDoor()
+        public void TrailerMovesBetweenYardAndDoor()
         {
             long def = Def(1001, 0, "STRIP", "530102");
             SetDoor(1001, "STRIP", null, "*None", def);
@@ -183,7 +183,7 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
         }
 
         [Fact]
-        public void P1_P4_DefineALoadBringTheTrailerAndFindItToOpen()
+        public void DefineALoadBringTheTrailerAndFindItToOpen()
         {
             DataTable stack = door.getProfileDefinitionByDoor(ref s, 0, 3, "stackposition", "ASC", ref total, "001", "D", "*", "*");
             Assert.Equal(("N", 3, 3, "ID"), (s, total, stack.Rows.Count, stack.Columns[0].ColumnName));
@@ -214,7 +214,7 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
         }
 
         [Fact]
-        public void P1_DefinitionRefusesStaleUnknownOrBusyTrailerAndMissingTemplate()
+        public void DefinitionRefusesStaleUnknownOrBusyTrailerAndMissingTemplate()
         {
             long id = Def(1001, 0, "", "", "P");
             SetDoor(1002, "STRIP", "P", "530102", Def(1002, 0, "STRIP", "530102"));
@@ -230,7 +230,7 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
         }
 
         [Fact]
-        public void P3_TemplateCopiedFromTheTrailersLoadDefinition()
+        public void TemplateCopiedFromTheTrailersLoadDefinition()
         {
             DataAccess.Execute("INSERT INTO PROFILEDEFINITION (LOCATIONID, STACKPOSITION, DEFINITIONACTION, TEMPLATEHEADERID, UNIT, UPDATETIMESTAMP) VALUES (1002, 0, 'LOAD', 2, '530101', @p0)", T0);
             DataRow row = door.GetCopyTemplateByTrailer(ref s, "530101").Rows[0];
@@ -239,7 +239,7 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
         }
 
         [Fact]
-        public void P5_FT1_FlipAnOpenUnloadTrailerToALoad()
+        public void FlipAnOpenUnloadTrailerToALoad()
         {
             long def = Def(1001, 0, "STRIP", "530102");
             SetDoor(1001, "STRIP", "O", "530102", def, 5);
@@ -267,7 +267,7 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
         }
 
         [Fact]
-        public void P6_ReorderTheStackAndTheDoorWorksTheNewFirst()
+        public void ReorderTheStackAndTheDoorWorksTheNewFirst()
         {
             long load = Def(1001, 0, "LOAD", ""), strip = Def(1001, 1, "STRIP", "530102"), blank = Def(1001, 2, "", "", "P");
             SetDoor(1001, "LOAD", null, "*None", load);
@@ -283,7 +283,7 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
         }
 
         [Fact]
-        public void P7_ToggleADefinitionActiveAndPending()
+        public void ToggleADefinitionActiveAndPending()
         {
             long def = Def(1001, 0, "LOAD", ""), blank = Def(1001, 1, "", "", "P");
             SetDoor(1001, "LOAD", null, "*None", def);
@@ -295,7 +295,7 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
         }
 
         [Fact]
-        public void P9_TransferTheDefinitionsToAnUndefinedDoor()
+        public void TransferTheDefinitionsToAnUndefinedDoor()
         {
             SetDoor(1001, "LOAD", "P", "530101", Def(1001, 0, "LOAD", "530101"));
             SetDoor(1003, "STRIP", null, "*None", Def(1003, 0, "STRIP", ""));
@@ -310,7 +310,7 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
         }
 
         [Fact]
-        public void P10_AllowReopenOfAClosedTrailerNeedsOverrideForAClosedManifest()
+        public void AllowReopenOfAClosedTrailerNeedsOverrideForAClosedManifest()
         {
             SetDoor(1001, "STRIP", "C", "530102", Def(1001, 0, "STRIP", "530102"), 5);
             DataAccess.Execute("UPDATE MANIFEST SET MANIFESTSTATUSCODE = 'C' WHERE ID = 5");
@@ -320,7 +320,7 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
         }
 
         [Fact]
-        public void S3_ForceATrailerStandingAtAnotherFacilitysDoor()
+        public void ForceATrailerStandingAtAnotherFacilitysDoor()
         {
             SetDoor(2001, null, null, "530102", 0, 5);
             DataAccess.Execute("UPDATE EQUIPMENT SET CURRENTFACILITYID = 20 WHERE ID = 2");
@@ -334,7 +334,7 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
         }
 
         [Fact]
-        public void S3_SetTheActiveManifestOfADuplicateTrailer()
+        public void SetTheActiveManifestOfADuplicateTrailer()
         {
             DataAccess.Execute("INSERT INTO MANIFEST (ID, MANIFESTNUMBER, ORIGINID, DESTINATIONID, CURRENTID, UNIT, UPDATETIMESTAMP) VALUES (6, '100006', 10, 20, 10, '530102', @p0)", T0);
             var survey = new SurveyPresenter(View);
@@ -349,7 +349,7 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
         [InlineData("*", "LINEHAUL", "*", "*", "*", 1)]
         [InlineData("city", "LOCAL", "CITY", "LOAD", "SHV", 1)]
         [InlineData("*", "BOTH", "*", "*", "077", 2)]
-        public void FT0_TemplatePickerFilters(string description, string scope, string loadType, string activity, string destination, int count)
+        public void TemplatePickerFilters(string description, string scope, string loadType, string activity, string destination, int count)
         {
             DataTable page = template.getTemplates(ref s, 1, 8, "longDescription", "ASC", ref total, 10, description, scope, loadType, activity, 0, destination);
             Assert.Equal(("N", count, count), (s, total, page.Rows.Count));
@@ -357,7 +357,7 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
         }
 
         [Fact]
-        public void L2_ReferenceListsKeepTheirColumnAndRowOrder()
+        public void ReferenceListsKeepTheirColumnAndRowOrder()
         {
             Assert.Equal(new[] { "ALL", "EMPTY" }, door.GetUnitStatusDrop("LOAD").Rows.Cast<DataRow>().Select(r => r[0]));
             Assert.Equal("TRL", door.GetEquipmentCategories().Rows[0]["CODE"]);

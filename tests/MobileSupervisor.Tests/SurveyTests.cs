@@ -175,7 +175,7 @@ INSERT INTO SURVEYCONTROL VALUES ('MS-OPN-LOD-TLR', 'BOLYN', 'CKITM', 'YES', 'NO
             string status = "";
             Assert.Equal(code, Code(Change(ref status, "MS-CLS-UNL-TLR", 1008, 902, flip, flip, p16: flip)));
             Assert.Equal("Y", status);
-            if (fault == "city") // CU4: the page retries once; a second 0119 tells it the trailer must be stripped first
+            if (fault == "city") // the page retries once; a second 0119 tells it the trailer must be stripped first
                 Assert.Equal("FMA0119", Code(Change(ref status, "MS-CLS-UNL-TLR", 1008, 902, "N", "Y", p16: "Y")));
         }
 

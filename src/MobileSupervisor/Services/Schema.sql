@@ -284,7 +284,7 @@ CREATE TABLE BILLFLAG (
     FLGCDESHORTDESCRIPTION TEXT NOT NULL
 );
 
--- ===== Alerts and held locations (alert issue) =====
+-- ===== Alerts and held locations =====
 
 -- Alert classes, one button each on the alert panel, in SEQUENCE order (Misload ... Conflict)
 CREATE TABLE ALERTCLASS (
@@ -328,7 +328,7 @@ CREATE TABLE ALERT (
     CLOSETIMESTAMP TEXT
 );
 
--- ===== Messages (message issue) =====
+-- ===== Messages =====
 
 -- A message from one operator's profile to another's, sent from the message page
 CREATE TABLE MESSAGE (
@@ -342,7 +342,7 @@ CREATE TABLE MESSAGE (
     CREATETIMESTAMP TEXT NOT NULL
 );
 
--- ===== Moves (moves issue) =====
+-- ===== Moves =====
 
 -- Freight moves recorded by the forklift side of the terminal (this program only reads them)
 CREATE TABLE MOVE (
@@ -356,7 +356,7 @@ CREATE TABLE MOVE (
     MOVETIMESTAMP TEXT NOT NULL
 );
 
--- ===== Cubing (cubing issue) =====
+-- ===== Cubing =====
 
 -- Trailer dimensions by length (feet); a trailer is cubed in four sections A-D
 CREATE TABLE TRAILERSPEC (
@@ -382,7 +382,7 @@ CREATE TABLE MANIFESTCUBE (
     UPDATETIMESTAMP TEXT NOT NULL
 );
 
--- ===== Surveys (trailer-activity issues) =====
+-- ===== Surveys =====
 
 -- Questions of the trailer surveys; TYPECODE picks the control (BOLYN yes/no, RB05/RB03 rating),
 -- CATEGORYCODE the wizard page (CKITM check, RDITM rate, FINAL hard-close final page)
@@ -440,7 +440,7 @@ CREATE TABLE TRAILERSETUP (
     SETUPSTATUS TEXT NOT NULL                  -- A complete, 1 validated, 0 not set up, E failed in dispatch
 );
 
--- ===== Bill locks, blocks and planning (bill issues) =====
+-- ===== Bill locks, blocks and planning =====
 
 -- Commodity lines of a bill
 CREATE TABLE BILLCOMMODITY (
@@ -513,7 +513,7 @@ CREATE TABLE MANIFESTANSWER (
     PRIMARY KEY (TRANSACTIONID, BILLID)
 );
 
--- ===== Door definitions and templates (location issue) =====
+-- ===== Door definitions and templates =====
 
 -- Kinds of city (local) manifest a CITY load template makes
 CREATE TABLE LOCALMANIFESTTYPE (
