@@ -1047,7 +1047,7 @@ namespace DockSupervisor.View
         {
             // A wait window is shown while the submit calls run, and it is closed when the
             // method ends.
-            Window1 win = new Window1();
+            WaitWindow win = new WaitWindow();
             // show window
             win.Show();
             try
@@ -1935,7 +1935,7 @@ namespace DockSupervisor.View
         }
         private void btnSelectTrailerTemplateFormClick(object sender)
         {
-            Window1 win = new Window1();
+            WaitWindow win = new WaitWindow();
             string action = (rbtnLoad.IsChecked == true) ? "load" : "unload";
             // show window
             win.Show();

@@ -4,14 +4,14 @@ using System.Windows.Controls;
 namespace DockSupervisor.View
 {
     /// <summary>
-    /// Interaction logic for Window1.xaml
+    /// Interaction logic for WaitWindow.xaml
     /// </summary>
-    public partial class Window1 : Window
+    public partial class WaitWindow : Window
     {
         /// <summary>
         /// Empty window; its markup holds only a bare grid.
         /// </summary>
-        public Window1()
+        public WaitWindow()
         {
             InitializeComponent();
 
