@@ -58,8 +58,8 @@ namespace DockSupervisor.View
         public string strParentTemplateShortDesc { get; set; }
         int rowIndex = -1;
         /// <summary>
-        /// This must stay in step with the fixed size 3 used in BindDefineGrid and
-        /// GetStackDefinitionaDataTable.
+        /// The page length of the definition grid: the fetch size in BindDefineGrid and the rows
+        /// shown by GetStackDefinitionaDataTable.
         /// </summary>
         int PageSize = 3;
         string FormatDefinition = string.Empty;
@@ -738,15 +738,14 @@ namespace DockSupervisor.View
             TotalRecords = defineRecCount;
             int count;
             // This is the number of rows shown on this page. With 5 records, page 1 gives 1 * 3 <
-            // 5, so 3 rows. Page 2 gives 5 - (2 - 1) * 3 = 2 rows. The 3 here, PageSize and the
-            // fetch size in BindDefineGrid all describe the same page length.
-            if (DefinePageIndex * 3 < TotalRecords)
+            // 5, so 3 rows. Page 2 gives 5 - (2 - 1) * 3 = 2 rows.
+            if (DefinePageIndex * PageSize < TotalRecords)
             {
-                count = 3;
+                count = PageSize;
             }
             else
             {
-                count = TotalRecords - (DefinePageIndex - 1) * 3;
+                count = TotalRecords - (DefinePageIndex - 1) * PageSize;
             }
             // The parameter is the same table that BindDefineGrid has just stored in
             // StackDataTable, so these two columns exist there too, and ReorderUpDownButton
@@ -933,7 +932,7 @@ namespace DockSupervisor.View
             {
                 string s = string.Empty;
                 int totalRecords = 0;
-                DataTable dt = doorPresenter.getProfileDefinitionByDoor(ref s, DefineStartIndex + 1, 3, "stackposition", "ASC", ref totalRecords, _Door, "D", "*", "*");
+                DataTable dt = doorPresenter.getProfileDefinitionByDoor(ref s, DefineStartIndex + 1, PageSize, "stackposition", "ASC", ref totalRecords, _Door, "D", "*", "*");
                 if (dt != null && s == "N")
                 {
                     // The IDs of the first three rows in server order are kept as the reference

@@ -587,7 +587,7 @@ namespace MobileSupervisor.View
             try
             {
                 rolePresenter = new RolePresenter(this);
-                dt = rolePresenter.GetProfileRoles(ref code, 0, 1000, "ID", "DESC", ref usercount, "Y", objLoginType.ProfileRoleID);
+                dt = rolePresenter.GetProfileRoles(ref code, 0, MaxPageSize, "ID", "DESC", ref usercount, "Y", objLoginType.ProfileRoleID);
                 if (code != "N")
                 {
                     if (dt.Rows[0]["CODE"].ToString() == "FMA0003")
