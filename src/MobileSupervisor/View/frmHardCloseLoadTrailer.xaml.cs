@@ -387,7 +387,7 @@ namespace MobileSupervisor.View
         private void btnNext_Click(object sender, RoutedEventArgs e)
         {
             // Bills.Count / 8 is integer division. For example, 10 bills give index limit 1.
-            if (currentPageIndex == Convert.ToInt32(Math.Ceiling((double)Convert.ToDouble(Bills.Count/ 8))))
+            if (currentPageIndex == Convert.ToInt32(Math.Ceiling(Convert.ToDouble(Bills.Count/ 8))))
             {
                 return;
             }
@@ -1156,7 +1156,7 @@ namespace MobileSupervisor.View
                 // before Math.Ceiling sees it. With 7 questions this is 6 / 3 = 2, with 6 it is 1.
                 // Stepping back from the close page therefore lands on the last page that holds
                 // questions.
-                checkPageIndex = Convert.ToInt32(Math.Ceiling((double)Convert.ToDouble((_checkQuestions.Count - 1) / maxShowRecord)));
+                checkPageIndex = Convert.ToInt32(Math.Ceiling(Convert.ToDouble((_checkQuestions.Count - 1) / maxShowRecord)));
                 if (_FinalQuestions.Count == 0)
                 {
                     stkPnlFinalPage.Visibility = System.Windows.Visibility.Collapsed;
@@ -1258,7 +1258,7 @@ namespace MobileSupervisor.View
                 // This is the same integer-division last page as for the check questions. For
                 // example, 5 rate questions give 4 / 3 = 1, so Back from the seal page lands on
                 // rate page index 1.
-                ratePageIndex = Convert.ToInt32(Math.Ceiling((double)Convert.ToDouble(((_rateQuestions.Count - 1) / maxShowRecord))));
+                ratePageIndex = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(((_rateQuestions.Count - 1) / maxShowRecord))));
 
                 stkpnlRate.Visibility = System.Windows.Visibility.Visible;
                 LoadRateItemQuestions();
@@ -1316,7 +1316,7 @@ namespace MobileSupervisor.View
                 // The Next button validates required answers only on the last rate page. Earlier
                 // pages just advance the index. With 3 questions, (3 - 1) / 3 = 0, so page 0 is
                 // the last page.
-                if (ratePageIndex == Convert.ToInt32(Math.Ceiling((double)Convert.ToDouble(((_rateQuestions.Count - 1) / maxShowRecord)))))
+                if (ratePageIndex == Convert.ToInt32(Math.Ceiling(Convert.ToDouble(((_rateQuestions.Count - 1) / maxShowRecord)))))
                 {
 
                     foreach (object child in stkpnlRate.Children)
@@ -1504,7 +1504,7 @@ namespace MobileSupervisor.View
             {
                 // This is the same last-page rule for the final questions. Only the controls
                 // currently in stkpnlFinal are inspected for blank required answers.
-                if (FinalPageIndex == Convert.ToInt32(Math.Ceiling((double)Convert.ToDouble((_FinalQuestions.Count - 1) / maxShowRecord))))
+                if (FinalPageIndex == Convert.ToInt32(Math.Ceiling(Convert.ToDouble((_FinalQuestions.Count - 1) / maxShowRecord))))
                 {
 
                     foreach (object child in stkpnlFinal.Children)
