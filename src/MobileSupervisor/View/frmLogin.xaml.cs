@@ -146,8 +146,7 @@ namespace MobileSupervisor.View
                 if (err == "N")
                 {
                     // A DBNull value is not null, so these checks only guard a missing value
-                    // object; Convert.ToInt32 and Convert.ToInt64 on DBNull return 0 rather than
-                    // -1.
+                    // object. The session row holds no database nulls in these columns.
                     objLoginType.ProfileID = userdetails.Rows[0]["ProfileID"] != null ? Convert.ToInt32(userdetails.Rows[0]["ProfileID"]) : -1;
                     objLoginType.ProfileRoleID = userdetails.Rows[0]["ProfileRoleID"] != null ? Convert.ToInt32(userdetails.Rows[0]["ProfileRoleID"]) : -1;
                     // ID, FACILITYDSPNAME and FACILITYNUMBER are read without a fallback; a
