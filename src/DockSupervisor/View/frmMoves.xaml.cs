@@ -29,8 +29,8 @@ namespace DockSupervisor.View
             HideFooter();
             backgroundWorker.WorkerSupportsCancellation = true;
             backgroundWorker.WorkerReportsProgress = true;
-            movePresenter = new MobileSupervisor.Presenter.DockSupervisor.DockPresenter.MovePresenter((MobileSupervisor.Presenter.DockSupervisor.DockPresenter.IDockPresenter.IMoveview)this);
-            billPresenter = new BillPresenter((ZaltatecIT.MobileSupervisor.Presenter.ViewInterfaces.IBillView)(this));
+            movePresenter = new MobileSupervisor.Presenter.DockSupervisor.DockPresenter.MovePresenter(this);
+            billPresenter = new BillPresenter(this);
             // If the application property is missing, the cast yields null and the objLoginType
             // getter then supplies an empty LoginType.
             objLoginType = (LoginType)Application.Current.Properties["objLoginType"];
@@ -300,7 +300,7 @@ namespace DockSupervisor.View
                 {
                     // LocationId 0 is the inserted "All" row from BindLocations.
                     dtMoves = movePresenter.GetMoveDetails(out strError, StartIndex + 1,
-                                                              PageSize, SortColumn, SortDir, out recCount, (long)FacilityID, LocationId, TransTypeFilter, FromDateFilter, ToDateFilter, WorkerFilter);
+                                                              PageSize, SortColumn, SortDir, out recCount, FacilityID, LocationId, TransTypeFilter, FromDateFilter, ToDateFilter, WorkerFilter);
                 }
                 return dtMoves;
             }

@@ -1657,7 +1657,7 @@ namespace DockSupervisor.View
         }
         private void btn_UPDown(object sender, string dir)
         {
-            DataRowView rowView = (DataRowView)(((DataGridRow)((Button)sender).GetVisualParent<DataGridRow>()).DataContext);
+            DataRowView rowView = (DataRowView)(((Button)sender).GetVisualParent<DataGridRow>().DataContext);
             // Column 0 of the bound row is ID. The row is found again in StackDataTable by that ID
             // rather than by grid index, so the move acts on the table the grid is rebound to
             // below.
@@ -2056,7 +2056,7 @@ namespace DockSupervisor.View
                 }
             }
             string s = string.Empty;
-            DataRowView rowView = (DataRowView)(((DataGridRow)((Button)sender).GetVisualParent<DataGridRow>()).DataContext);
+            DataRowView rowView = (DataRowView)(((Button)sender).GetVisualParent<DataGridRow>().DataContext);
             string id = rowView.Row.ItemArray[0].ToString().Trim();
             // The code "T" is sent for the row's ID. On N the grid is rebound from the server,
             // which replaces the local button text set above.

@@ -647,7 +647,7 @@ namespace MobileSupervisor.View
 
         public IEnumerable<DataGridRow> GetDataGridRows(DataGrid grid)
         {
-            var itemsSource = grid.ItemsSource as IEnumerable;
+            var itemsSource = grid.ItemsSource;
             if (itemsSource == null) yield break;
             foreach (var item in itemsSource)
             {

@@ -3075,7 +3075,7 @@ namespace MobileSupervisor.View
             try
             {
 
-                dtReasons = cubePresenter.getTrailerSpecsByLength(ref outflag, (Int32)Trllength);
+                dtReasons = cubePresenter.getTrailerSpecsByLength(ref outflag, Trllength);
 
                 if (dtReasons != null && outflag == "N")
                 {
@@ -3784,7 +3784,7 @@ namespace MobileSupervisor.View
         #region Get DataGridRow
         public IEnumerable<System.Windows.Controls.DataGridRow> GetDataGridRows(DataGrid grid)
         {
-            var itemsSource = grid.ItemsSource as IEnumerable;
+            var itemsSource = grid.ItemsSource;
             // A grid with no ItemsSource yields no rows.
             if (null == itemsSource) yield break;
             foreach (var item in itemsSource)

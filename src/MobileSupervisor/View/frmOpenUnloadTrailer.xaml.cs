@@ -2330,7 +2330,7 @@ namespace MobileSupervisor.View
                 // A left click opens the image's context menu anchored to the image itself.
                 Image menuicon = sender as Image;
                 ContextMenu cmenu = menuicon.ContextMenu;
-                cmenu.PlacementTarget = menuicon as UIElement;
+                cmenu.PlacementTarget = menuicon;
                 cmenu.IsOpen = true;
             }
         }

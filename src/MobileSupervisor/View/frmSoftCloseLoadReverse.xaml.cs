@@ -595,7 +595,7 @@ namespace MobileSupervisor.View
         public IEnumerable<DataGridRow> GetDataGridRows(DataGrid grid)
         {
             // A grid with no ItemsSource yields one null element rather than an empty sequence.
-            var itemsSource = grid.ItemsSource as IEnumerable;
+            var itemsSource = grid.ItemsSource;
             if (null == itemsSource)
             {
                 yield return null;

@@ -1742,7 +1742,7 @@ namespace MobileSupervisor.View
 
         public IEnumerable<DataGridRow> GetDataGridRows(DataGrid grid)
         {
-            var itemsSource = grid.ItemsSource as IEnumerable;
+            var itemsSource = grid.ItemsSource;
             // When the grid has no ItemsSource, no rows are yielded. Callers only reach here after
             // checking HasItems or after a bind.
             if (null == itemsSource) yield break;

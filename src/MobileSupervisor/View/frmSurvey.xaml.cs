@@ -815,7 +815,7 @@ namespace MobileSupervisor.View
         /// </summary>
         public IEnumerable<System.Windows.Controls.DataGridRow> GetDataGridRows(System.Windows.Controls.DataGrid grid)
         {
-            var itemsSource = grid.ItemsSource as System.Collections.IEnumerable;
+            var itemsSource = grid.ItemsSource;
             if (itemsSource == null) yield break;
             foreach (var item in itemsSource)
             {

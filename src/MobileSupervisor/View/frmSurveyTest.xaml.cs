@@ -975,7 +975,7 @@ namespace MobileSupervisor.View
         /// </summary>
         public IEnumerable<DataGridRow> GetDataGridRows(DataGrid grid)
         {
-            var itemsSource = grid.ItemsSource as IEnumerable;
+            var itemsSource = grid.ItemsSource;
             if (null == itemsSource) yield break;
             foreach (var item in itemsSource)
             {

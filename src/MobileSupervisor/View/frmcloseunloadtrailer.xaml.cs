@@ -2480,7 +2480,7 @@ namespace MobileSupervisor.View
         {
             // Only realized rows are returned. With row virtualization, rows that are scrolled out
             // of view yield no container and are skipped.
-            var itemsSource = grid.ItemsSource as IEnumerable;
+            var itemsSource = grid.ItemsSource;
             if (null == itemsSource)
             {
                 yield break;

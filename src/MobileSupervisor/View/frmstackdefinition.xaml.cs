@@ -990,7 +990,7 @@ namespace MobileSupervisor.View
             {
                 DataRowView dtRow = (DataRowView)this.dgvDropAssign.SelectedItems[0];
                 this.ID = dtRow["ID"] != null ? System.Convert.ToInt64(dtRow["ID"]) : 0;
-                this.Profile_def_id = dtRow["DEFINITIONID"] != null ? System.Convert.ToInt64(dtRow["DEFINITIONID"]) : (long)0;
+                this.Profile_def_id = dtRow["DEFINITIONID"] != null ? System.Convert.ToInt64(dtRow["DEFINITIONID"]) : 0;
                 UseDisplay = dtRow["USEDISPLAY"] != null ? dtRow["USEDISPLAY"].ToString() : string.Empty;
                 for (int i = 0; i < dtDrops.Rows.Count; i++)
                 {
@@ -1017,7 +1017,7 @@ namespace MobileSupervisor.View
 
                 DataRowView dtRow = (DataRowView)this.dgvActivedrops.SelectedItems[0];
 
-                this.Profile_def_id = dtRow["ID"] != null ? System.Convert.ToInt64(dtRow["ID"]) : (long)0;
+                this.Profile_def_id = dtRow["ID"] != null ? System.Convert.ToInt64(dtRow["ID"]) : 0;
                 UseDisplay = dtRow["USEDISPLAY"] != null ? dtRow["USEDISPLAY"].ToString() : string.Empty;
 
 
@@ -1228,7 +1228,7 @@ namespace MobileSupervisor.View
             {
                 DataRowView dtRow = (DataRowView)this.dgvDropAssign.SelectedItems[0];
                 this.ID = dtRow["ID"] != null ? System.Convert.ToInt64(dtRow["ID"]) : 0;
-                this.Profile_def_id = dtRow["DEFINITIONID"] != null ? System.Convert.ToInt64(dtRow["DEFINITIONID"]) : (long)0;
+                this.Profile_def_id = dtRow["DEFINITIONID"] != null ? System.Convert.ToInt64(dtRow["DEFINITIONID"]) : 0;
                 UseDisplay = dtRow["USEDISPLAY"] != null ? dtRow["USEDISPLAY"].ToString() : string.Empty;
                 for (int i = 0; i < dtDrops.Rows.Count; i++)
                 {

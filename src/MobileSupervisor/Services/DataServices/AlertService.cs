@@ -62,7 +62,7 @@ ORDER BY C.SEQUENCE", facilityId, classId);
 WHERE A.FACILITYID = @p0 AND (@p1 = 0 OR C.ID = @p1) AND (@p2 = '*' OR A.ALERTSTATUS = @p2)
   AND (@p3 IS NULL OR L.LOCATIONNUMBER = @p3)",
                 facilityId, classId, string.IsNullOrEmpty(alertStatus) ? "*" : alertStatus,
-                anyLocation ? null : (object)number);
+                anyLocation ? null : number);
             if (all.Rows.Count == 0)
                 return DataAccess.Error(out status, "FMA0007", "No alerts.");
             status = "N";

@@ -197,7 +197,7 @@ namespace ZaltatecIT.MobileSupervisor.Services.DataServices
                 var typed = new DataColumn(old.ColumnName + "\u0001", type);
                 table.Columns.Add(typed);
                 foreach (DataRow row in table.Rows)
-                    row[typed] = row[old] == DBNull.Value ? (object)DBNull.Value : ConvertValue(row[old], type);
+                    row[typed] = row[old] == DBNull.Value ? DBNull.Value : ConvertValue(row[old], type);
                 int ordinal = old.Ordinal;
                 table.Columns.Remove(old);
                 typed.ColumnName = name;
