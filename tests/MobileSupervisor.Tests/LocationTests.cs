@@ -14,7 +14,7 @@ namespace MobileSupervisor.Tests
         readonly LocationPresenter location;
         readonly DoorPresenter door;
         readonly TemplatePresenter template;
-        string s = "";
+        string status = "";
         int total;
 
         public LocationTests()
@@ -73,8 +73,8 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
             SetDoor(1001, "LOAD", "P", "530101", def, 5);
             DataAccess.Execute("INSERT INTO MANIFESTDETAIL (MANIFESTID, BILLID, DETAILSTATUS, HANDLINGUNITS, WEIGHT, UPDATETIMESTAMP) VALUES (5, 1, 'L', 3, 500, @p0)", T0);
 
-            DataTable page = location.getLocations(ref s, 1, 8, "LOCATIONDISPLAY", "ASC", ref total, 10, "*", "*", "*", "*", 0, "", "*", "*", "*");
-            Assert.Equal("N", s);
+            DataTable page = location.getLocations(ref status, 1, 8, "LOCATIONDISPLAY", "ASC", ref total, 10, "*", "*", "*", "*", 0, "", "*", "*", "*");
+            Assert.Equal("N", status);
             Assert.Equal(3, total);
             DataRow row = page.Rows[0];
             Assert.Equal("001-TLR", row["LOCATIONDISPLAY"]);
@@ -83,11 +83,11 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
                 "TOTALHUSPENDING", "TOTALWEIGHTPENDING", "BILLSATTRACTED", "PRIORITYBILLCOUNT", "TIMECRITICALBILLCOUNT" }.Select(c => (long)row[c]));
             Assert.False(page.Columns.Contains("ISVISIBLE"));
 
-            Assert.Single(location.getLocations(ref s, 3, 2, "LOCATIONDISPLAY", "ASC", ref total, 10, "*", "*", "*", "*", 0, "", "*", "*", "*").Rows);
+            Assert.Single(location.getLocations(ref status, 3, 2, "LOCATIONDISPLAY", "ASC", ref total, 10, "*", "*", "*", "*", 0, "", "*", "*", "*").Rows);
             Assert.Equal(3, total);
-            Assert.Equal("Vacant", location.getLocations(ref s, 1, 8, "ID", "ASC", ref total, 10, "*", "*", "D", "002", 0, "", "*", "*", "*").Rows[0]["DOORSTATUS"]);
-            Assert.Equal(1001L, location.getLocations(ref s, 1, 8, "ID", "ASC", ref total, 10, "*", "*", "*", "*", 2, "LOAD", "TBL", "P", "530").Rows[0]["ID"]);
-            Assert.Equal("FMA0007", Code(location.getLocations(ref s, 1, 8, "ID", "ASC", ref total, 10, "Y", "*", "*", "*", 0, "", "*", "*", "*")));
+            Assert.Equal("Vacant", location.getLocations(ref status, 1, 8, "ID", "ASC", ref total, 10, "*", "*", "D", "002", 0, "", "*", "*", "*").Rows[0]["DOORSTATUS"]);
+            Assert.Equal(1001L, location.getLocations(ref status, 1, 8, "ID", "ASC", ref total, 10, "*", "*", "*", "*", 2, "LOAD", "TBL", "P", "530").Rows[0]["ID"]);
+            Assert.Equal("FMA0007", Code(location.getLocations(ref status, 1, 8, "ID", "ASC", ref total, 10, "Y", "*", "*", "*", 0, "", "*", "*", "*")));
         }
 
         [Fact]
@@ -97,8 +97,8 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
             Def(1001, 1, "STRIP", "530102");
             SetDoor(1001, "LOAD", null, "*None", def);
 
-            DataTable page = location.getLocationsWithProfileDefinitions(ref s, 1, 8, "LOCATIONDISPLAY", "ASC", ref total, 10, "", "D", "*", 3, "*", "*");
-            Assert.Equal(("N", 1), (s, total));
+            DataTable page = location.getLocationsWithProfileDefinitions(ref status, 1, 8, "LOCATIONDISPLAY", "ASC", ref total, 10, "", "D", "*", 3, "*", "*");
+            Assert.Equal(("N", 1), (status, total));
             DataRow row = page.Rows[0];
             Assert.Equal(("001-TLR", "LOAD0", "STRIP", "530102", ""), (row["LOCATIONDISPLAY"], row["USEDISPLAY_0"], row["DEFINITIONACTION_1"], row["UNIT_1"], row["USEDISPLAY_2"]));
             Assert.False(page.Columns.Contains("UNIT_0_VISIBLE"));
@@ -107,26 +107,26 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
         [Fact]
         public void AnEmptyPositionOpensInTheEditorByItsID()
         {
-            DataRow row = location.getLocationsWithProfileDefinitions(ref s, 1, 8, "LOCATIONDISPLAY", "ASC", ref total, 10, "", "D", "*", 0, "*", "*").Rows[0];
+            DataRow row = location.getLocationsWithProfileDefinitions(ref status, 1, 8, "LOCATIONDISPLAY", "ASC", ref total, 10, "", "D", "*", 0, "*", "*").Rows[0];
             Assert.Equal(("001-TLR", ""), (row["LOCATIONDISPLAY"], row["DEFINITIONACTION_1"]));
-            DataRow slot = door.GetProfileDefinitionMM(ref s, row["DEFINITIONID_1"].ToString()).Rows[0];
-            Assert.Equal(("N", 1L), (s, slot["STACKPOSITION"]));
+            DataRow slot = door.GetProfileDefinitionMM(ref status, row["DEFINITIONID_1"].ToString()).Rows[0];
+            Assert.Equal(("N", 1L), (status, slot["STACKPOSITION"]));
             Assert.NotEqual("", slot["CHARUPDATETIMESTAMP"]);
         }
 
         [Fact]
         public void NoTemplateChosenIsNoError()
         {
-            Assert.Equal((0, "N"), (door.GetTemplateHeaderMM(ref s, 0).Rows.Count, s));
+            Assert.Equal((0, "N"), (door.GetTemplateHeaderMM(ref status, 0).Rows.Count, status));
         }
 
         string[] Options(long id)
         {
             string definitionsActive = "", trailerOnDoor = "", definitionHeld = "", definitionInLoadStatus = "", alertAttached = "",
                 weightEntered = "", trailerLoaded = "", canBeReversed = "", returnStatus = "";
-            DataTable table = door.GetDoorOptions(ref s, id.ToString(), ref definitionsActive, ref trailerOnDoor, ref definitionHeld,
+            DataTable table = door.GetDoorOptions(ref status, id.ToString(), ref definitionsActive, ref trailerOnDoor, ref definitionHeld,
                 ref definitionInLoadStatus, ref alertAttached, ref weightEntered, ref trailerLoaded, ref canBeReversed, ref returnStatus);
-            Assert.Equal("N", s);
+            Assert.Equal("N", status);
             return table.Rows.Cast<DataRow>().Select(r => (string)r[0]).ToArray();
         }
 
@@ -148,69 +148,69 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
             long def = Def(1001, 0, "STRIP", "530102");
             SetDoor(1001, "STRIP", null, "*None", def);
 
-            Assert.Null(location.YardToDock(ref s, "001-TLR", T0));
-            Assert.Equal("N", s);
+            Assert.Null(location.YardToDock(ref status, "001-TLR", T0));
+            Assert.Equal("N", status);
             Assert.Equal(1001L, Value("SELECT LOCATIONID FROM EQUIPMENT WHERE ID = 2"));
             Assert.Equal(1001L, Value("SELECT LOCATIONID FROM MANIFEST WHERE ID = 5"));
-            DataRow header = location.getLocation(ref s, "1001").Rows[0];
+            DataRow header = location.getLocation(ref status, "1001").Rows[0];
             Assert.Equal(("530102", "Pending", Ts(1001)), (header["UNIT"], header["ACTSTATUSSHORTDESC"], header["CHARUPDATETIMESTAMP"]));
             Assert.Equal(5L, Value("SELECT MANIFESTID FROM LOCATION WHERE ID = 1001"));
 
-            DataRow trailer = location.GetEquipments(ref s, 1, 15, "ID", "ASC", ref total, 10, "530102", 0, "*", "Y").Rows[0];
+            DataRow trailer = location.GetEquipments(ref status, 1, 15, "ID", "ASC", ref total, 10, "530102", 0, "*", "Y").Rows[0];
             Assert.Equal((48L, "LOADED"), (trailer["TRAILERLENGTH"], trailer["LOCALUNITSTATUS"]));
 
             // The dock view passes the door as it displays it ("001-TLR"). Return keeps the trailer on the definition; a closed
             // trailer sent to the yard leaves it.
-            location.ReverseYardToDock(ref s, "001-TLR", Ts(1001));
-            Assert.Equal(("N", "*None", "530102"), (s, Value("SELECT UNIT FROM LOCATION WHERE ID = 1001"), Value("SELECT UNIT FROM PROFILEDEFINITION WHERE ID = @p0", def)));
-            location.YardToDock(ref s, "001-TLR", Ts(1001));
+            location.ReverseYardToDock(ref status, "001-TLR", Ts(1001));
+            Assert.Equal(("N", "*None", "530102"), (status, Value("SELECT UNIT FROM LOCATION WHERE ID = 1001"), Value("SELECT UNIT FROM PROFILEDEFINITION WHERE ID = @p0", def)));
+            location.YardToDock(ref status, "001-TLR", Ts(1001));
             DataAccess.Execute("UPDATE LOCATION SET ACTIVITYSTATUSCODE = 'C' WHERE ID = 1001");
-            location.DockToYard(ref s, "001-TLR", Ts(1001), "N");
-            Assert.Equal(("N", "", 0L), (s, Value("SELECT UNIT FROM PROFILEDEFINITION WHERE ID = @p0", def), Value("SELECT LOCATIONID FROM EQUIPMENT WHERE ID = 2")));
+            location.DockToYard(ref status, "001-TLR", Ts(1001), "N");
+            Assert.Equal(("N", "", 0L), (status, Value("SELECT UNIT FROM PROFILEDEFINITION WHERE ID = @p0", def), Value("SELECT LOCATIONID FROM EQUIPMENT WHERE ID = 2")));
         }
 
         [Fact]
         public void MovesRefuseStaleUnknownOpenAndSessionless()
         {
             SetDoor(1001, "STRIP", "O", "530102", Def(1001, 0, "STRIP", "530102"));
-            Assert.Equal("FMA0002", Code(location.DockToYard(ref s, "001", "2026-12-13-05.00.00.000000", "N")));
-            Assert.Equal("FMA0035", Code(location.YardToDock(ref s, "099", T0)));
-            Assert.Equal("FMA0027", Code(location.DockToYard(ref s, "001", T0, "N")));
-            Assert.Equal("FMA0027", Code(location.ReverseYardToDock(ref s, "001", T0)));
-            Assert.Equal("FMA0027", Code(location.YardToDock(ref s, "001", T0)));
+            Assert.Equal("FMA0002", Code(location.DockToYard(ref status, "001", "2026-12-13-05.00.00.000000", "N")));
+            Assert.Equal("FMA0035", Code(location.YardToDock(ref status, "099", T0)));
+            Assert.Equal("FMA0027", Code(location.DockToYard(ref status, "001", T0, "N")));
+            Assert.Equal("FMA0027", Code(location.ReverseYardToDock(ref status, "001", T0)));
+            Assert.Equal("FMA0027", Code(location.YardToDock(ref status, "001", T0)));
             View.objLoginType.Sessionid = "gone";
-            Assert.Equal(("FMA0003", "Y"), (Code(location.YardToDock(ref s, "001", T0)), s));
+            Assert.Equal(("FMA0003", "Y"), (Code(location.YardToDock(ref status, "001", T0)), status));
         }
 
         [Fact]
         public void DefineALoadBringTheTrailerAndFindItToOpen()
         {
-            DataTable stack = door.getProfileDefinitionByDoor(ref s, 0, 3, "stackposition", "ASC", ref total, "001", "D", "*", "*");
-            Assert.Equal(("N", 3, 3, "ID"), (s, total, stack.Rows.Count, stack.Columns[0].ColumnName));
+            DataTable stack = door.getProfileDefinitionByDoor(ref status, 0, 3, "stackposition", "ASC", ref total, "001", "D", "*", "*");
+            Assert.Equal(("N", 3, 3, "ID"), (status, total, stack.Rows.Count, stack.Columns[0].ColumnName));
             Assert.False(stack.Columns.Contains("ISUPVISIBLE"));
             string id = stack.Rows[0][0].ToString();
-            DataRow def = door.GetProfileDefinitionMM(ref s, id).Rows[0];
-            DataRow tmpl = door.GetTemplateHeaderMM(ref s, 1).Rows[0];
+            DataRow def = door.GetProfileDefinitionMM(ref status, id).Rows[0];
+            DataRow tmpl = door.GetTemplateHeaderMM(ref status, 1).Rows[0];
             Assert.Equal(("SHV ROAD", "ROAD", "0077", "VAN", 0), (tmpl["SHORTDESCRIPTION"], tmpl["LOADTYPECODE"], tmpl["DestinationFacility"], tmpl["TRAILERTYPESHORTDESC"], tmpl["localManifestTypeId"]));
 
-            DataTable result = door.UpdateProfileDefinitionMM(ref s, def["CHARUPDATETIMESTAMP"].ToString(), Convert.ToInt64(id), 0, "LOAD", def["DEFINITIONSTATUS"].ToString(),
+            DataTable result = door.UpdateProfileDefinitionMM(ref status, def["CHARUPDATETIMESTAMP"].ToString(), Convert.ToInt64(id), 0, "LOAD", def["DEFINITIONSTATUS"].ToString(),
                 1, "", 1, 1, 0, 0, "18:00", "12/14/2026", "SHV ROAD", "N", 0, "Y", "Y", "0001-01-01", "530101");
-            Assert.Equal("W", s);
+            Assert.Equal("W", status);
             Assert.Contains("can be opened", result.Rows[0]["HELPMESSAGE"].ToString());
             string format = "";
-            door.GetDefinitionFormat(ref s, "1001", ref format);
+            door.GetDefinitionFormat(ref status, "1001", ref format);
             Assert.Equal("LoadForm", format);
 
-            DataRow open = location.getFacilityLocationsForActivity(ref s, 1, 1000, "LOCATIONNUMBER", "ASC", ref total, 10, "D", "MS-OPN-LOD-TLR").Rows[0];
-            Assert.Equal(("N", 1001L, "530101", "001.0", "SHV ROAD", 53L, Convert.ToInt64(id)), (s, open.Field<long>("ID"), open.Field<string>("UNIT"),
+            DataRow open = location.getFacilityLocationsForActivity(ref status, 1, 1000, "LOCATIONNUMBER", "ASC", ref total, 10, "D", "MS-OPN-LOD-TLR").Rows[0];
+            Assert.Equal(("N", 1001L, "530101", "001.0", "SHV ROAD", 53L, Convert.ToInt64(id)), (status, open.Field<long>("ID"), open.Field<string>("UNIT"),
                 open.Field<string>("LocationNumber"), open.Field<string>("USEDISPLAY"), open.Field<long>("TRAILERLENGTH"), open.Field<long>("ATDOORDEFINITIONID")));
             Assert.Equal(DataAccess.ParseTimestamp(open.Field<string>("CHARUPDATETIMESTAMP")), open.Field<DateTime>("UPDATETIMESTAMP"));
-            Assert.Equal("FMA0007", Code(location.getFacilityLocationsForActivity(ref s, 1, 1000, "LOCATIONNUMBER", "ASC", ref total, 10, "D", "MS-OPN-UNL-TLR")));
+            Assert.Equal("FMA0007", Code(location.getFacilityLocationsForActivity(ref status, 1, 1000, "LOCATIONNUMBER", "ASC", ref total, 10, "D", "MS-OPN-UNL-TLR")));
 
             string flip = "";
-            DataRow summary = location.getLocationSummary(ref s, 10, "D", "001", ref flip).Rows[0];
-            Assert.Equal(("N", "N", "530101", "SHV ROAD", "0077", "ROAD"), (s, flip, summary["UNIT"], summary["USEDISPLAY"], summary["DESTINATIONFACILITY"], summary["MANIFESTCLASS"]));
-            Assert.Equal("FMA0035", Code(location.getLocationSummary(ref s, 10, "B", "001", ref flip)));
+            DataRow summary = location.getLocationSummary(ref status, 10, "D", "001", ref flip).Rows[0];
+            Assert.Equal(("N", "N", "530101", "SHV ROAD", "0077", "ROAD"), (status, flip, summary["UNIT"], summary["USEDISPLAY"], summary["DESTINATIONFACILITY"], summary["MANIFESTCLASS"]));
+            Assert.Equal("FMA0035", Code(location.getLocationSummary(ref status, 10, "B", "001", ref flip)));
         }
 
         [Fact]
@@ -218,7 +218,7 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
         {
             long id = Def(1001, 0, "", "", "P");
             SetDoor(1002, "STRIP", "P", "530102", Def(1002, 0, "STRIP", "530102"));
-            DataTable Save(string ts, string action, int templateId, string trailer) => door.UpdateProfileDefinitionMM(ref s, ts, id, 0, action, "P", 1, "", templateId, 1, 0, 0,
+            DataTable Save(string ts, string action, int templateId, string trailer) => door.UpdateProfileDefinitionMM(ref status, ts, id, 0, action, "P", 1, "", templateId, 1, 0, 0,
                 "18:00", "12/14/2026", "", "N", 0, "N", "N", "0001-01-01", trailer);
 
             Assert.Equal("FMA0002", Code(Save("2026-12-13-05.00.00.000000", "STRIP", 0, "530101")));
@@ -226,16 +226,16 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
             Assert.Contains("002-TLR", Save(T0, "STRIP", 0, "530102").Rows[0]["HELPMESSAGE"].ToString());
             Assert.Equal("FMA0027", Code(Save(T0, "LOAD", 7, "")));
             Assert.Null(Save(T0, "STRIP", 0, "530101"));
-            Assert.Equal(("N", "STRIP", "A"), (s, Value("SELECT LOCATIONACTIVITYCODE FROM LOCATION WHERE ID = 1001"), Value("SELECT DEFINITIONSTATUS FROM PROFILEDEFINITION WHERE ID = @p0", id)));
+            Assert.Equal(("N", "STRIP", "A"), (status, Value("SELECT LOCATIONACTIVITYCODE FROM LOCATION WHERE ID = 1001"), Value("SELECT DEFINITIONSTATUS FROM PROFILEDEFINITION WHERE ID = @p0", id)));
         }
 
         [Fact]
         public void TemplateCopiedFromTheTrailersLoadDefinition()
         {
             DataAccess.Execute("INSERT INTO PROFILEDEFINITION (LOCATIONID, STACKPOSITION, DEFINITIONACTION, TEMPLATEHEADERID, UNIT, UPDATETIMESTAMP) VALUES (1002, 0, 'LOAD', 2, '530101', @p0)", T0);
-            DataRow row = door.GetCopyTemplateByTrailer(ref s, "530101").Rows[0];
-            Assert.Equal(("N", 2L, "CITY", "P&D", 1), (s, row["ID"], row["LOADTYPECODE"], row["LOCALMANIFESTTYPESHORTDESC"], row["localManifestTypeId"]));
-            Assert.Equal("FMA0004", Code(door.GetCopyTemplateByTrailer(ref s, "530102")));
+            DataRow row = door.GetCopyTemplateByTrailer(ref status, "530101").Rows[0];
+            Assert.Equal(("N", 2L, "CITY", "P&D", 1), (status, row["ID"], row["LOADTYPECODE"], row["LOCALMANIFESTTYPESHORTDESC"], row["localManifestTypeId"]));
+            Assert.Equal("FMA0004", Code(door.GetCopyTemplateByTrailer(ref status, "530102")));
         }
 
         [Fact]
@@ -244,20 +244,20 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
             long def = Def(1001, 0, "STRIP", "530102");
             SetDoor(1001, "STRIP", "O", "530102", def, 5);
             DataAccess.Execute("INSERT INTO MANIFESTDETAIL (MANIFESTID, BILLID, ISLEAVEONBOARD, UPDATETIMESTAMP) VALUES (5, 1, 'Y', @p0)", T0);
-            DataRow header = template.GetTemplateHeader(ref s, "1").Rows[0];
+            DataRow header = template.GetTemplateHeader(ref status, "1").Rows[0];
             Assert.Equal(("SHV ROAD", "0077", "LOAD", "H"), (header["SHORTDESCRIPTION"], header["DESTINATIONFACILITY"], header["LOCATIONACTIVITYCODE"], header["FLAGSSUMMARY"]));
-            Assert.Equal("530102", template.getProfileDefinition(ref s, def).Rows[0]["PROFILEDEFSUNIT"]);
+            Assert.Equal("530102", template.getProfileDefinition(ref status, def).Rows[0]["PROFILEDEFSUNIT"]);
 
-            Assert.Equal("FMA0002", Code(template.submitflipUnloadTrailerMM(ref s, "001", "1", "N", "N", DateTime.MinValue, "x", new DateTime(2026, 12, 14), "18:00")));
-            DataTable result = template.submitflipUnloadTrailerMM(ref s, "001", "1", "N", "N", DateTime.MinValue, T0, new DateTime(2026, 12, 14), "18:00");
-            Assert.Equal("W", s);
+            Assert.Equal("FMA0002", Code(template.submitflipUnloadTrailerMM(ref status, "001", "1", "N", "N", DateTime.MinValue, "x", new DateTime(2026, 12, 14), "18:00")));
+            DataTable result = template.submitflipUnloadTrailerMM(ref status, "001", "1", "N", "N", DateTime.MinValue, T0, new DateTime(2026, 12, 14), "18:00");
+            Assert.Equal("W", status);
             Assert.Contains("SHV ROAD", result.Rows[0]["HELPMESSAGE"].ToString());
             Assert.Equal(("LOAD", "P", "20 10 ROAD"), (Value("SELECT LOCATIONACTIVITYCODE FROM LOCATION WHERE ID = 1001"), Value("SELECT ACTIVITYSTATUSCODE FROM LOCATION WHERE ID = 1001"),
                 Value("SELECT DESTINATIONID || ' ' || ORIGINID || ' ' || MANIFESTCLASS FROM MANIFEST WHERE ID = 5")));
             string flip = "";
-            DataRow summary = location.getLocationSummary(ref s, 10, "D", "001", ref flip).Rows[0];
+            DataRow summary = location.getLocationSummary(ref status, 10, "D", "001", ref flip).Rows[0];
             Assert.Equal(("Y", "G", 1L, 0L), (flip, summary["FLAGCLASSCODE3"], summary["FLAGCLASSCOUNT3"], summary["FLAGCLASSCOUNT1"]));
-            Assert.Equal("FMA0027", Code(template.submitflipUnloadTrailerMM(ref s, "001", "1", "N", "Y", DateTime.MinValue, Ts(1001), DateTime.Today, "18:00")));
+            Assert.Equal("FMA0027", Code(template.submitflipUnloadTrailerMM(ref status, "001", "1", "N", "Y", DateTime.MinValue, Ts(1001), DateTime.Today, "18:00")));
         }
 
         string Xml(params long[] ids)
@@ -273,13 +273,13 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
             SetDoor(1001, "LOAD", null, "*None", load);
             string stale = Xml(strip, load, blank).Replace(T0, "x");
 
-            DataTable result = door.UpdateProfileDefinistionStack(ref s, "1001", Xml(strip, load, blank));
-            Assert.Equal("W", s);
+            DataTable result = door.UpdateProfileDefinistionStack(ref status, "1001", Xml(strip, load, blank));
+            Assert.Equal("W", status);
             Assert.Contains("STRIP1", result.Rows[0]["HELPMESSAGE"].ToString());
             Assert.Equal((strip, "STRIP"), (Value("SELECT ATDOORDEFINITIONID FROM LOCATION WHERE ID = 1001"), Value("SELECT LOCATIONACTIVITYCODE FROM LOCATION WHERE ID = 1001")));
-            Assert.Equal("FMA0002", Code(door.UpdateProfileDefinistionStack(ref s, "1001", stale)));
+            Assert.Equal("FMA0002", Code(door.UpdateProfileDefinistionStack(ref status, "1001", stale)));
             DataAccess.Execute("UPDATE LOCATION SET ACTIVITYSTATUSCODE = 'O', UNIT = '530102' WHERE ID = 1001");
-            Assert.Equal("FMA0027", Code(door.UpdateProfileDefinistionStack(ref s, "1001", Xml(load, strip, blank))));
+            Assert.Equal("FMA0027", Code(door.UpdateProfileDefinistionStack(ref status, "1001", Xml(load, strip, blank))));
         }
 
         [Fact]
@@ -287,11 +287,11 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
         {
             long def = Def(1001, 0, "LOAD", ""), blank = Def(1001, 1, "", "", "P");
             SetDoor(1001, "LOAD", null, "*None", def);
-            Assert.Null(door.SetDefinitionStatus(ref s, def.ToString(), "T"));
+            Assert.Null(door.SetDefinitionStatus(ref status, def.ToString(), "T"));
             Assert.Equal(("P", null), (Value("SELECT DEFINITIONSTATUS FROM PROFILEDEFINITION WHERE ID = @p0", def), Value("SELECT LOCATIONACTIVITYCODE FROM LOCATION WHERE ID = 1001")));
-            door.SetDefinitionStatus(ref s, def.ToString(), "T");
+            door.SetDefinitionStatus(ref status, def.ToString(), "T");
             Assert.Equal("LOAD", Value("SELECT LOCATIONACTIVITYCODE FROM LOCATION WHERE ID = 1001"));
-            Assert.Equal("FMA0027", Code(door.SetDefinitionStatus(ref s, blank.ToString(), "T")));
+            Assert.Equal("FMA0027", Code(door.SetDefinitionStatus(ref status, blank.ToString(), "T")));
         }
 
         [Fact]
@@ -300,13 +300,13 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
             SetDoor(1001, "LOAD", "P", "530101", Def(1001, 0, "LOAD", "530101"));
             SetDoor(1003, "STRIP", null, "*None", Def(1003, 0, "STRIP", ""));
 
-            DataTable result = door.TransferDoorDefinition(ref s, "001", "2", "N");
-            Assert.Equal("W", s);
+            DataTable result = door.TransferDoorDefinition(ref status, "001", "2", "N");
+            Assert.Equal("W", status);
             Assert.Contains("stays at door 001", result.Rows[0]["HELPMESSAGE"].ToString());
             Assert.Equal(("LOAD", null, null), (Value("SELECT LOCATIONACTIVITYCODE FROM LOCATION WHERE ID = 1002"),
                 Value("SELECT LOCATIONACTIVITYCODE FROM LOCATION WHERE ID = 1001"), Value("SELECT ACTIVITYSTATUSCODE FROM LOCATION WHERE ID = 1001")));
-            Assert.Equal("FMA0027", Code(door.TransferDoorDefinition(ref s, "002", "003", "N")));
-            Assert.Equal("FMA0035", Code(door.TransferDoorDefinition(ref s, "002", "abc", "N")));
+            Assert.Equal("FMA0027", Code(door.TransferDoorDefinition(ref status, "002", "003", "N")));
+            Assert.Equal("FMA0035", Code(door.TransferDoorDefinition(ref status, "002", "abc", "N")));
         }
 
         [Fact]
@@ -314,9 +314,9 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
         {
             SetDoor(1001, "STRIP", "C", "530102", Def(1001, 0, "STRIP", "530102"), 5);
             DataAccess.Execute("UPDATE MANIFEST SET MANIFESTSTATUSCODE = 'C' WHERE ID = 5");
-            Assert.Equal("FMA0027", Code(location.SetPendingLocationStatus(ref s, "001", "N")));
-            Assert.Null(location.SetPendingLocationStatus(ref s, "001", "Y"));
-            Assert.Equal(("N", "P", "O"), (s, Value("SELECT ACTIVITYSTATUSCODE FROM LOCATION WHERE ID = 1001"), Value("SELECT MANIFESTSTATUSCODE FROM MANIFEST WHERE ID = 5")));
+            Assert.Equal("FMA0027", Code(location.SetPendingLocationStatus(ref status, "001", "N")));
+            Assert.Null(location.SetPendingLocationStatus(ref status, "001", "Y"));
+            Assert.Equal(("N", "P", "O"), (status, Value("SELECT ACTIVITYSTATUSCODE FROM LOCATION WHERE ID = 1001"), Value("SELECT MANIFESTSTATUSCODE FROM MANIFEST WHERE ID = 5")));
         }
 
         [Fact]
@@ -324,10 +324,10 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
         {
             SetDoor(2001, null, null, "530102", 0, 5);
             DataAccess.Execute("UPDATE EQUIPMENT SET CURRENTFACILITYID = 20 WHERE ID = 2");
-            Assert.Equal("FMA0027", Code(door.ForceTrailerFacility(ref s, "530102", "N")));
-            Assert.Equal("FMA0004", Code(door.ForceTrailerFacility(ref s, "999999", "Y")));
-            DataTable result = door.ForceTrailerFacility(ref s, "530102", "Y");
-            Assert.Equal("W", s);
+            Assert.Equal("FMA0027", Code(door.ForceTrailerFacility(ref status, "530102", "N")));
+            Assert.Equal("FMA0004", Code(door.ForceTrailerFacility(ref status, "999999", "Y")));
+            DataTable result = door.ForceTrailerFacility(ref status, "530102", "Y");
+            Assert.Equal("W", status);
             Assert.Contains("Shelbyville", result.Rows[0]["HELPMESSAGE"].ToString());
             Assert.Equal(("*None", 10L, 0L), (Value("SELECT UNIT FROM LOCATION WHERE ID = 2001"), Value("SELECT CURRENTFACILITYID FROM EQUIPMENT WHERE ID = 2"),
                 Value("SELECT LOCATIONID FROM EQUIPMENT WHERE ID = 2")));
@@ -338,10 +338,10 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
         {
             DataAccess.Execute("INSERT INTO MANIFEST (ID, MANIFESTNUMBER, ORIGINID, DESTINATIONID, CURRENTID, UNIT, UPDATETIMESTAMP) VALUES (6, '100006', 10, 20, 10, '530102', @p0)", T0);
             var survey = new SurveyPresenter(View);
-            string Duplicate() => survey.getTrailersByAction(ref s, 1, 8, "UNIT", "ASC", ref total, 10, "STRIP", "*", "530102", "*", " ").Rows[0]["duplicateTrailerFlag"].ToString();
+            string Duplicate() => survey.getTrailersByAction(ref status, 1, 8, "UNIT", "ASC", ref total, 10, "STRIP", "*", "530102", "*", " ").Rows[0]["duplicateTrailerFlag"].ToString();
             Assert.Equal("Y", Duplicate());
-            Assert.Null(new ManifestPresenter(View).SetActiveManifestForTrailer(ref s, 5));
-            Assert.Equal(("N", "N", "N"), (s, Duplicate(), Value("SELECT ISACTIVE FROM MANIFEST WHERE ID = 6")));
+            Assert.Null(new ManifestPresenter(View).SetActiveManifestForTrailer(ref status, 5));
+            Assert.Equal(("N", "N", "N"), (status, Duplicate(), Value("SELECT ISACTIVE FROM MANIFEST WHERE ID = 6")));
         }
 
         [Theory]
@@ -351,8 +351,8 @@ INSERT INTO BILL (ID, BILLNUMBER, ORIGINFACILITYID, DESTINATIONFACILITYID, CURRE
         [InlineData("*", "BOTH", "*", "*", "077", 2)]
         public void TemplatePickerFilters(string description, string scope, string loadType, string activity, string destination, int count)
         {
-            DataTable page = template.getTemplates(ref s, 1, 8, "longDescription", "ASC", ref total, 10, description, scope, loadType, activity, 0, destination);
-            Assert.Equal(("N", count, count), (s, total, page.Rows.Count));
+            DataTable page = template.getTemplates(ref status, 1, 8, "longDescription", "ASC", ref total, 10, description, scope, loadType, activity, 0, destination);
+            Assert.Equal(("N", count, count), (status, total, page.Rows.Count));
             Assert.Equal(("0042", "0077"), (page.Rows[0]["FACILITY"], page.Rows[0]["DESTINATIONFACILITY"]));
         }
 

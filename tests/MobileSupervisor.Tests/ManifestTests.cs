@@ -49,16 +49,16 @@ INSERT INTO MOVE (FACILITYID, BILLID, TRANSACTIONTYPE, WORKER, HANDLINGUNITS, MO
             string status = "";
             DataTable door = presenter.searchManifest(ref status, "001", "D");
             Assert.Equal("N", status);
-            DataRow h = door.Rows[0];
-            Assert.Equal(601, System.Convert.ToInt32(h["ID"].ToString()));
-            Assert.Equal("001-TLR", h["LOCATIONDISPLAY"]);
-            Assert.Equal("STRIP", h["DEFINITIONACTION"]);
-            Assert.Equal("801", h["ATDOORDEFINITIONID"].ToString());
-            Assert.Equal("20", h["OWNERFACILITYID"].ToString());
+            DataRow header = door.Rows[0];
+            Assert.Equal(601, System.Convert.ToInt32(header["ID"].ToString()));
+            Assert.Equal("001-TLR", header["LOCATIONDISPLAY"]);
+            Assert.Equal("STRIP", header["DEFINITIONACTION"]);
+            Assert.Equal("801", header["ATDOORDEFINITIONID"].ToString());
+            Assert.Equal("20", header["OWNERFACILITYID"].ToString());
             // loaded = on the trailer or unloaded (4 bills), pending = still on it (3); local = bound here, on it
             Assert.Equal(new object[] { 4L, 10L, 2500L, 3L, 9L, 2300L, 1500L, 1L, "SPF" },
                 new[] { "TOTALBILLSLOADED", "TOTALHUSLOADED", "TOTALWEIGHTLOADED", "TOTALBILLSPENDING", "TOTALHUSPENDING", "TOTALWEIGHTPENDING",
-                    "LOCALWEIGHT", "FLAGCLASSCOUNT1", "CURRENTALPHACODE" }.Select(c => h[c]).ToArray());
+                    "LOCALWEIGHT", "FLAGCLASSCOUNT1", "CURRENTALPHACODE" }.Select(c => header[c]).ToArray());
 
             Assert.Equal("42060201", presenter.searchManifest(ref status, "001", "B").Rows[0]["MANIFESTNUMBER"]);
             Assert.Equal("LOAD", presenter.searchManifest(ref status, "1", "B").Rows[0]["DEFINITIONACTION"]);
