@@ -87,7 +87,6 @@ using System.Windows;
         /// <returns></returns>
         private bool CheckforAutoDeploy()
         {
-            string returnMessage = string.Empty;
             bool returnValue = false;
             try
             {
