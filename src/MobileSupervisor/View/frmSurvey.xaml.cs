@@ -700,23 +700,23 @@ namespace MobileSupervisor.View
                         {
                             // Ratings are stored as the strings "1" to "5", from Very Poor up to
                             // Excellent.
-                            SetAnswer("RATE", QueID, "1"); //Very Poor
+                            QuestionAnswer.Set(QueAns, "RATE", QueID, "1"); //Very Poor
                         }
                         else if (rbName == "rbPoor")
                         {
-                            SetAnswer("RATE", QueID, "2"); //Poor
+                            QuestionAnswer.Set(QueAns, "RATE", QueID, "2"); //Poor
                         }
                         else if (rbName == "rbGood")
                         {
-                            SetAnswer("RATE", QueID, "3"); //Good
+                            QuestionAnswer.Set(QueAns, "RATE", QueID, "3"); //Good
                         }
                         else if (rbName == "rbVeryGood")
                         {
-                            SetAnswer("RATE", QueID, "4"); //Very Good
+                            QuestionAnswer.Set(QueAns, "RATE", QueID, "4"); //Very Good
                         }
                         else if (rbName == "rbExcellent")
                         {
-                            SetAnswer("RATE", QueID, "5"); //Excellent
+                            QuestionAnswer.Set(QueAns, "RATE", QueID, "5"); //Excellent
                         }
                     }
                 }
@@ -759,27 +759,11 @@ namespace MobileSupervisor.View
                         // IsChecked.Value requires a non-null state. A ticked box is stored as "1"
                         // and an unticked one as "0".
                         int chk = ((CheckBox)cellchk.Content).IsChecked.Value ? 1 : 0;
-                        SetAnswer("CHECK", QueID, chk.ToString());
+                        QuestionAnswer.Set(QueAns, "CHECK", QueID, chk.ToString());
                     }
                 }
             }
         }
-        /// <summary>
-        /// Keeps one answer per category and question in QueAns, replacing any earlier one.
-        /// </summary>
-        private void SetAnswer(string catgry, string que, string ans)
-        {
-            for (int i = QueAns.Count - 1; i >= 0; i--)
-            {
-                QuestionAnswer qa = (QuestionAnswer)QueAns[i];
-                if (qa.Catagory == catgry && qa.Question == que)
-                {
-                    QueAns.RemoveAt(i);
-                }
-            }
-            QueAns.Add(new QuestionAnswer(catgry, que, ans));
-        }
-
         /// <summary>
         /// The XmlElement attribute on QuestionAnswerHeader.Items writes each answer as a
         /// QuestionAnswer element directly under the root, with no wrapper element. The output is
@@ -923,6 +907,25 @@ namespace MobileSupervisor.View
             this.Catagory = catgry;
             this.Question = que;
             this.Answer = ans;
+        }
+
+        /// <summary>
+        /// Keeps one answer per category and question in answers: an earlier entry for the same
+        /// category and question is replaced in place, else the answer is added.
+        /// </summary>
+        public static void Set(ArrayList answers, string catgry, string que, string ans)
+        {
+            QuestionAnswer answer = new QuestionAnswer(catgry, que, ans);
+            for (int i = 0; i < answers.Count; i++)
+            {
+                QuestionAnswer earlier = (QuestionAnswer)answers[i];
+                if (earlier.Catagory == catgry && earlier.Question == que)
+                {
+                    answers[i] = answer;
+                    return;
+                }
+            }
+            answers.Add(answer);
         }
     }
 

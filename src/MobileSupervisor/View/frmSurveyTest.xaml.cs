@@ -55,7 +55,6 @@ namespace MobileSupervisor.View
         private DataTable dtManifest { get; set; }
         private string strXML { get; set; }
         ArrayList QueAns = new ArrayList();
-        private Dictionary<string, int> QueAnsIndex = new Dictionary<string, int>();
         ArrayList ChkQueAns = new ArrayList();
         ArrayList ManifestQueAns = new ArrayList();
         /// <summary>
@@ -788,36 +787,21 @@ namespace MobileSupervisor.View
                         string QueNo = ((RadioButton)childVisual).Name;
                         // The template's radio button names map to scores 1 to 5.
                         if (QueNo == "rbVeryPoor")
-                            SetQueAns("RATE", QueID, "1");
+                            QuestionAnswer.Set(QueAns, "RATE", QueID, "1");
                         else if (QueNo == "rbPoor")
-                            SetQueAns("RATE", QueID, "2");
+                            QuestionAnswer.Set(QueAns, "RATE", QueID, "2");
                         else if (QueNo == "rbGood")
-                            SetQueAns("RATE", QueID, "3");
+                            QuestionAnswer.Set(QueAns, "RATE", QueID, "3");
                         else if (QueNo == "rbVeryGood")
-                            SetQueAns("RATE", QueID, "4");
+                            QuestionAnswer.Set(QueAns, "RATE", QueID, "4");
                         else if (QueNo == "rbExcellent")
-                            SetQueAns("RATE", QueID, "5");
+                            QuestionAnswer.Set(QueAns, "RATE", QueID, "5");
                     }
                 }
                 // Recurses into every child, radio buttons included, because the buttons sit
                 // inside a StackPanel.
                 AddRateQueAns(childVisual, QueID);
             }
-        }
-
-        /// <summary>
-        /// Stores one answer per type and question in QueAns, replacing an earlier entry for the
-        /// same type and question in place.
-        /// </summary>
-        private void SetQueAns(string type, string queID, string value)
-        {
-            string key = type + "|" + queID;
-            QuestionAnswer qa = new QuestionAnswer(type, queID, value);
-            int index;
-            if (QueAnsIndex.TryGetValue(key, out index))
-                QueAns[index] = qa;
-            else
-                QueAnsIndex[key] = QueAns.Add(qa);
         }
 
         /// <summary>
@@ -845,7 +829,7 @@ namespace MobileSupervisor.View
                     // An unchecked box is recorded as "0", so every visible row produces a CHECK
                     // answer.
                     int i = ((CheckBox)cls2.Content).IsChecked.Value ? 1 : 0;
-                    SetQueAns("CHECK", QueID, i.ToString());
+                    QuestionAnswer.Set(QueAns, "CHECK", QueID, i.ToString());
                 }
             }
         }
