@@ -292,8 +292,8 @@ namespace MobileSupervisor.View
                     // Rows without a location number never navigate.
                     if (objholdActive.LocationNumber != null)
                     {
-                        // Only the action chosen in the role list decides the target page; any
-                        // code not listed here selects a row without navigating.
+                        // Only the action chosen in the role list decides the target page; each
+                        // code below navigates and clears the selection.
                         if (Actioncode == "MS-HLD-ACT-LOC")
                         {
                             if (pagefrmHoldActiveLoc == null && NavigationService != null)
@@ -312,6 +312,19 @@ namespace MobileSupervisor.View
                                         (sender as DataGrid).SelectedItem = null;
                                     }
                                 }
+                            }
+                        }
+                        else if (Actioncode == "MS-RLS-HLD-LOC")
+                        {
+                            using (new WaitCursor())
+                            {
+                                // As in the activity search: the alert list for the door number
+                                // without its ".0" or ".1" suffix, padded to three digits ("006").
+                                int val = objholdActive.LocationNumber.Trim().IndexOf(".");
+                                string strlocation = val == -1 ? objholdActive.LocationNumber : objholdActive.LocationNumber.Trim().Remove(val, 2);
+                                frmManageAlertsList objfrmManageAlertsList = new frmManageAlertsList(strlocation.PadLeft(3, '0'));
+                                this.NavigationService.Navigate(objfrmManageAlertsList);
+                                (sender as DataGrid).SelectedItem = null;
                             }
                         }
                         else if (Actioncode == "MS-SET-TLR-CUB")
@@ -1509,6 +1522,8 @@ namespace MobileSupervisor.View
             objholdActive.DoororBay = "D";
             currentPageIndex = 0;
             DataGrid1.DataSource = BindFacilityLocationsforActivity(Actioncode, "D");
+            DataGrid1.brdPrevious.IsEnabled = false;
+            DataGrid1.brdNext.IsEnabled = FacilityLocationList.Count > 9 ? true : false;
         }
 
         private void Bay_GotFocus(object sender, RoutedEventArgs e)
@@ -1520,6 +1535,8 @@ namespace MobileSupervisor.View
             objholdActive.DoororBay = "B";
             currentPageIndex = 0;
             DataGrid1.DataSource = BindFacilityLocationsforActivity(Actioncode, "B");
+            DataGrid1.brdPrevious.IsEnabled = false;
+            DataGrid1.brdNext.IsEnabled = FacilityLocationList.Count > 9 ? true : false;
         }
 
         private void footerMain_Loaded(object sender, RoutedEventArgs e)
