@@ -38,6 +38,7 @@ namespace DockSupervisor.View
         {
             InitializeComponent();
             keyPad1 = new NumericKeyPad();
+            hedearOpenUnloadPnl.OnButtonClick += hedearOpenUnloadPnl_OnButtonClick;
             this.manifestPresenter = new ManifestPresenter(this);
             this.billPresenter = new BillPresenter(this);
             this.objLoginType = (LoginType)Application.Current.Properties["objLoginType"];

@@ -1019,15 +1019,15 @@ namespace DockSupervisor.View
             string strStackPosition = string.Empty;
             if (dgRow != null)
             {
-                int rowIndex = dgRow.GetIndex();
+                DataRow row = ((DataRowView)dgRow.DataContext).Row;
 
-                strStackPosition = ((DataRowView)dgRow.DataContext).Row.Table.Rows[rowIndex]["STACKPOSITION"].ToString();
+                strStackPosition = row["STACKPOSITION"].ToString();
                 // Any action other than load, ignoring case and surrounding spaces, opens as
-                // Unload. The table row is found by the grid row index, so grid order and table
-                // order must match.
-                strProcessType = ((DataRowView)dgRow.DataContext).Row.Table.Rows[rowIndex]["DEFINITIONACTION"].ToString().Trim().ToLower() == "load" ? "Load" : "Unload";
+                // Unload. The values come from the tapped row itself, so a sorted grid still
+                // opens that row's stack.
+                strProcessType = row["DEFINITIONACTION"].ToString().Trim().ToLower() == "load" ? "Load" : "Unload";
                 // This page's field is overwritten before the new page is built from it.
-                _ParamProfileDefinitionID = ((DataRowView)dgRow.DataContext).Row.Table.Rows[rowIndex]["ID"].ToString().Trim();
+                _ParamProfileDefinitionID = row["ID"].ToString().Trim();
             }
             frmProfileDefinition frmProfile = new frmProfileDefinition(strProcessType,
                 _Door, _Definition, _Activity, _Status, _DoorStatus, _Timestamp, _ParamProfileDefinitionID, _ParamTrailer,

@@ -391,26 +391,26 @@ namespace DockSupervisor.View
             TrailerButtonClick(sender);
         }
         /// <summary>
-        /// Finds the row that holds the tapped button, then reads that row's values from the bound
-        /// table at the row's index.
+        /// Finds the row that holds the tapped button, then reads the values of that row itself, so
+        /// a sorted grid still gives the tapped trailer.
         /// </summary>
         private void TrailerButtonClick(object sender)
         {
             DataGridRow buttonRow = ((Button)sender).GetVisualParent<DataGridRow>();
             if (buttonRow != null)
             {
-                int idx = buttonRow.GetIndex();
-                string statusErrorFlag = ((DataRowView)buttonRow.DataContext).Row.Table.Rows[idx]["statusErrorFlag"].ToString().Trim();
-                string facilityErrorFlag = ((DataRowView)buttonRow.DataContext).Row.Table.Rows[idx]["facilityErrorFlag"].ToString().Trim();
-                string duplicateTrailerFlag = ((DataRowView)buttonRow.DataContext).Row.Table.Rows[idx]["duplicateTrailerFlag"].ToString().Trim();
-                string LOCALUNITSTATUS = ((DataRowView)buttonRow.DataContext).Row.Table.Rows[idx]["LOCALUNITSTATUS"].ToString().Trim();
-                string LOCALMANIFESTSTATUSCODE = ((DataRowView)buttonRow.DataContext).Row.Table.Rows[idx]["LOCALMANIFESTSTATUSCODE"].ToString().Trim();
-                string CURRENTFACILITYDSPNAME = ((DataRowView)buttonRow.DataContext).Row.Table.Rows[idx]["CURRENTFACILITYDSPNAME"].ToString().Trim();
-                string OWNERFACILITYDSPNAME = ((DataRowView)buttonRow.DataContext).Row.Table.Rows[idx]["OWNERFACILITYDSPNAME"].ToString().Trim();
-                string MANIFESTNUMBER = ((DataRowView)buttonRow.DataContext).Row.Table.Rows[idx]["MANIFESTNUMBER"].ToString().Trim();
-                string MANIFESTID = ((DataRowView)buttonRow.DataContext).Row.Table.Rows[idx]["MANIFESTID"].ToString().Trim();
-                string UNIT = ((DataRowView)buttonRow.DataContext).Row.Table.Rows[idx]["UNIT"].ToString().Trim();
-                string TRAILERID = ((DataRowView)buttonRow.DataContext).Row.Table.Rows[idx]["TRAILERID"].ToString().Trim();
+                DataRow row = ((DataRowView)buttonRow.DataContext).Row;
+                string statusErrorFlag = row["statusErrorFlag"].ToString().Trim();
+                string facilityErrorFlag = row["facilityErrorFlag"].ToString().Trim();
+                string duplicateTrailerFlag = row["duplicateTrailerFlag"].ToString().Trim();
+                string LOCALUNITSTATUS = row["LOCALUNITSTATUS"].ToString().Trim();
+                string LOCALMANIFESTSTATUSCODE = row["LOCALMANIFESTSTATUSCODE"].ToString().Trim();
+                string CURRENTFACILITYDSPNAME = row["CURRENTFACILITYDSPNAME"].ToString().Trim();
+                string OWNERFACILITYDSPNAME = row["OWNERFACILITYDSPNAME"].ToString().Trim();
+                string MANIFESTNUMBER = row["MANIFESTNUMBER"].ToString().Trim();
+                string MANIFESTID = row["MANIFESTID"].ToString().Trim();
+                string UNIT = row["UNIT"].ToString().Trim();
+                string TRAILERID = row["TRAILERID"].ToString().Trim();
                 // The checks run in a fixed order: duplicate, then facility, then status. The
                 // first flag found opens the correction popup with its own mode, and the method
                 // returns without passing the trailer back.

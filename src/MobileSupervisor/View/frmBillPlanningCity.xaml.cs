@@ -146,6 +146,45 @@ namespace MobileSupervisor.View
         }
 
         /// <summary>
+        /// Goes back one page and reloads; startIndex stops at 0.
+        /// </summary>
+        private void btnPrev_Click(object sender, RoutedEventArgs e)
+        {
+            string strExceptionMessage = string.Empty;
+            try
+            {
+                this.PageIndex--;
+                if (this.startIndex > PageSize)
+                { this.startIndex = this.startIndex - PageSize; }
+                else
+                {
+                    this.startIndex = 0;
+                }
+                this.UpdateStatusAndBind();
+            }
+            catch (DataLayerCustomException dCexc)
+            {
+                if (dCexc.Errormessage.Contains("communication error"))
+                {
+                    MsgBox(ErrorCodes.GetErrorDescription("NETWORKERROR"), "DataLayerCustomException", false, false);
+                }
+                else
+                {
+                    MsgBox(dCexc.Errormessage, "MobileSupervisor", false, false);
+                }
+            }
+            catch (ServiceLayerCustomException sCexc)
+            {
+                MsgBox(sCexc.Errormessage, "MobileSupervisor", false, false);
+            }
+            catch (Exception ex)
+            {
+                strExceptionMessage = string.Format("ViewName: MobileSupervisor.View ClassType:{0} MethodName:btnPrev_Click Errormessage: {1}", this.GetType().Name, ex.Message);
+                MsgBox(strExceptionMessage, "MobileSupervisor", false, false);
+            }
+        }
+
+        /// <summary>
         /// Advances one page and reloads; errors from the fetch are turned into messages here as
         /// well.
         /// </summary>

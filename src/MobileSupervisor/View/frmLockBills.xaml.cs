@@ -35,6 +35,7 @@ namespace MobileSupervisor.View
         {
             InitializeComponent();
             billPresenter = new BillPresenter(this);
+            hedearOpenUnloadPnl.OnButtonClick += new WindowHeaderPanel.ClickOnButton(hedearOpenUnloadPnl_OnButtonClick);
 
             // The direct cast throws if the "objLoginType" application property holds a different
             // type. A missing key yields null, which the getter then replaces.
