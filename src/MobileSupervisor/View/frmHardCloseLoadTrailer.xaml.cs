@@ -1392,9 +1392,11 @@ namespace MobileSupervisor.View
                         // restore it into the text box.
                         strVarifyNumber = txtVarifyNumber.Text;
 
-                        // The MBLOD rule set decides whether a CITY or ROAD manifest may be sent
-                        // to the yard. Rows are scanned in order, so the last matching LONGCODE
-                        // wins. Any other manifest class resets the flag to "N" on every row.
+                        // The flag starts at "Y"; the MBLOD rule set decides whether a CITY or ROAD
+                        // manifest may be sent to the yard. Rows are scanned in order, so the last
+                        // matching LONGCODE wins. Any other manifest class resets the flag to "N"
+                        // on every row.
+                        strSendtoYardFlag = "Y";
                         DataTable dtReasons = this.ReadRulesetcodeforMBLOD();
                         if (dtReasons != null)
                         {
@@ -1421,9 +1423,6 @@ namespace MobileSupervisor.View
                                 }
                             }
                         }
-                        // The flag is forced to "Y" after the rule scan. Whatever the rules
-                        // produced, the value passed to ChangeTrailerActivity on this path is "Y".
-                        strSendtoYardFlag = "Y";
                         // HardCloseflag is false when the header shows zero bills. In that case
                         // the Next press goes straight into the close handler, which takes the
                         // empty-trailer path.

@@ -261,6 +261,7 @@ namespace MobileSupervisor.View
                     if (((FacilityLocation)(sender as DataGrid).SelectedItem).IsDisable == true && Actioncode == "MS-HRC-LOD-TLR")
                     {
                         MsgBox("Reverse soft close before hard close", "Mobile Manager", false);
+                        (sender as DataGrid).SelectedItem = null;
                         return;
                     }
                     // All cached target pages are dropped first, so the null checks below always
@@ -334,10 +335,8 @@ namespace MobileSupervisor.View
                                 using (new WaitCursor())
                                 {
                                     // The cubing page gets the first two characters of the trailer
-                                    // name, or a single space when the name is one space; a name
-                                    // shorter than two characters other than " " makes Substring
-                                    // throw.
-                                    pagefrmTrailerCubing = new frmTrailerCubing(objholdActive, trailerName == " " ? " " : trailerName.Substring(0, 2));
+                                    // name, or the whole name when it is shorter.
+                                    pagefrmTrailerCubing = new frmTrailerCubing(objholdActive, trailerName.Length < 2 ? trailerName : trailerName.Substring(0, 2));
 
                                     if (NavigationService != null)
                                     {
@@ -552,9 +551,12 @@ namespace MobileSupervisor.View
                 // again before the service call and when the release-hold page is opened.
                 ActivitySearchLocationNumber = (ActivitesSearch1.textBox1.Text) + ".0";
                 ActivitySearchDoororBay = "D";
-                // The search results are not reset to page 0 here; BindActivities uses the current
-                // currentPageIndex.
+                // A new search starts on page 0, with Next enabled when more than five rows came
+                // back.
+                currentPageIndex = 0;
                 ActivitesSearch1.DataSource = BindActivities(ActivitySearchLocationNumber, ActivitySearchDoororBay);
+                ActivitesSearch1.brdPrevious.IsEnabled = false;
+                ActivitesSearch1.brdNext.IsEnabled = ActivitiesList.Count > 5;
             }
             else
             {
@@ -570,7 +572,10 @@ namespace MobileSupervisor.View
             {
                 ActivitySearchLocationNumber = (ActivitesSearch1.textBox1.Text) + ".1";
                 ActivitySearchDoororBay = "B";
+                currentPageIndex = 0;
                 ActivitesSearch1.DataSource = BindActivities(ActivitySearchLocationNumber, ActivitySearchDoororBay);
+                ActivitesSearch1.brdPrevious.IsEnabled = false;
+                ActivitesSearch1.brdNext.IsEnabled = ActivitiesList.Count > 5;
             }
             else
             {
@@ -586,10 +591,14 @@ namespace MobileSupervisor.View
         private void DataGrid1_GridRowMouseup(object sender, MouseButtonEventArgs e)
         {
             // Same flow as the row-selection handler, without the selection toggle or clearing
-            // SelectedItem, and without copying TrailerLength, surveyRequiredAtFacility or the
-            // hard-close block.
+            // SelectedItem.
             if ((sender as DataGrid).SelectedItem != null)
             {
+                if (((FacilityLocation)(sender as DataGrid).SelectedItem).IsDisable == true && Actioncode == "MS-HRC-LOD-TLR")
+                {
+                    MsgBox("Reverse soft close before hard close", "Mobile Manager", false);
+                    return;
+                }
                 pagefrmCloseUnloadtrailer = null;
                 pagefrmHoldActiveLoc = null;
                 pagefrmTrailerCubing = null;
@@ -604,6 +613,8 @@ namespace MobileSupervisor.View
                 objholdActive.LocationUpdatedTimestamp = (((sender as DataGrid).SelectedItem as FacilityLocation).strUpdateddatetimestamp);
                 string TrailerNumber = (((sender as DataGrid).SelectedItem as FacilityLocation).trailer);
                 objholdActive.TrailerNumber = TrailerNumber;
+                objholdActive.TrailerLength = (((sender as DataGrid).SelectedItem as FacilityLocation).TrailerLength);
+                objholdActive.surveyRequiredAtFacility = (((sender as DataGrid).SelectedItem as FacilityLocation).surveyRequiredAtFacility);
                 objholdActive.Facilityid = Convert.ToInt32(objLoginType.FacilityID);
                 objholdActive.locationid = (((sender as DataGrid).SelectedItem as FacilityLocation).id);
 
@@ -630,10 +641,9 @@ namespace MobileSupervisor.View
                         {
                             using (new WaitCursor())
                             {
-                                // The first two characters of the trailer number, or a space for a
-                                // blank unit; a non-blank number shorter than two characters
-                                // throws.
-                                pagefrmTrailerCubing = new frmTrailerCubing(objholdActive, TrailerNumber == " " ? " " : TrailerNumber.Substring(0, 2));
+                                // The first two characters of the trailer number, or the whole
+                                // number when it is shorter.
+                                pagefrmTrailerCubing = new frmTrailerCubing(objholdActive, TrailerNumber.Length < 2 ? TrailerNumber : TrailerNumber.Substring(0, 2));
 
                                 if (NavigationService != null)
                                 {
@@ -808,7 +818,7 @@ namespace MobileSupervisor.View
                         {
                             using (new WaitCursor())
                             {
-                                pagefrmTrailerCubing = new frmTrailerCubing(objholdActive, TrailerNumber == " " ? " " : TrailerNumber.Substring(0, 2));
+                                pagefrmTrailerCubing = new frmTrailerCubing(objholdActive, TrailerNumber.Length < 2 ? TrailerNumber : TrailerNumber.Substring(0, 2));
 
                                 if (NavigationService != null)
                                 {
@@ -1176,7 +1186,9 @@ namespace MobileSupervisor.View
                 // callers reset currentPageIndex to 0 first.
                 return FacilityLocationList.Skip(currentPageIndex * 9).Take(9).ToList();
             }
-            // Null is returned when the service failed or had no data, so the grid is cleared.
+            // Null is returned when the service failed or had no data, so the grid is cleared and
+            // no earlier action's locations stay cached for paging.
+            FacilityLocationList.Clear();
             return null;
         }
 
@@ -1204,9 +1216,10 @@ namespace MobileSupervisor.View
                         surveyRequiredAtFacility = row.Field<string>("SURVEYREQUIREDATFACILITY")
                     }).ToList();
                 // Returns the current five-row page of the cached activities; the search handlers
-                // do not reset the index, so a later page can come back empty.
+                // reset the index to 0 first.
                 return ActivitiesList.Skip(currentPageIndex * 5).Take(5).ToList();
             }
+            ActivitiesList.Clear();
             return null;
         }
 
@@ -1218,17 +1231,17 @@ namespace MobileSupervisor.View
         private List<RoleActionList> BindList()
         {
             objLoginType = (LoginType)Application.Current.Properties["objLoginType"];
-            // GetRoleActions can return null, and AsEnumerable then throws; the constructor and
-            // the paging buttons call this.
+            // GetRoleActions returns null when the service failed; the list then stays as it was
+            // (empty at first), since the constructor and the paging buttons page through it.
             dtRoleActions = GetRoleActions();
-
-            roleActionList = dtRoleActions.AsEnumerable()
-                .Select(row => new RoleActionList
-                {
-                    Count = "0",
-                    Actions = row.Field<string>("ACTIONDESCRIPTION"),
-                    ActionCodes = row.Field<string>("ACTIONCODEVALUES")
-                }).ToList();
+            if (dtRoleActions != null)
+                roleActionList = dtRoleActions.AsEnumerable()
+                    .Select(row => new RoleActionList
+                    {
+                        Count = "0",
+                        Actions = row.Field<string>("ACTIONDESCRIPTION"),
+                        ActionCodes = row.Field<string>("ACTIONCODEVALUES")
+                    }).ToList();
 
 
             return roleActionList;
@@ -1251,8 +1264,8 @@ namespace MobileSupervisor.View
                 dt = rolePresenter.getRolesActionsByRoleSource(out strStatus, 1, "MOBSP", out rowCount, "MOBSP");
                 if (dt == null || strStatus != "N")
                 {
-                    // A null table also reaches this branch and throws on Rows; unlike the other
-                    // two getters, a failed status keeps dt, so BindList still maps the error row.
+                    // A null table also reaches this branch and throws on Rows; the catch below
+                    // shows that and the null is returned.
                     if (dt.Rows[0]["CODE"].ToString() == "FMA0003")
                     {
                         MsgBox((ErrorCodes.GetErrorDescription("FMA0003")), "MobileSupervisor", false);
@@ -1273,6 +1286,7 @@ namespace MobileSupervisor.View
                     {
                         MsgBox(("Unknown Error. Please contact Help Desk if error continues. " + dt.Rows[0]["HELPMESSAGE"]), "MobileSupervisor", false);
                     }
+                    dt = null;
                 }
             }
             catch (ZaltatecIT.ExceptionHelper.DataLayerCustomException ex)
@@ -1428,9 +1442,9 @@ namespace MobileSupervisor.View
             if (Actioncode == "MS-ACT-SEARCH")
             {
                 ActivitesSearch1.brdPrevious.IsEnabled = false;
-                // Compared with 9 although search pages hold five rows, so 6 to 9 results keep
-                // Next disabled; ActivitiesList is from the previous search at this point.
-                ActivitesSearch1.brdNext.IsEnabled = ActivitiesList.Count > 9 ? true : false;
+                // Search pages hold five rows; ActivitiesList is from the previous search at this
+                // point, which the search panel still shows.
+                ActivitesSearch1.brdNext.IsEnabled = ActivitiesList.Count > 5 ? true : false;
             }
             else
             {
